@@ -1,0 +1,13 @@
+using Autofac;
+using BRARENEX.DAL;
+using BRARENEX.Common.Constants;
+using BRARENEX.Common.Helpers;
+using BRARENEX.Common.Logging;
+using BRARENEX.Workflow.Apis.Transactions.Interfaces;
+
+namespace BRARENEX.Workflow.Apis.Transactions
+{
+    public partial class WebsitesTransaction : ServicesBaseTransaction, IWebsitesTransaction
+    {
+    }
+}
