@@ -1,0 +1,50 @@
+-- The panel's database (PostgreSQL). Each area adds its tables here.
+
+create table roles (
+    role_id integer primary key,
+    role_name text not null,
+    flag text not null default ''
+);
+
+create table users (
+    user_id serial primary key,
+    user_name text not null unique,
+    email text,
+    password_hash text not null,
+    first_name text,
+    last_name text,
+    role_id integer not null references roles (role_id),
+    org_id integer not null default 0,
+    status_id integer not null default 1,
+    is_defaulter boolean not null default false,
+    two_factor_enabled boolean not null default false,
+    created_date timestamptz not null default now()
+);
+
+create table tokens (
+    token text primary key,
+    user_id integer not null references users (user_id) on delete cascade,
+    created_date timestamptz not null default now(),
+    expiry_date timestamptz not null,
+    is_revoked boolean not null default false,
+    otp text,
+    otp_expiry_date timestamptz,
+    otp_verified boolean not null default false
+);
+
+create table platforms (
+    platform_id integer primary key,
+    platform_name text not null,
+    is_active boolean not null default true
+);
+
+create table audit_logs (
+    audit_log_id serial primary key,
+    entity text not null,
+    action text not null,
+    record_id text not null default '',
+    record_name text not null default '',
+    api_user_id integer not null default 0,
+    status_code integer not null,
+    created_date timestamptz not null default now()
+);

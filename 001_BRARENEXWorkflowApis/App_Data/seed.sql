@@ -1,0 +1,15 @@
+-- The rows the panel starts with. The first administrator signs in as admin / Admin@123.
+
+insert into roles (role_id, role_name, flag) values
+    (1, 'Administrator', 'admin'),
+    (2, 'AccountManager', 'admin'),
+    (3, 'Reseller', 'client'),
+    (4, 'Customer', 'client'),
+    (5, 'Collaborator', 'client');
+
+insert into users (user_name, email, password_hash, first_name, last_name, role_id) values
+    ('admin', 'admin@localhost', 'e86f78a8a3caf0b60d8e74e5942aa6d86dc150cd3c03338aef25b7d2d7e3acc7', 'Panel', 'Administrator', 1);
+
+insert into platforms (platform_id, platform_name) values
+    (1, 'Windows'),
+    (2, 'Linux');

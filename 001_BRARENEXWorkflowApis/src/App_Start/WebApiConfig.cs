@@ -1,0 +1,34 @@
+namespace BRARENEX.Workflow.Apis
+{
+    using System.Reflection;
+    using System.Web.Http;
+    using Autofac;
+    using Autofac.Integration.WebApi;
+    using Dapper;
+
+    /// <summary>
+    /// Web API configuration: attribute routes, the Autofac container and the dependency resolver.
+    /// </summary>
+    public static class WebApiConfig
+    {
+        /// <summary>
+        /// Maps the attribute routes and resolves controllers and transactions from the container.
+        /// </summary>
+        /// <param name="config">The configuration to fill.</param>
+        public static void Register(HttpConfiguration config)
+        {
+            config.MapHttpAttributeRoutes();
+
+            DefaultTypeMap.MatchNamesWithUnderscores = true;
+
+            var assembly = Assembly.GetExecutingAssembly();
+            var builder = new ContainerBuilder();
+            builder.RegisterApiControllers(assembly);
+            builder.RegisterAssemblyTypes(assembly)
+                .Where(t => t.Namespace == "BRARENEX.Workflow.Apis.Transactions" && t.Name.EndsWith("Transaction") && !t.IsAbstract)
+                .AsImplementedInterfaces()
+                .InstancePerLifetimeScope();
+            config.DependencyResolver = new AutofacWebApiDependencyResolver(builder.Build());
+        }
+    }
+}

@@ -1,0 +1,52 @@
+namespace BRARENEX.Workflow.Apis.Controllers
+{
+    using System.Net;
+    using System.Net.Http;
+    using System.Web.Http;
+    using BRARENEX.Workflow.Apis.Models.User;
+
+    /// <summary>
+    /// Base of every API controller: the caller context that ValidateRights fills, and the common responses.
+    /// </summary>
+    public abstract class BaseController : ApiController
+    {
+        #region Caller context
+
+        /// <summary>
+        /// The signed-in caller, or null on an anonymous request without a valid token.
+        /// </summary>
+        public UserDetailDto UserDetail { get; set; }
+
+        #endregion
+
+        #region Responses
+
+        /// <summary>
+        /// A response with the status and no body.
+        /// </summary>
+        protected HttpResponseMessage HandleResposne(HttpStatusCode statusCode)
+        {
+            return Request.CreateResponse(statusCode);
+        }
+
+        /// <summary>
+        /// A response with the status and the value as its body.
+        /// </summary>
+        protected HttpResponseMessage HandleResposne(HttpStatusCode statusCode, object value)
+        {
+            return Request.CreateResponse(statusCode, value);
+        }
+
+        /// <summary>
+        /// A 404 response, with the message when one is given.
+        /// </summary>
+        protected HttpResponseMessage HandleNotFoundResponse(string message = null)
+        {
+            return message == null
+                ? Request.CreateResponse(HttpStatusCode.NotFound)
+                : Request.CreateErrorResponse(HttpStatusCode.NotFound, message);
+        }
+
+        #endregion
+    }
+}

@@ -1,0 +1,22 @@
+namespace BRARENEX.Workflow.Apis.Models.User
+{
+    /// <summary>
+    /// A panel user as the caller context and the user transactions carry it.
+    /// </summary>
+    public class UserDetailDto
+    {
+        public int UserId { get; set; }
+
+        public string UserName { get; set; }
+
+        public string Email { get; set; }
+
+        public int RoleId { get; set; }
+
+        public int OrgId { get; set; }
+
+        public int StatusId { get; set; }
+
+        public bool IsDefaulter { get; set; }
+    }
+}

@@ -1,0 +1,41 @@
+namespace BRARENEX.Workflow.Apis.Transactions
+{
+    using BRARENEX.Workflow.Apis.Models.Shared;
+    using BRARENEX.Workflow.Apis.Transactions.Interfaces;
+
+    /// <summary>
+    /// Audit entries over the audit_logs table.
+    /// </summary>
+    public class AuditLogTransaction : ServicesBaseTransaction, IAuditLogTransaction
+    {
+        private const string Columns = "audit_log_id, entity, action, record_id, record_name, api_user_id, status_code, created_date";
+
+        /// <inheritdoc />
+        public StatusDto AddAuditLog(AuditLogDto audit)
+        {
+            Db.Execute(
+                "insert into audit_logs (entity, action, record_id, record_name, api_user_id, status_code, created_date) values (@Entity, @Action, @RecordId, @RecordName, @ApiUserId, @StatusCode, now())",
+                audit);
+            return new StatusDto { Status = "Success", StatusCode = "200" };
+        }
+
+        /// <inheritdoc />
+        public AuditsDto GetAllAuditLogs(AuditLogSearchDto audit)
+        {
+            const string Filter = " from audit_logs where (@Entity is null or entity = @Entity) and (@ApiUserId is null or api_user_id = @ApiUserId)";
+            return new AuditsDto
+            {
+                AuditLogs = Db.Query<AuditLogDto>(
+                    "select " + Columns + Filter + " order by audit_log_id desc limit @PageSize offset @Offset",
+                    new { audit.Entity, audit.ApiUserId, audit.PageSize, Offset = (audit.CurrentPage - 1) * audit.PageSize }),
+                TotalCount = Db.ExecuteScalar<int>("select count(*)" + Filter, new { audit.Entity, audit.ApiUserId })
+            };
+        }
+
+        /// <inheritdoc />
+        public AuditLogDto GetAuditLogDetail(int auditLogId)
+        {
+            return Db.QueryFirstOrDefault<AuditLogDto>("select " + Columns + " from audit_logs where audit_log_id = @auditLogId", new { auditLogId });
+        }
+    }
+}
