@@ -21,7 +21,7 @@ namespace BRARENEX.Tests
         public const string AdminPassword = "Admin@123";
 
         private const string Server = "Host=127.0.0.1;Port=5432;Username=brarenex;Password=brarenex;Pooling=false";
-        private const string DatabaseName = "brarenex_tests";
+        private static readonly string DatabaseName = Environment.GetEnvironmentVariable("BRARENEX_TEST_DB") ?? "brarenex_tests";
 
         public ApiFixture()
         {

@@ -17,6 +17,11 @@ namespace BRARENEX.Workflow.Apis.Controllers
         /// </summary>
         public UserDetailDto UserDetail { get; set; }
 
+        /// <summary>
+        /// The caller's user id (0 when anonymous): the owner, creator or modifier that the actions pass on.
+        /// </summary>
+        public int ConditionalApiUserId => UserDetail?.UserId ?? 0;
+
         #endregion
 
         #region Responses

@@ -1,0 +1,9 @@
+namespace BRARENEX.Provisioning.BIL.Transactions.Interfaces
+{
+    /// <summary>
+    /// The billing services transaction.
+    /// </summary>
+    public interface IBillingServicesTransaction
+    {
+    }
+}

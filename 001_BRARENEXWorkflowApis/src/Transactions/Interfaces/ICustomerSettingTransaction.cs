@@ -1,0 +1,9 @@
+namespace BRARENEX.Workflow.Apis.Transactions.Interfaces
+{
+    /// <summary>
+    /// The customer setting transaction.
+    /// </summary>
+    public interface ICustomerSettingTransaction
+    {
+    }
+}
