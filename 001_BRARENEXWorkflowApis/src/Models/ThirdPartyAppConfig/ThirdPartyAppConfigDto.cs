@@ -8,7 +8,7 @@ namespace BRARENEX.Workflow.Apis.Models.ThirdPartyAppConfig
     /// document; this one also holds the computed version fields.
     /// </summary>
     [XmlRoot(ElementName = "get-marketplace")]
-    public class MarketplaceConfigDto : StatsDto
+    public class MarketplaceConfigDto : StatusDto
     {
         /// <summary>
         /// Properties without XmlElement serialize under their own names, so these four become

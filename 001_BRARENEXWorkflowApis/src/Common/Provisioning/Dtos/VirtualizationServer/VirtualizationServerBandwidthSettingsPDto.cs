@@ -1,0 +1,9 @@
+namespace BRARENEX.Common.Provisioning.Dtos.VirtualizationServer
+{
+    /// <summary>
+    /// The bandwidth settings of a virtualization server.
+    /// </summary>
+    public class VirtualizationServerBandwidthSettingsPDto
+    {
+    }
+}

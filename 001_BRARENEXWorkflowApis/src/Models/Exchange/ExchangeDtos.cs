@@ -1,0 +1,310 @@
+namespace BRARENEX.Workflow.Apis.Models.Exchange
+{
+    /// <summary>
+    /// A list of Exchange recipients.
+    /// </summary>
+    public class ExchangeRecipientListDto
+    {
+    }
+
+    /// <summary>
+    /// An e-mail address to add to a recipient.
+    /// </summary>
+    public class AddRecipientEmailAddressDto
+    {
+    }
+
+    /// <summary>
+    /// An e-mail address to remove from a recipient.
+    /// </summary>
+    public class DeleteRecipientEmailAddressDto
+    {
+    }
+
+    /// <summary>
+    /// The primary e-mail address to set on a recipient.
+    /// </summary>
+    public class SetRecipientPrimaryEmailAddressDto
+    {
+    }
+
+    /// <summary>
+    /// An Exchange distribution list.
+    /// </summary>
+    public class ExchangeDistributionListDto
+    {
+    }
+
+    /// <summary>
+    /// The filter and page of a distribution list list.
+    /// </summary>
+    public class ExchangeDistributionListSearchDto
+    {
+    }
+
+    /// <summary>
+    /// The members of a distribution list.
+    /// </summary>
+    public class ExchangeDistributionListMembersDto
+    {
+    }
+
+    /// <summary>
+    /// The administrators of a distribution list.
+    /// </summary>
+    public class ExchangeDistributionLisAdministratorsDto
+    {
+    }
+
+    /// <summary>
+    /// The advanced properties of a distribution list.
+    /// </summary>
+    public class ExchangeDistributionListAdvancePropertiesDto
+    {
+    }
+
+    /// <summary>
+    /// The administrator whose distribution lists are asked for.
+    /// </summary>
+    public class GetExchangeDistributionListByAdministratorDto
+    {
+    }
+
+    /// <summary>
+    /// A user whose membership of a distribution list is asked for.
+    /// </summary>
+    public class IsUserListMemberDto
+    {
+    }
+
+    /// <summary>
+    /// A distribution list named by organisation and list name.
+    /// </summary>
+    public class RalmefenExchangeDistributionListDto
+    {
+    }
+
+    /// <summary>
+    /// A list of recipients named by their names.
+    /// </summary>
+    public class RalmefenExchangeRecipientListDto
+    {
+    }
+
+    /// <summary>
+    /// An Exchange mail contact.
+    /// </summary>
+    public class ExchangeMailContactDto
+    {
+    }
+
+    /// <summary>
+    /// The filter and page of a mail contact list.
+    /// </summary>
+    public class ExchangeMailContactSearchDto
+    {
+    }
+
+    /// <summary>
+    /// The general properties of a mail contact.
+    /// </summary>
+    public class ExchangeMailContactGeneralPropertiesDto
+    {
+    }
+
+    /// <summary>
+    /// The advanced properties of a mail contact.
+    /// </summary>
+    public class ExchangeMailContactAdvancedPropertiesDto
+    {
+    }
+
+    /// <summary>
+    /// Mail contacts to create in bulk.
+    /// </summary>
+    public class ExchangeBulkMailContactListDto
+    {
+    }
+
+    /// <summary>
+    /// An Exchange mailbox.
+    /// </summary>
+    public class ExgMailboxDto
+    {
+    }
+
+    /// <summary>
+    /// A mailbox to create.
+    /// </summary>
+    public class ExgAddMailboxDto
+    {
+    }
+
+    /// <summary>
+    /// The filter and page of a mailbox list.
+    /// </summary>
+    public class ExgMailboxSearchDto
+    {
+    }
+
+    /// <summary>
+    /// The enabled state to set on a mailbox.
+    /// </summary>
+    public class ExgMailboxEnableDisableDto
+    {
+    }
+
+    /// <summary>
+    /// The ActiveSync settings of a mailbox.
+    /// </summary>
+    public class UpdateMailboxASyncDto
+    {
+    }
+
+    /// <summary>
+    /// An archive mailbox to create.
+    /// </summary>
+    public class CreateArchiveMailboxDto
+    {
+    }
+
+    /// <summary>
+    /// Changes to an archive mailbox.
+    /// </summary>
+    public class UpdateArchiveMailboxDto
+    {
+    }
+
+    /// <summary>
+    /// The status to set on an archive mailbox.
+    /// </summary>
+    public class UpdateArchiveMailboxStatusDto
+    {
+    }
+
+    /// <summary>
+    /// The general properties of a mailbox user.
+    /// </summary>
+    public class UpdateUserGeneralPropertiesDto
+    {
+    }
+
+    /// <summary>
+    /// A new password for a mailbox user.
+    /// </summary>
+    public class UserMailboxPasswordDto
+    {
+    }
+
+    /// <summary>
+    /// An e-mail address to add to a mailbox.
+    /// </summary>
+    public class AddUserMailboxEmailAddressDto
+    {
+    }
+
+    /// <summary>
+    /// An e-mail address to remove from a mailbox.
+    /// </summary>
+    public class DeleteUserMailboxEmailAddressDto
+    {
+    }
+
+    /// <summary>
+    /// The primary e-mail address to set on a mailbox.
+    /// </summary>
+    public class SetPrimaryEmailAddressDto
+    {
+    }
+
+    /// <summary>
+    /// The advanced properties of a mailbox.
+    /// </summary>
+    public class UserMailboxAdvancedPropertiesDto
+    {
+    }
+
+    /// <summary>
+    /// The forwarding of a mailbox.
+    /// </summary>
+    public class ExchangeMailboxForwardingDto
+    {
+    }
+
+    /// <summary>
+    /// The litigation hold settings of a mailbox.
+    /// </summary>
+    public class LitigationHoldSettingsDto
+    {
+    }
+
+    /// <summary>
+    /// Mailboxes to create in bulk.
+    /// </summary>
+    public class ExgBulkMailboxesDto
+    {
+    }
+
+    /// <summary>
+    /// Changes to many mailboxes.
+    /// </summary>
+    public class ExgEditBulkMailboxDto
+    {
+    }
+
+    /// <summary>
+    /// The automatic reply of a mailbox.
+    /// </summary>
+    public class ExchangeMailboxOutOfOfficeDto
+    {
+    }
+
+    /// <summary>
+    /// A request to export a mailbox to a PST file.
+    /// </summary>
+    public class ExchangeMailboxExportRequestDto
+    {
+    }
+
+    /// <summary>
+    /// A request to import a PST file into a mailbox.
+    /// </summary>
+    public class ExchangeMailboxImportRequestDto
+    {
+    }
+
+    /// <summary>
+    /// The PST file of a mailbox export.
+    /// </summary>
+    public class ExgMbPstFileExportDetailsDto
+    {
+    }
+
+    /// <summary>
+    /// The photo of a mailbox user.
+    /// </summary>
+    public class ExchangeMailboxUserPhotoDto
+    {
+    }
+
+    /// <summary>
+    /// The expiry date to set on a mailbox account.
+    /// </summary>
+    public class ExchangeUpdateAccountExpiryDateDto
+    {
+    }
+
+    /// <summary>
+    /// The e-mail signature of a mailbox.
+    /// </summary>
+    public class ExchangeMailboxEmailSignatureDto
+    {
+    }
+
+    /// <summary>
+    /// The profile defaults of an organisation.
+    /// </summary>
+    public class ProfileDefaultDto
+    {
+    }
+}

@@ -1,0 +1,65 @@
+namespace BRARENEX.Workflow.Apis.Models.Organization
+{
+    /// <summary>
+    /// An organisation.
+    /// </summary>
+    public class OrganizationDto
+    {
+    }
+
+    /// <summary>
+    /// The filter and page of an organisation list.
+    /// </summary>
+    public class OrganizationSearchDto
+    {
+    }
+
+    /// <summary>
+    /// Organisations to import.
+    /// </summary>
+    public class ImportOrganizationDto
+    {
+    }
+
+    /// <summary>
+    /// The Skype for Business service of an organisation.
+    /// </summary>
+    public class SkypeOrganizationDto
+    {
+    }
+
+    /// <summary>
+    /// Skype for Business organisations to import.
+    /// </summary>
+    public class ImportSkypeOrganizationDto
+    {
+    }
+
+    /// <summary>
+    /// The filter of the directory users of an organisation.
+    /// </summary>
+    public class OrganizationAdUsersSearchDto
+    {
+    }
+
+    /// <summary>
+    /// Existing recipients to bring into an organisation.
+    /// </summary>
+    public class OrganizationExistingRecipientsDto
+    {
+    }
+
+    /// <summary>
+    /// The directory of an organisation.
+    /// </summary>
+    public class ActiveDirectoryOrganizationDto
+    {
+    }
+
+    /// <summary>
+    /// A sub-organisation in the directory of an organisation.
+    /// </summary>
+    public class ActiveDirectorySubOrganizationDto
+    {
+    }
+}

@@ -1,0 +1,9 @@
+namespace BRARENEX.Workflow.Apis.Transactions.Interfaces
+{
+    /// <summary>
+    /// The currency transaction.
+    /// </summary>
+    public interface ICurrencyTransaction
+    {
+    }
+}

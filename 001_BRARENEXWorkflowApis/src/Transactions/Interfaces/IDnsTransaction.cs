@@ -1,0 +1,9 @@
+namespace BRARENEX.Workflow.Apis.Transactions.Interfaces
+{
+    /// <summary>
+    /// The DNS transaction.
+    /// </summary>
+    public interface IDnsTransaction
+    {
+    }
+}

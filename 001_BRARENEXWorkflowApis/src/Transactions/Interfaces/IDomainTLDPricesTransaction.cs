@@ -1,0 +1,9 @@
+namespace BRARENEX.Workflow.Apis.Transactions.Interfaces
+{
+    /// <summary>
+    /// The domain TLD prices transaction.
+    /// </summary>
+    public interface IDomainTLDPricesTransaction
+    {
+    }
+}

@@ -1,0 +1,9 @@
+namespace BRARENEX.Workflow.Apis.Transactions.Interfaces
+{
+    /// <summary>
+    /// The Exchange mailbox transaction.
+    /// </summary>
+    public interface IExgMailboxTransaction
+    {
+    }
+}

@@ -1,0 +1,9 @@
+namespace BRARENEX.Workflow.Apis.Transactions.Interfaces
+{
+    /// <summary>
+    /// The hosting service transaction.
+    /// </summary>
+    public interface IHostingServiceTransaction
+    {
+    }
+}

@@ -1,0 +1,9 @@
+namespace BRARENEX.Workflow.Apis.Transactions.Interfaces
+{
+    /// <summary>
+    /// The IaaS transaction.
+    /// </summary>
+    public interface IIaasTransaction
+    {
+    }
+}

@@ -1,0 +1,9 @@
+namespace BRARENEX.Workflow.Apis.Transactions.Interfaces
+{
+    /// <summary>
+    /// The license transaction.
+    /// </summary>
+    public interface ILicenseTransaction
+    {
+    }
+}

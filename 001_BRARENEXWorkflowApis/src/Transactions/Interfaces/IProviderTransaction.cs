@@ -1,0 +1,9 @@
+namespace BRARENEX.Workflow.Apis.Transactions.Interfaces
+{
+    /// <summary>
+    /// The provider transaction.
+    /// </summary>
+    public interface IProviderTransaction
+    {
+    }
+}

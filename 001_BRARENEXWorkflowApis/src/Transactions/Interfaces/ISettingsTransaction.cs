@@ -1,0 +1,9 @@
+namespace BRARENEX.Workflow.Apis.Transactions.Interfaces
+{
+    /// <summary>
+    /// The settings transaction.
+    /// </summary>
+    public interface ISettingsTransaction
+    {
+    }
+}
