@@ -2,23 +2,14 @@ using System.Net.Http;
 using System.Web.Http;
 using System.Web.Http.Description;
 using BRARENEX.Workflow.Apis.Attributes.Filters;
-using BRARENEX.Workflow.Apis.Models.Base;
 using BRARENEX.Workflow.Apis.Models.ActiveDirectory;
 using BRARENEX.Workflow.Apis.Transactions;
 using BRARENEX.Workflow.Apis.Transactions.Interfaces;
 
-using BRARENEX.Workflow.Apis.Models.Servers;
-using BRARENEX.Workflow.Apis.Models.ServerResourcesReport;
-using BRARENEX.Workflow.Apis.Models.ServerReport;
-using BRARENEX.Workflow.Apis.Models.Subscription;
 using BRARENEX.Workflow.Apis.Models.Organization;
 
 using BRARENEX.Workflow.Apis.Models.ServerRoles;
-using BRARENEX.Workflow.Apis.Models.Licensing;
-using BRARENEX.Workflow.Apis.Extensions;
 using BRARENEX.Common.Provisioning.Dtos;
-using BRARENEX.Provisioning.Endpoints.Mappers;
-using BRARENEX.Common.Helpers.EncryptionManagers;
 using System.Web;
 using Microsoft.VisualBasic;
 using BRARENEX.Common.Provisioning;

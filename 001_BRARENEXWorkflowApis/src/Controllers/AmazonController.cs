@@ -7,8 +7,6 @@ using BRARENEX.Workflow.Apis.Attributes.Filters;
 using BRARENEX.Workflow.Apis.Models;
 using BRARENEX.Workflow.Apis.Models.Amazon;
 using BRARENEX.Workflow.Apis.Transactions.Interfaces;
-using BRARENEX.Workflow.Common.Constants;
-using Microsoft.Ajax.Utilities;
 using System.Net.Http.Headers;
 
 namespace BRARENEX.Workflow.Apis.Controllers

@@ -33,7 +33,7 @@ namespace BRARENEX.Workflow.Apis.Controllers
         /// Two routes reach this action; the "~" route answers outside the "applications" prefix,
         /// and both reject a websiteId below 1.
         /// </summary>
-        [Route("~websites/{websiteId:int:min(1)}/sitepro")]
+        [Route("~/websites/{websiteId:int:min(1)}/sitepro")]
         [Route("sitepro/{websiteId:int:min(1)}")]
         [HttpGet]
         public HttpResponseMessage Sitepro(int websiteId)

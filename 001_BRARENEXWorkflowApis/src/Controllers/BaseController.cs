@@ -4,6 +4,7 @@ namespace BRARENEX.Workflow.Apis.Controllers
     using System.Net.Http;
     using System.Web.Http;
     using BRARENEX.Workflow.Apis.Models.User;
+    using BRARENEX.Workflow.Apis.Transactions.Interfaces;
 
     /// <summary>
     /// Base of every API controller: the caller context that ValidateRights fills, and the common responses.
@@ -50,6 +51,24 @@ namespace BRARENEX.Workflow.Apis.Controllers
             return message == null
                 ? Request.CreateResponse(HttpStatusCode.NotFound)
                 : Request.CreateErrorResponse(HttpStatusCode.NotFound, message);
+        }
+
+        #endregion
+
+        #region Constructors
+
+        /// <summary>
+        /// The base of a controller that hands nothing over.
+        /// </summary>
+        protected BaseController()
+        {
+        }
+
+        /// <summary>
+        /// The base of DomainRegistrationController, which hands over its registration and permission transactions.
+        /// </summary>
+        protected BaseController(IDomainRegistrationTransaction domainRegistrationTransaction, IUserPermissionsTransaction userPermTransaction)
+        {
         }
 
         #endregion

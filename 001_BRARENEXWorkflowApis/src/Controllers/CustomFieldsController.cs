@@ -4,7 +4,6 @@ using BRARENEX.Common.Constants;
 using BRARENEX.Workflow.Apis.Attributes.Filters;
 using BRARENEX.Workflow.Apis.Models;
 using BRARENEX.Workflow.Apis.Models.CustomField;
-using BRARENEX.Workflow.Apis.Models.UserPermission;
 using BRARENEX.Workflow.Apis.Transactions.Interfaces;
 using BRARENEX.Workflow.Apis.Models.User;
 

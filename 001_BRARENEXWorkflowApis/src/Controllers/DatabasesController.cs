@@ -1,12 +1,8 @@
 using System.Net.Http;
 using System.Web.Http;
 using BRARENEX.Workflow.Apis.Attributes.Filters;
-using BRARENEX.Workflow.Apis.Constants.Api;
 using BRARENEX.Workflow.Apis.Models.Databases;
 using BRARENEX.Workflow.Apis.Transactions.Interfaces;
-using BRARENEX.Workflow.Apis.Transactions.Resolvers;
-using BRARENEX.Workflow.Amazon;
-using BRARENEX.Workflow.Apis.Models.Providers;
 
 namespace BRARENEX.Workflow.Apis.Controllers
 {

@@ -1,21 +1,15 @@
 using System.Collections.Generic;
 using System.Net.Http;
 using System.Web.Http;
-using BRARENEX.DAL.Interfaces.Constants;
 using BRARENEX.Workflow.Apis.Attributes.Filters;
-using BRARENEX.Workflow.Apis.DataAccess.Models;
 using BRARENEX.Workflow.Apis.Models.DomainRegistration;
 using BRARENEX.Workflow.Apis.Models.DomainRegistrants;
 using BRARENEX.Workflow.Apis.Transactions.Interfaces;
 using System.Net;
 using System.Linq;
 using BRARENEX.Common.Helpers;
-using BRARENEX.Workflow.Apis.Authorization;
-using BRARENEX.Workflow.Apis.Authorization.Attributes;
-using BRARENEX.Workflow.Apis.Authorization.Enum;
 using BRARENEX.Workflow.Apis.Models.DomainTLDs;
 using BRARENEX.Workflow.Apis.Transactions;
-using BRARENEX.Workflow.Apis.Transactions.Exceptions;
 
 namespace BRARENEX.Workflow.Apis.Controllers
 {

@@ -6,12 +6,8 @@ using BRARENEX.Common.Logging;
 using BRARENEX.Workflow.Apis.Attributes.Filters;
 using BRARENEX.Workflow.Apis.Models;
 using BRARENEX.Workflow.Apis.Transactions.Interfaces;
-using BRARENEX.Workflow.Common.Constants;
-using BRARENEX.Workflow.Core.Domain;
-using Microsoft.Ajax.Utilities;
 using System.Net.Http.Headers;
 using System.Web;
-using BRARENEX.Workflow.Services.Services;
 using BRARENEX.Workflow.Apis.Models.DomainTLDs;
 
 namespace BRARENEX.Workflow.Apis.Controllers

@@ -2,7 +2,6 @@ using BRARENEX.Workflow.Apis.Attributes.Filters;
 using BRARENEX.Workflow.Apis.Models.Exchange;
 using BRARENEX.Workflow.Apis.Models.ExchangeServer;
 using BRARENEX.Workflow.Apis.Models.QueuedOperation;
-using BRARENEX.Workflow.Apis.Models.ServerResourcesReport;
 using BRARENEX.Workflow.Apis.Models.ServerRoles;
 using BRARENEX.Workflow.Apis.Models.Shared;
 using BRARENEX.Workflow.Apis.Transactions.Interfaces;

@@ -1,6 +1,5 @@
 using System.Web.Http;
 using System.Net.Http;
-using BRARENEX.Workflow.Apis.Constants;
 using BRARENEX.Workflow.Apis.Models.Iaas;
 using BRARENEX.Workflow.Apis.Attributes.Filters;
 using BRARENEX.Workflow.Apis.Common.Helpers;

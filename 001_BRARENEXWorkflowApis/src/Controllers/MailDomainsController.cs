@@ -1,11 +1,8 @@
 using Autofac.Integration.WebApi;
 using BRARENEX.Workflow.Apis.Attributes.Filters;
-using BRARENEX.Workflow.Apis.Controllers.Base;
 using BRARENEX.Workflow.Apis.Models;
-using BRARENEX.Workflow.Apis.Models.Customers;
 using BRARENEX.Workflow.Apis.Models.MailDomain;
 using BRARENEX.Workflow.Apis.Models.ServerRoles;
-using BRARENEX.Workflow.Apis.Respository;
 using BRARENEX.Workflow.Apis.Transactions.Interfaces;
 using System.Net.Http;
 using System.Web.Http;

@@ -5,7 +5,6 @@ using BRARENEX.Workflow.Apis.Models.Notification;
 using BRARENEX.Workflow.Apis.Transactions.Interfaces;
 using System.Net.Http;
 using System.Web.Http;
-using BRARENEX.Workflow.Apis.Models.UserPermission;
 
 namespace BRARENEX.Workflow.Apis.Controllers
 {

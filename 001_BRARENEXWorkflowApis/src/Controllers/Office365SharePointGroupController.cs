@@ -3,7 +3,6 @@ using System.Web.Http;
 using System.Web.Http.Description;
 using BRARENEX.Common.Constants;
 using BRARENEX.Workflow.Apis.Attributes.Filters;
-using BRARENEX.Workflow.Apis.Models.Common;
 using BRARENEX.Workflow.Apis.Models.Office365;
 using BRARENEX.Workflow.Apis.Models.SharePoint;
 using BRARENEX.Workflow.Apis.Transactions.Interfaces;

@@ -2,16 +2,11 @@ namespace BRARENEX.Workflow.Apis.Controllers
 {
     using System.Net.Http;
     using System.Web.Http;
-    using Common.Constants;
-    using Common.Constants.Permissions;
     using BRARENEX.Common.Constants;
     using BRARENEX.Common.Helpers;
     using BRARENEX.Workflow.Apis.Attributes.Filters;
-    using Models.DataSet;
-    using Models.ExchangeServices;
     using Models.Exchange;
     using Models.Organization;
-    using Models.ServerResourcesReport;
     using Models.Shared;
     using Models.SharePoint;
     using Transactions.Interfaces;

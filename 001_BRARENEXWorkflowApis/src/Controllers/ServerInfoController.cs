@@ -3,7 +3,6 @@ using System.Web.Http;
 using AutoMapper;
 using BRARENEX.Common.Logging;
 using BRARENEX.Workflow.Apis.Attributes.Filters;
-using BRARENEX.Workflow.Apis.Models.Base;
 using BRARENEX.Workflow.Apis.Models.ServerInfo;
 using BRARENEX.Workflow.Apis.Transactions.Interfaces;
 
