@@ -48,3 +48,22 @@ create table audit_logs (
     status_code integer not null,
     created_date timestamptz not null default now()
 );
+
+-- Servers, customer settings, the MAC-address pool and the domain registrar modules (issue 4: jobs 9-11).
+
+create table servers (
+    server_id serial primary key,
+    server_name text not null unique,
+    platform_id integer not null references platforms (platform_id),
+    user_id integer
+);
+
+create table customer_dedicated_server_settings (
+    user_id integer primary key,
+    reference integer not null default 0,
+    server_id integer not null default 0
+);
+
+create table customer_load_balancer_settings (
+    user_id integer primary key
+);

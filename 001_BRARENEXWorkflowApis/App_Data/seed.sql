@@ -13,3 +13,9 @@ insert into users (user_name, email, password_hash, first_name, last_name, role_
 insert into platforms (platform_id, platform_name) values
     (1, 'Windows'),
     (2, 'Linux');
+
+-- Dedicated servers not yet given to a customer.
+insert into servers (server_name, platform_id) values
+    ('win-dedicated-01', 1),
+    ('win-dedicated-02', 1),
+    ('linux-dedicated-01', 2);

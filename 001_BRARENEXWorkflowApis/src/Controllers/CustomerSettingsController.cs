@@ -25,10 +25,12 @@ namespace BRARENEX.Workflow.Apis.Controllers
         /// </summary>
         /// <param name="customerSettingTransaction">Customer Setting Transaction.</param>
         /// <param name="userPermTransaction">User permissions transaction.</param>
-        public CustomerSettingsController(ICustomerSettingTransaction customerSettingTransaction, IUserPermissionsTransaction userPermTransaction)
+        /// <param name="serversTransaction">Servers transaction.</param>
+        public CustomerSettingsController(ICustomerSettingTransaction customerSettingTransaction, IUserPermissionsTransaction userPermTransaction, IServersTransaction serversTransaction)
         {
             this.customerSettingTransaction = customerSettingTransaction;
             this.userPermissionsTransaction = userPermTransaction;
+            this.serverTransaction = serversTransaction;
         }
 
         /// <summary>
@@ -84,7 +86,7 @@ namespace BRARENEX.Workflow.Apis.Controllers
         [HttpGet]
         public HttpResponseMessage GetDedicatedServerSettingsByServer(int serverId)
         {
-            var result = this.customerSettingTransaction.GetDedicatedServerSetting(serverId);
+            var result = this.customerSettingTransaction.GetDedicatedServerSettingByServer(serverId);
             if (result == null || result.UserId != this.ConditionalApiUserId)
             {
                 return this.HandleNotFoundResponse("No Dedicated Server Settings found for the user id" + serverId);
