@@ -67,3 +67,8 @@ create table customer_dedicated_server_settings (
 create table customer_load_balancer_settings (
     user_id integer primary key
 );
+
+create table mac_addresses (
+    mac_address_id serial primary key,
+    mac_address text not null unique
+);

@@ -53,5 +53,19 @@ namespace BRARENEX.Workflow.Apis.Controllers
         }
 
         #endregion
+
+        #region Caller under other names
+
+        /// <summary>
+        /// The caller's details (UserDetail); their ApiUserId is the caller's user id.
+        /// </summary>
+        public UserDetailDto UserDetails => UserDetail;
+
+        /// <summary>
+        /// The caller as a principal (login name as the identity, and user id), or null on an anonymous request.
+        /// </summary>
+        public ApiUserPrincipal ApiUser => UserDetail == null ? null : new ApiUserPrincipal(UserDetail);
+
+        #endregion
     }
 }

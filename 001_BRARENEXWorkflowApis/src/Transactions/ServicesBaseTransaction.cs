@@ -5,6 +5,8 @@ namespace BRARENEX.Workflow.Apis.Transactions
     using System.IO;
     using System.Net.Mail;
     using BRARENEX.DAL;
+    using BRARENEX.Workflow.Apis.Models.Shared;
+    using Dapper;
 
     /// <summary>
     /// Base of the transactions: the database and the outgoing mail.
@@ -28,6 +30,21 @@ namespace BRARENEX.Workflow.Apis.Transactions
             {
                 client.Send(message);
             }
+        }
+
+        /// <summary>
+        /// One page of a listing: the rows of "select columns fromWhere order by orderBy" on the page asked for, and the count of all rows.
+        /// </summary>
+        protected PagedListDto<T> QueryPage<T>(string columns, string fromWhere, string orderBy, PaginationDto page, object param = null)
+        {
+            var parameters = new DynamicParameters(param);
+            parameters.Add("PageSize", Math.Max(page.PageSize, 0));
+            parameters.Add("Offset", Math.Max(page.CurrentPage - 1, 0) * Math.Max(page.PageSize, 0));
+            return new PagedListDto<T>
+            {
+                Items = Db.Query<T>("select " + columns + " " + fromWhere + " order by " + orderBy + " limit @PageSize offset @Offset", parameters),
+                TotalRecords = Db.ExecuteScalar<int>("select count(*) " + fromWhere, parameters)
+            };
         }
     }
 }

@@ -7,6 +7,11 @@ namespace BRARENEX.Workflow.Apis.Models.User
     {
         public int UserId { get; set; }
 
+        /// <summary>
+        /// The user id, as the caller context names it.
+        /// </summary>
+        public int ApiUserId => UserId;
+
         public string UserName { get; set; }
 
         public string Email { get; set; }
