@@ -72,3 +72,24 @@ create table mac_addresses (
     mac_address_id serial primary key,
     mac_address text not null unique
 );
+
+create table domain_registrants (
+    domain_registrant_id serial primary key,
+    registrant_name text not null unique,
+    user_id integer not null,
+    is_enabled boolean not null default true
+);
+
+create table domain_registrant_configurations (
+    domain_registrant_id integer not null references domain_registrants (domain_registrant_id) on delete cascade,
+    variable_name text not null,
+    variable_value text,
+    primary key (domain_registrant_id, variable_name)
+);
+
+create table domain_registrant_privacies (
+    registrant_privacy_id serial primary key,
+    domain_registrant_id integer not null references domain_registrants (domain_registrant_id) on delete cascade,
+    privacy_name text not null,
+    is_selected boolean not null default false
+);

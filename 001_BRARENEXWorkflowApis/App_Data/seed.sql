@@ -19,3 +19,13 @@ insert into servers (server_name, platform_id) values
     ('win-dedicated-01', 1),
     ('win-dedicated-02', 1),
     ('linux-dedicated-01', 2);
+
+-- The domain registrar modules (owned by the administrator) with their WHOIS privacy options.
+insert into domain_registrants (registrant_name, user_id) values
+    ('Gandi', 1),
+    ('ZARegistry', 1);
+
+insert into domain_registrant_privacies (domain_registrant_id, privacy_name, is_selected)
+    select r.domain_registrant_id, p.privacy_name, p.is_selected
+    from domain_registrants r cross join (values ('None', true), ('WHOIS privacy', false)) as p (privacy_name, is_selected)
+    order by r.domain_registrant_id, p.privacy_name;

@@ -95,7 +95,7 @@ namespace BRARENEX.Workflow.Apis.Controllers
         /// Updates the Domain Registrant
         /// </summary>
         /// <param name="registrantId">Registrant Id of Registrant that is to be updated</param>
-        [Audit("DomainRegistrants", "UpdateDomainRegistrant", null)]
+        [Audit("DomainRegistrants", "UpdateDomainRegistrant", "registrantId")]
         [Route("{registrantId:int:min(1)}")]
         [ValidateModel]
         [HttpPut]
