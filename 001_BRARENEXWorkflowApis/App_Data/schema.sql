@@ -48,3 +48,48 @@ create table audit_logs (
     status_code integer not null,
     created_date timestamptz not null default now()
 );
+
+-- Servers, customer settings, the MAC-address pool and the domain registrar modules (issue 4: jobs 9-11).
+
+create table servers (
+    server_id serial primary key,
+    server_name text not null unique,
+    platform_id integer not null references platforms (platform_id),
+    user_id integer
+);
+
+create table customer_dedicated_server_settings (
+    user_id integer primary key,
+    reference integer not null default 0,
+    server_id integer not null default 0
+);
+
+create table customer_load_balancer_settings (
+    user_id integer primary key
+);
+
+create table mac_addresses (
+    mac_address_id serial primary key,
+    mac_address text not null unique
+);
+
+create table domain_registrants (
+    domain_registrant_id serial primary key,
+    registrant_name text not null unique,
+    user_id integer not null,
+    is_enabled boolean not null default true
+);
+
+create table domain_registrant_configurations (
+    domain_registrant_id integer not null references domain_registrants (domain_registrant_id) on delete cascade,
+    variable_name text not null,
+    variable_value text,
+    primary key (domain_registrant_id, variable_name)
+);
+
+create table domain_registrant_privacies (
+    registrant_privacy_id serial primary key,
+    domain_registrant_id integer not null references domain_registrants (domain_registrant_id) on delete cascade,
+    privacy_name text not null,
+    is_selected boolean not null default false
+);
