@@ -48,3 +48,158 @@ create table audit_logs (
     status_code integer not null,
     created_date timestamptz not null default now()
 );
+
+-- Panel users: profiles, organisations, tiers, billing profiles and configs, password reset, devices.
+
+create table time_zones (
+    time_zone_id integer primary key,
+    time_zone_name text not null,
+    time_zone_value text not null
+);
+
+create table load_balancers (
+    load_balancer_id integer primary key,
+    default_organization_id integer not null
+);
+
+create table tiers (
+    tier_id integer primary key,
+    tier_name text not null,
+    is_default boolean not null default false
+);
+
+alter table users
+    add column phone text,
+    add column city text,
+    add column notes text,
+    add column is_test_account boolean not null default false,
+    add column is_demo boolean not null default false,
+    add column currency_id integer,
+    add column time_zone_id integer references time_zones (time_zone_id),
+    add column data_center_id integer,
+    add column is_go_portal_user boolean not null default false,
+    add column is_microsoft_user boolean not null default false,
+    add column microsoft_tenent_id text,
+    add column source text,
+    add column external_user_id text,
+    add column dedicated_site boolean not null default false,
+    add column authy_id text,
+    add column is_finance_admin boolean not null default false,
+    add column feature_is_active boolean not null default false,
+    add column partner_id integer,
+    add column subscriber_per_id integer,
+    add column plan_price_level_no integer not null default 0,
+    add column sudoer_whitelist boolean not null default true,
+    add column owner_id integer references users (user_id) on delete set null,
+    add column load_balancer_id integer references load_balancers (load_balancer_id),
+    add column tier_id integer references tiers (tier_id),
+    add column modified_by integer,
+    add column modified_date timestamptz;
+
+-- True when the API user may manage the user: the user itself, its owner, or an administrator (a role flagged 'admin').
+create function can_manage_user(p_user_id integer, p_api_user_id integer) returns boolean language sql stable as $$
+    select exists (select 1 from users where user_id = p_user_id and (user_id = p_api_user_id or owner_id = p_api_user_id))
+        or exists (select 1 from users u join roles r on r.role_id = u.role_id where u.user_id = p_api_user_id and r.flag = 'admin')
+$$;
+
+create table user_roles (
+    user_id integer not null references users (user_id) on delete cascade,
+    role_id integer not null references roles (role_id),
+    primary key (user_id, role_id)
+);
+
+create table organizations (
+    organization_id serial primary key,
+    organization_name text not null,
+    white_label text,
+    lead_user_id integer references users (user_id) on delete set null,
+    created_by integer not null,
+    created_date timestamptz not null default now()
+);
+
+create table organization_users (
+    organization_id integer not null references organizations (organization_id) on delete cascade,
+    user_id integer not null references users (user_id) on delete cascade,
+    comment text,
+    created_by integer not null,
+    created_date timestamptz not null default now(),
+    primary key (organization_id, user_id)
+);
+
+create table user_onboarding (
+    user_id integer primary key references users (user_id) on delete cascade,
+    selected_user_type text not null,
+    acting_user_id integer not null,
+    api_user_id integer not null,
+    created_date timestamptz not null default now()
+);
+
+create table billing_profiles (
+    billing_profile_id serial primary key,
+    user_id integer not null references users (user_id) on delete cascade,
+    name text,
+    address_line1 text,
+    address_line2 text,
+    zip text,
+    city text,
+    country text,
+    billing_type_id integer not null default 0,
+    plan_price numeric not null default 0,
+    no_of_servers integer not null default 0,
+    no_of_databases integer not null default 0,
+    ip_address text,
+    domain text,
+    is_addon boolean not null default false,
+    price_level integer not null default 0,
+    tier_id integer references tiers (tier_id),
+    is_active boolean not null default true,
+    is_default boolean not null default false,
+    created_by integer not null,
+    created_date timestamptz not null default now(),
+    modified_by integer not null,
+    modified_date timestamptz not null default now()
+);
+
+create table billing_profile_counts (
+    user_id integer not null references users (user_id) on delete cascade,
+    resource_type text not null,
+    price_level integer not null,
+    profile_count integer not null,
+    modified_by integer not null,
+    modified_date timestamptz not null default now(),
+    primary key (user_id, resource_type, price_level)
+);
+
+create table billing_configs (
+    billing_config_id serial primary key,
+    user_id integer not null references users (user_id) on delete cascade,
+    billing_product_usage_type integer not null,
+    credit_remaining numeric not null default 0,
+    add_credit_on_total_storage boolean not null default false
+);
+
+create table user_billing_settings (
+    user_id integer primary key references users (user_id) on delete cascade,
+    expiration_setting integer,
+    purchase_limit_setting numeric,
+    billing_cycle_paused boolean not null default false,
+    modified_by integer,
+    modified_date timestamptz
+);
+
+create table confirmation_hashes (
+    uuid text primary key,
+    user_id integer not null unique references users (user_id) on delete cascade,
+    created_date timestamptz not null default now(),
+    attempts_count integer not null default 0,
+    unknown_attempts_count integer not null default 0
+);
+
+create table user_devices (
+    id serial primary key,
+    user_id integer not null references users (user_id) on delete cascade,
+    device_id text not null,
+    is_2fa_on boolean not null default false,
+    created_date timestamptz not null default now(),
+    unique (user_id, device_id)
+);

@@ -13,3 +13,22 @@ insert into users (user_name, email, password_hash, first_name, last_name, role_
 insert into platforms (platform_id, platform_name) values
     (1, 'Windows'),
     (2, 'Linux');
+
+-- Panel users: the client roles the user actions name, time zones, a load balancer, tiers.
+insert into roles (role_id, role_name, flag) values
+    (6, 'FreeMarkOne', 'client'),
+    (7, 'ClientFeaturesManagement', 'client'),
+    (8, 'ClientFinance', 'client');
+
+insert into time_zones (time_zone_id, time_zone_name, time_zone_value) values
+    (1, 'UTC', '+00:00'),
+    (2, 'India Standard Time', '+05:30');
+
+insert into load_balancers (load_balancer_id, default_organization_id) values (1, 1);
+
+insert into tiers (tier_id, tier_name, is_default) values
+    (1, 'Standard', true),
+    (2, 'Premium', false);
+
+update users set load_balancer_id = 1, time_zone_id = 1;
+insert into user_roles (user_id, role_id) select user_id, role_id from users;

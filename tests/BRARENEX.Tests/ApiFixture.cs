@@ -32,6 +32,7 @@ namespace BRARENEX.Tests
             }
 
             DataContext.ConnectionString = Server + ";Database=" + DatabaseName;
+            BRARENEX.Workflow.Apis.Http.WorkFlow.ConnectionString = DataContext.ConnectionString;
             var appData = Path.Combine(FindRoot(), "001_BRARENEXWorkflowApis", "App_Data");
             using (var connection = new NpgsqlConnection(DataContext.ConnectionString))
             {

@@ -53,5 +53,16 @@ namespace BRARENEX.Workflow.Apis.Controllers
         }
 
         #endregion
+
+        #region Users
+
+        /// <summary>
+        /// The users that count as in the MF version outright: the ids in appSettings "PowerAppsIdUserIds" (comma-separated).
+        /// </summary>
+        protected static readonly System.Collections.Generic.List<int> POWERAPPSID_USERIDS = System.Linq.Enumerable.ToList(
+            System.Linq.Enumerable.Select((System.Configuration.ConfigurationManager.AppSettings["PowerAppsIdUserIds"] ?? string.Empty)
+                .Split(new[] { ',' }, System.StringSplitOptions.RemoveEmptyEntries), int.Parse));
+
+        #endregion
     }
 }

@@ -9,11 +9,7 @@ using System.Threading.Tasks;
 using System.Web;
 using System.Web.Http;
 using BRARENEX.Common.Constants;
-using BRARENEX.Common.Enums;
-using BRARENEX.Common.FileTransfer;
 using BRARENEX.Common.Helpers;
-using BRARENEX.Common.Logging;
-using BRARENEX.Common.Types;
 using BRARENEX.Workflow.Apis.Attributes.Filters;
 using BRARENEX.Workflow.Apis.Http;
 using BRARENEX.Workflow.Apis.Models;
@@ -22,16 +18,11 @@ using BRARENEX.Workflow.Apis.Models.BillingService;
 using BRARENEX.Workflow.Apis.Models.User;
 using BRARENEX.Workflow.Apis.Transactions.Interfaces;
 using BRARENEX.Common;
-using BRARENEX.Workflow.Apis.HttpFilters.Helpers;
-using BRARENEX.Workflow.Apis.Models.Queue;
-using ZARegistry;
-using Google.Authenticator;
 using BRARENEX.Provisioning.BIL.Transactions.Interfaces;
 using BRARENEX.Workflow.Apis.Models.TierConfig;
 using BRARENEX.Workflow.Apis.Models.Token;
 using BRARENEX.Workflow.Apis.Models.Features;
 using BRARENEX.Workflow.Apis.Models.OrganizationUsers;
-using BRARENEX.Workflow.Apis.Models.Db;
 
 namespace BRARENEX.Workflow.Apis.Controllers
 {
@@ -41,7 +32,7 @@ namespace BRARENEX.Workflow.Apis.Controllers
     /// </summary>
     [RoutePrefix("panel-users")]
     [ValidateRights]
-    public class UsersController : BaseController
+    public partial class UsersController : BaseController
     {
         private readonly IEmailHelperTransaction _emailHelperTransaction;
         private readonly IUserPermissionsTransaction _userPermTransaction;
@@ -87,7 +78,7 @@ namespace BRARENEX.Workflow.Apis.Controllers
         /// </summary>
         /// <param name="input"></param>
         /// <returns></returns>
-        [HttpPost, Audit("Users", "AddUser", string.Empty, "input.UserName")]
+        [HttpPost, Audit("Users", "AddUser", "", "input.UserName")]
         [ValidateModel]
         [Route("")]
         public HttpResponseMessage AddUser(AddUserDto input)
@@ -105,9 +96,7 @@ namespace BRARENEX.Workflow.Apis.Controllers
                     ErrorCode = (int)HttpStatusCode.BadRequest
                 });
             }
-            // This reads input.Config without a null check, so for an M/N role a request with no
-            // Config fails here instead of getting the error message.
-            if (UserHelper.IsClientFeaturesMangApp(input.RoleId) && (input.Config.SubscriberPerId == null || input.Config.SubscriberPerId == 0))
+            if (UserHelper.IsClientFeaturesMangApp(input.RoleId) && (input.Config?.SubscriberPerId == null || input.Config.SubscriberPerId == 0))
             {
                 return Request.CreateErrorResponse(HttpStatusCode.InternalServerError, new ErrorDetail
                 {
@@ -151,8 +140,8 @@ namespace BRARENEX.Workflow.Apis.Controllers
                     });
                 }
             }
-            // A tier id of 0 is rejected. When Config is null this check is skipped, but the tier
-            // step further down still reads input.Config.
+            // A tier id of 0 is rejected. When Config is null this check is skipped, and the tier
+            // step further down asks for no tier, which gives the default tier.
             if (input.Config != null && input.Config.TierId == 0)
             {
 
@@ -207,6 +196,7 @@ namespace BRARENEX.Workflow.Apis.Controllers
                 // SetUserDefaultTier returns the tier it actually applied through TierIdkey, which
                 // then replaces the requested TierId. The cast throws if TierIdkey comes back
                 // null.
+                input.Config = input.Config ?? new TierConfigDto();
                 var TierIdObj = helper.SetUserDefaultTier(user.UserId, user.OrgId, input.Config.TierId, ConditionalApiUserId, out TierIdkey);
 
                 input.Config.TierId = (int)TierIdkey;
@@ -590,8 +580,8 @@ namespace BRARENEX.Workflow.Apis.Controllers
                 }
                 catch (Exception ex)
                 {
-                    // A failure while adding the counters builds a 400 error response, but the OK
-                    // branch still returns resp, so the caller never sees that error.
+                    // A failure while adding the counters builds a 400 error response, which the OK
+                    // branch returns instead of resp.
                     var newMessage = new HttpResponseMessage(HttpStatusCode.BadRequest)
                     {
                         Content = new StringContent(HttpStatusCode.InternalServerError.ToString(), Encoding.UTF8)
@@ -603,7 +593,7 @@ namespace BRARENEX.Workflow.Apis.Controllers
                 }
 
 
-                return resp;
+                return resultResponseMessage ?? resp;
             }
             else
             {
@@ -907,7 +897,7 @@ namespace BRARENEX.Workflow.Apis.Controllers
             // For FreeMarkOne callers the filter always starts with the caller's own id, followed
             // by any other requested ids with duplicates of the caller removed. For example, a
             // caller with id 7 who asks for [3, 7] gets [7, 3].
-            if (UserInfo.RoleId == (int)Roles.FreeMarkOne)
+            if (UserInfo.RoleId == (int)HCCommonConstants.Roles.FreeMarkOne)
             {
                 List<int> Ids = new List<int>();
                 Ids.Add(UserInfo.UserId);
@@ -1214,7 +1204,7 @@ namespace BRARENEX.Workflow.Apis.Controllers
         /// </summary>
         /// <param name="userDevice"></param>
         /// <returns></returns>
-        [Route("device-signin"), Audit("Users", "UpdateUserDeviceId", string.Empty, "userDevice.DeviceId")]
+        [Route("device-signin"), Audit("Users", "UpdateUserDeviceId", "", "userDevice.DeviceId")]
 		[ValidateModel]
 		[HttpPut]
 		public HttpResponseMessage UpdateUserDeviceId([FromUri] UserDeviceDto userDevice)
@@ -1234,7 +1224,7 @@ namespace BRARENEX.Workflow.Apis.Controllers
 		/// </summary>
 		/// <param name="deviceId"></param>
 		/// <returns></returns>
-		[Route("device-signin"), Audit("Users", "DeleteUserDeviceId", string.Empty, "deviceId")]
+		[Route("device-signin"), Audit("Users", "DeleteUserDeviceId", "", "deviceId")]
 		[HttpDelete]
 		public HttpResponseMessage DeleteUserDeviceId(string deviceId)
 		{
@@ -1250,9 +1240,9 @@ namespace BRARENEX.Workflow.Apis.Controllers
 		[Route("user-devices"), HttpGet]
 		public HttpResponseMessage GetAllUserDevices()
 		{
-			// The devices come from the transaction without an id argument, and each creation date
-			// is formatted in that device's own time zone.
-			return Request.CreateResponse(HttpStatusCode.OK, _userTransaction.GetUserDevicesById().Select(x => new
+			// The devices are the caller's, and each creation date is formatted in that device's own
+			// time zone.
+			return Request.CreateResponse(HttpStatusCode.OK, _userTransaction.GetUserDevicesById(ConditionalApiUserId).Select(x => new
 			{
 				Id = x.Id,
 				DeviceId = x.DeviceId,

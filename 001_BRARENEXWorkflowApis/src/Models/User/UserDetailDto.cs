@@ -18,5 +18,7 @@ namespace BRARENEX.Workflow.Apis.Models.User
         public int StatusId { get; set; }
 
         public bool IsDefaulter { get; set; }
+
+        public bool IsMicrosoftUser { get; set; }
     }
 }

@@ -12,5 +12,10 @@ namespace BRARENEX.Workflow.Apis.Transactions.Interfaces
         /// All roles, or those whose flag matches when one is given.
         /// </summary>
         List<RoleDto> GetAllUserRoles(string flag);
+
+        /// <summary>
+        /// The roles given to the user.
+        /// </summary>
+        List<UserRoleDto> GetUserRoles(int userId);
     }
 }
