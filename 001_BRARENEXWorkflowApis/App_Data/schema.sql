@@ -174,8 +174,7 @@ create table billing_configs (
     billing_config_id serial primary key,
     user_id integer not null references users (user_id) on delete cascade,
     billing_product_usage_type integer not null,
-    credit_remaining numeric not null default 0,
-    add_credit_on_total_storage boolean not null default false
+    credit_remaining numeric not null default 0
 );
 
 create table user_billing_settings (

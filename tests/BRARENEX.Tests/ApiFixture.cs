@@ -2,6 +2,7 @@ namespace BRARENEX.Tests
 {
     using System;
     using System.IO;
+    using System.Linq;
     using System.Net.Http;
     using System.Net.Http.Headers;
     using System.Web.Http;
@@ -76,6 +77,15 @@ namespace BRARENEX.Tests
             }
 
             return Client.SendAsync(request).Result;
+        }
+
+        /// <summary>
+        /// The text of the last mail written to the pickup folder for the address.
+        /// </summary>
+        public string LastMailTo(string email)
+        {
+            return new DirectoryInfo(MailFolder).GetFiles("*.eml").OrderBy(f => f.LastWriteTimeUtc)
+                .Select(f => File.ReadAllText(f.FullName)).Last(text => text.Contains("To: " + email));
         }
 
         public static JToken Json(HttpResponseMessage response)

@@ -13,16 +13,15 @@ namespace BRARENEX.Workflow.Apis.Transactions
         public void AddBillingConfig(BillingConfigDto billingConfig, int userId)
         {
             Db.Execute(
-                "insert into billing_configs (user_id, billing_product_usage_type, credit_remaining, add_credit_on_total_storage) " +
-                "values (@userId, @usageType, @CreditRemaining, @AddCreditOnTotalStorage)",
-                new { userId, usageType = (int)billingConfig.BillingProductUsageType, billingConfig.CreditRemaining, billingConfig.AddCreditOnTotalStorage });
+                "insert into billing_configs (user_id, billing_product_usage_type, credit_remaining) values (@userId, @usageType, @CreditRemaining)",
+                new { userId, usageType = (int)billingConfig.BillingProductUsageType, billingConfig.CreditRemaining });
         }
 
         /// <inheritdoc />
         public List<BillingConfigDto> GetUserBillingConfigs(int userId)
         {
             return Db.Query<BillingConfigDto>(
-                "select credit_remaining, billing_product_usage_type, add_credit_on_total_storage from billing_configs where user_id = @userId order by billing_config_id",
+                "select credit_remaining, billing_product_usage_type from billing_configs where user_id = @userId order by billing_config_id",
                 new { userId });
         }
 
