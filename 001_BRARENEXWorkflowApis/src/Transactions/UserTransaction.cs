@@ -124,7 +124,7 @@ namespace BRARENEX.Workflow.Apis.Transactions
         /// <inheritdoc />
         public UserLoginInfo GetUserInfoById(string userNameOrEmail)
         {
-            return Db.QueryFirstOrDefault<UserLoginInfo>("select user_id, role_id, is_finance_admin " + ByNameOrEmail, new { userNameOrEmail });
+            return Db.QueryFirstOrDefault<UserLoginInfo>("select user_id, role_id, is_finance_admin " + ByNameOrEmail, new { userNameOrEmail }) ?? new UserLoginInfo();
         }
 
         /// <inheritdoc />

@@ -3,56 +3,12 @@ namespace BRARENEX.Workflow.Apis.Models.User
     using System;
 
     /// <summary>
-    /// A user's stored details, with its organisation's name and its time zone's value.
+    /// A user's stored details, with its registration date and its time zone's value.
     /// </summary>
-    public class UserSubscriberDetailDto
+    public class UserSubscriberDetailDto : UserDetailsBaseDto
     {
-        public int UserId { get; set; }
-
-        public int? OrganizationId { get; set; }
-
-        public string OrganizationName { get; set; }
-
-        public string WhiteLabel { get; set; }
-
-        public string UserName { get; set; }
-
-        public string FirstName { get; set; }
-
-        public string LastName { get; set; }
-
-        public string Email { get; set; }
-
-        public string City { get; set; }
-
-        public string Phone { get; set; }
-
         public DateTime RegistrationDate { get; set; }
 
-        public int? TimeZoneId { get; set; }
-
         public string TimeZoneValue { get; set; }
-
-        public bool IsTestAccount { get; set; }
-
-        public int StatusId { get; set; }
-
-        public bool IsDemo { get; set; }
-
-        public string Notes { get; set; }
-
-        public int? CurrencyId { get; set; }
-
-        public int? DataCenterId { get; set; }
-
-        public bool IsGoPortalUser { get; set; }
-
-        public bool IsMicrosoftUser { get; set; }
-
-        public string MicrosoftTenentId { get; set; }
-
-        public string Source { get; set; }
-
-        public string ExternalUserId { get; set; }
     }
 }

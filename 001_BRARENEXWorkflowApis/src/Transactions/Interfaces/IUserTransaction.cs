@@ -58,7 +58,7 @@ namespace BRARENEX.Workflow.Apis.Transactions.Interfaces
         User_FeatureDto GetUserFeatureById(int userId);
 
         /// <summary>
-        /// The user with this login name or e-mail, or null.
+        /// The user with this login name or e-mail; empty (no role, not a finance admin) when there is none.
         /// </summary>
         UserLoginInfo GetUserInfoById(string userNameOrEmail);
 
