@@ -197,13 +197,13 @@ namespace BRARENEX.Workflow.Apis.Controllers
 
         private HttpResponseMessage InternalDeleteBillingProfileDetail(int billingProfileId)
         {
-            var refusal = InternalGetBillingProfileDetail(billingProfileId);
-            if (refusal.StatusCode == HttpStatusCode.OK)
+            var response = InternalGetBillingProfileDetail(billingProfileId);
+            if (response.StatusCode == HttpStatusCode.OK)
             {
                 _billingServicesTransaction.DeleteBillingProfile(billingProfileId);
             }
 
-            return refusal;
+            return response;
         }
 
         private HttpResponseMessage InternalGetBillingProfileDetailByOption(int userId)

@@ -193,10 +193,10 @@ namespace BRARENEX.Workflow.Apis.Controllers
                 var content = (ObjectContent)resp.Content;
                 UserDetailDto user = (UserDetailDto)content.Value;
                 Int32? TierIdkey = 0;
+                input.Config = input.Config ?? new TierConfigDto();
                 // SetUserDefaultTier returns the tier it actually applied through TierIdkey, which
                 // then replaces the requested TierId. The cast throws if TierIdkey comes back
                 // null.
-                input.Config = input.Config ?? new TierConfigDto();
                 var TierIdObj = helper.SetUserDefaultTier(user.UserId, user.OrgId, input.Config.TierId, ConditionalApiUserId, out TierIdkey);
 
                 input.Config.TierId = (int)TierIdkey;

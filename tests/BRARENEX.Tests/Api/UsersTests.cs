@@ -56,6 +56,9 @@ namespace BRARENEX.Tests.Api
             Assert.Equal(10m, _api.Db.ExecuteScalar<decimal>("select credit_remaining from billing_configs where user_id = @userId", new { userId }));
             Assert.Equal("4", _api.Db.ExecuteScalar<string>("select selected_user_type from user_onboarding where user_id = @userId", new { userId }));
             Assert.Equal(2, _api.Db.ExecuteScalar<int>("select count(*) from billing_profile_counts where user_id = @userId", new { userId }));
+
+            var noConfig = _api.Send(HttpMethod.Post, "panel-users", _api.SignIn(), new { UserName = "noconfig", Password, Email = "noconfig@example.test", RoleId = 4 });
+            Assert.Equal(1, _api.Db.ExecuteScalar<int>("select tier_id from users where user_id = @id", new { id = (int)ApiFixture.Json(noConfig)["UserId"] }));
         }
 
         [Fact]
