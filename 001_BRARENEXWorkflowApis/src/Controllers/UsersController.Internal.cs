@@ -39,6 +39,9 @@ namespace BRARENEX.Workflow.Apis.Controllers
             return Request.CreateResponse(HttpStatusCode.OK, user);
         }
 
+        /// <summary>
+        /// The refused step's errors: the one it answered.
+        /// </summary>
         private IEnumerable<ErrorDetail> Increment(ErrorDetail errorDetail)
         {
             yield return errorDetail;
