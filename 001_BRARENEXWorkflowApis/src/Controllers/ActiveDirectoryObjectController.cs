@@ -14,7 +14,6 @@ using System.Web;
 using Microsoft.VisualBasic;
 using BRARENEX.Common.Provisioning;
 using BRARENEX.Common.Constants;
-using BRARENEX.Common.FileTransfer;
 
 namespace BRARENEX.Workflow.Apis.Controllers
 {

@@ -2,7 +2,6 @@ using System.Net.Http;
 using System.Web.Http;
 using System.Web.Http.Description;
 using AutoMapper;
-using BRARENEX.Common.Logging;
 using BRARENEX.Workflow.Apis.Attributes.Filters;
 using BRARENEX.Workflow.Apis.Models;
 using BRARENEX.Workflow.Apis.Models.Amazon;

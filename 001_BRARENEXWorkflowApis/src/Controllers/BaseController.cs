@@ -1,5 +1,9 @@
 namespace BRARENEX.Workflow.Apis.Controllers
 {
+    using System;
+    using System.Collections.Generic;
+    using System.Configuration;
+    using System.Linq;
     using System.Net;
     using System.Net.Http;
     using System.Web.Http;
@@ -84,6 +88,16 @@ namespace BRARENEX.Workflow.Apis.Controllers
         /// The caller as a principal (login name as the identity, and user id), or null on an anonymous request.
         /// </summary>
         public ApiUserPrincipal ApiUser => UserDetail == null ? null : new ApiUserPrincipal(UserDetail);
+
+        #endregion
+
+        #region Users
+
+        /// <summary>
+        /// The users that count as in the MF version outright: the ids in appSettings "PowerAppsIdUserIds" (comma-separated).
+        /// </summary>
+        protected static readonly List<int> POWERAPPSID_USERIDS = (ConfigurationManager.AppSettings["PowerAppsIdUserIds"] ?? string.Empty)
+            .Split(new[] { ',' }, StringSplitOptions.RemoveEmptyEntries).Select(int.Parse).ToList();
 
         #endregion
     }

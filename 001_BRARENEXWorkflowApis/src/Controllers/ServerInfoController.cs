@@ -1,7 +1,6 @@
 using System.Net.Http;
 using System.Web.Http;
 using AutoMapper;
-using BRARENEX.Common.Logging;
 using BRARENEX.Workflow.Apis.Attributes.Filters;
 using BRARENEX.Workflow.Apis.Models.ServerInfo;
 using BRARENEX.Workflow.Apis.Transactions.Interfaces;
