@@ -87,7 +87,7 @@ namespace BRARENEX.Workflow.Apis.Controllers
         /// <summary>
         /// The caller as a principal (login name as the identity, and user id), or null on an anonymous request.
         /// </summary>
-        public ApiUserPrincipal ApiUser => UserDetail == null ? null : new ApiUserPrincipal(UserDetail);
+        public ApiUserPrincipal ApiUser => User as ApiUserPrincipal;
 
         #endregion
 

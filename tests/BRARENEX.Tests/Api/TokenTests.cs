@@ -1,7 +1,5 @@
 namespace BRARENEX.Tests.Api
 {
-    using System.IO;
-    using System.Linq;
     using System.Net;
     using System.Net.Http;
     using System.Text.RegularExpressions;
@@ -48,21 +46,12 @@ namespace BRARENEX.Tests.Api
             Assert.Equal(HttpStatusCode.Unauthorized, _api.Send(HttpMethod.Get, "platforms", token).StatusCode);
 
             Assert.Equal(HttpStatusCode.OK, _api.Send(HttpMethod.Put, "auth-tokens/resend-otp?authToken=" + token).StatusCode);
-            var otp = LastOtpSentTo("otp@example.test");
+            var otp = Regex.Match(_api.LastMailTo("otp@example.test"), @"password is (\d{6})").Groups[1].Value;
             Assert.Equal("false", _api.Send(HttpMethod.Put, "auth-tokens?authToken=" + token + "&otp=" + otp).Content.ReadAsStringAsync().Result);
             Assert.Equal(HttpStatusCode.OK, _api.Send(HttpMethod.Get, "platforms", token).StatusCode);
 
             _api.Db.Execute("update tokens set otp_expiry_date = now() - interval '1 minute' where token = @token", new { token });
             Assert.Equal("true", _api.Send(HttpMethod.Put, "auth-tokens?authToken=" + token + "&otp=" + otp).Content.ReadAsStringAsync().Result);
-        }
-
-        private string LastOtpSentTo(string email)
-        {
-            var mail = new DirectoryInfo(_api.MailFolder).GetFiles("*.eml")
-                .OrderBy(f => f.LastWriteTimeUtc)
-                .Select(f => File.ReadAllText(f.FullName))
-                .Last(text => text.Contains("To: " + email));
-            return Regex.Match(mail, @"password is (\d{6})").Groups[1].Value;
         }
     }
 }

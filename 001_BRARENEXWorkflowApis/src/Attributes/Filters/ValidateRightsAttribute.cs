@@ -52,7 +52,7 @@ namespace BRARENEX.Workflow.Apis.Attributes.Filters
                 controller.UserDetail = user;
             }
 
-            actionContext.RequestContext.Principal = new System.Security.Principal.GenericPrincipal(new System.Security.Principal.GenericIdentity(user.UserName), new string[0]);
+            actionContext.RequestContext.Principal = new ApiUserPrincipal(user);
             actionContext.ControllerContext.RouteData.Values[ApiUserIdKey] = user.UserId;
             var requestRouteData = actionContext.Request.GetRouteData();
             if (requestRouteData != null)
