@@ -22,14 +22,13 @@ namespace BRARENEX.Workflow.Apis.Transactions
         /// <inheritdoc />
         public AuditsDto GetAllAuditLogs(AuditLogSearchDto audit)
         {
-            const string Filter = " from audit_logs where (@Entity is null or entity = @Entity) and (@ApiUserId is null or api_user_id = @ApiUserId)";
-            return new AuditsDto
-            {
-                AuditLogs = Db.Query<AuditLogDto>(
-                    "select " + Columns + Filter + " order by audit_log_id desc limit @PageSize offset @Offset",
-                    new { audit.Entity, audit.ApiUserId, audit.PageSize, Offset = (audit.CurrentPage - 1) * audit.PageSize }),
-                TotalCount = Db.ExecuteScalar<int>("select count(*)" + Filter, new { audit.Entity, audit.ApiUserId })
-            };
+            var page = QueryPage<AuditLogDto>(
+                Columns,
+                "from audit_logs where (@Entity is null or entity = @Entity) and (@ApiUserId is null or api_user_id = @ApiUserId)",
+                "audit_log_id desc",
+                audit,
+                new { audit.Entity, audit.ApiUserId });
+            return new AuditsDto { AuditLogs = page.Items, TotalCount = page.TotalRecords };
         }
 
         /// <inheritdoc />

@@ -3,7 +3,7 @@ namespace BRARENEX.Workflow.Apis.Transactions
     using System.Linq;
     using System.Net;
     using System.Net.Http;
-    using System.Net.Http.Formatting;
+    using BRARENEX.Common.Constants;
     using BRARENEX.Workflow.Apis.Models.Virtualization;
     using BRARENEX.Workflow.Apis.Transactions.Interfaces;
 
@@ -56,7 +56,7 @@ namespace BRARENEX.Workflow.Apis.Transactions
 
         private static HttpResponseMessage Respond<T>(HttpStatusCode statusCode, T value)
         {
-            return new HttpResponseMessage(statusCode) { Content = new ObjectContent<T>(value, new JsonMediaTypeFormatter()) };
+            return new HttpResponseMessage(statusCode) { Content = new ObjectContent<T>(value, WorkFlowConstants.DefaultJsonMediaTypeFormatter) };
         }
     }
 }

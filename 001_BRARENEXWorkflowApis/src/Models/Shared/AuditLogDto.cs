@@ -38,14 +38,10 @@ namespace BRARENEX.Workflow.Apis.Models.Shared
     /// <summary>
     /// Filters for the audit list.
     /// </summary>
-    public class AuditLogSearchDto
+    public class AuditLogSearchDto : PaginationDto
     {
         public string Entity { get; set; }
 
         public int? ApiUserId { get; set; }
-
-        public int PageSize { get; set; } = 20;
-
-        public int CurrentPage { get; set; } = 1;
     }
 }
