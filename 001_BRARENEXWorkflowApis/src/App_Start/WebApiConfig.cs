@@ -2,6 +2,7 @@ namespace BRARENEX.Workflow.Apis
 {
     using System.Reflection;
     using System.Web.Http;
+    using AutoMapper;
     using Autofac;
     using Autofac.Integration.WebApi;
     using Dapper;
@@ -21,7 +22,11 @@ namespace BRARENEX.Workflow.Apis
 
             DefaultTypeMap.MatchNamesWithUnderscores = true;
 
+            // The static Mapper that the controllers call: every AutoMapper Profile of this assembly (src/Mappings).
             var assembly = Assembly.GetExecutingAssembly();
+            Mapper.Reset();
+            Mapper.Initialize(cfg => cfg.AddProfiles(assembly));
+
             var builder = new ContainerBuilder();
             builder.RegisterApiControllers(assembly);
             builder.RegisterAssemblyTypes(assembly)

@@ -89,6 +89,36 @@ namespace BRARENEX.Workflow.Apis.Controllers
         /// </summary>
         public ApiUserPrincipal ApiUser => User as ApiUserPrincipal;
 
+        /// <summary>
+        /// The caller's details (UserDetail), as the area controllers name them.
+        /// </summary>
+        public UserDetailDto ApiUserInfo => UserDetail;
+
+        /// <summary>
+        /// The caller's details (UserDetail), as the automated services pass them on.
+        /// </summary>
+        public UserDetailDto ApiUserInformation => UserDetail;
+
+        /// <summary>
+        /// The caller's details (UserDetail): LoginUserId is the caller's user id.
+        /// </summary>
+        public UserDetailDto ApiContext => UserDetail;
+
+        /// <summary>
+        /// The caller's details (UserDetail), as the reports read them.
+        /// </summary>
+        protected UserDetailDto apiContext => UserDetail;
+
+        /// <summary>
+        /// ConditionalApiUserId, as the reports name it.
+        /// </summary>
+        protected int conditionalApiUserId => ConditionalApiUserId;
+
+        /// <summary>
+        /// The real caller's user id, beside ConditionalApiUserId.
+        /// </summary>
+        public int OriginalApiUserId => UserDetail?.UserId ?? 0;
+
         #endregion
 
         #region Users

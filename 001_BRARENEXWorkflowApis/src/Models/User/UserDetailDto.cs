@@ -25,5 +25,30 @@ namespace BRARENEX.Workflow.Apis.Models.User
         public bool IsDefaulter { get; set; }
 
         public bool IsMicrosoftUser { get; set; }
+
+        /// <summary>
+        /// The user that owns this one (its reseller or administrator), if any.
+        /// </summary>
+        public int OwnerId { get; set; }
+
+        /// <summary>
+        /// First and last name.
+        /// </summary>
+        public string DisplayName { get; set; }
+
+        /// <summary>
+        /// The user's organisation (OrgId), as the area controllers name it.
+        /// </summary>
+        public int OrganizationId => OrgId;
+
+        /// <summary>
+        /// The e-mail address (Email), as the area controllers name it.
+        /// </summary>
+        public string EmailAddress => Email;
+
+        /// <summary>
+        /// The signed-in user's id (UserId), as the area controllers name it.
+        /// </summary>
+        public int LoginUserId => UserId;
     }
 }
