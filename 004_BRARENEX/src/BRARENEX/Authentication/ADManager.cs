@@ -391,6 +391,7 @@ namespace BRARENEX.Authentication
                                     catch
                                     {
                                         this.Error = "92900270";
+                                        retVal = false;
                                     }
 
                                 }
@@ -449,7 +450,7 @@ namespace BRARENEX.Authentication
             szUserDn = String.Format("cn={0},{1}", szUserName, szOUPath);
             if (cls == objectClass.AUTHUSER)
             {
-                szUserDn = GetObjectDN(objectClass.AUTHUSER, szUserName, "");
+                szUserDn = GetObjectDN(objectClass.AUTHUSER, szUserName.Split('@')[0], "");
             }
             try
             {
@@ -470,6 +471,8 @@ namespace BRARENEX.Authentication
                         entry.CommitChanges();
                     }
                 }
+                else
+                    return false;
 
             }
             catch (Exception )
@@ -486,7 +489,7 @@ namespace BRARENEX.Authentication
             szUserDN = string.Format("cn={0},{1}", userName, ouPath);
             if (cls == objectClass.AUTHUSER)
             {
-                 szUserDN = GetObjectDN(objectClass.AUTHUSER, userName, "");
+                 szUserDN = GetObjectDN(objectClass.AUTHUSER, userName.Split('@')[0], "");
             }
 
             try
@@ -506,6 +509,8 @@ namespace BRARENEX.Authentication
                         entry.CommitChanges();
                     }
                 }
+                else
+                    return false;
             }
             catch (Exception )
             {
@@ -521,7 +526,7 @@ namespace BRARENEX.Authentication
             szUserDN = string.Format("cn={0},{1}", userName, ouPath);
             if (cls == objectClass.AUTHUSER)
             {
-                szUserDN = GetObjectDN(objectClass.AUTHUSER, userName, "");
+                szUserDN = GetObjectDN(objectClass.AUTHUSER, userName.Split('@')[0], "");
             }
 
             try
@@ -541,6 +546,8 @@ namespace BRARENEX.Authentication
                         entry.CommitChanges();
                     }
                 }
+                else
+                    return false;
             }
             catch (Exception)
             {

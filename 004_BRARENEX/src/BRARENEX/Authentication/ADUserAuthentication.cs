@@ -177,9 +177,8 @@ namespace BRARENEX.Authentication
 
                 _adManager = new ADManager(domainController, rootOU, adAdmin, password);
                 
-                // The manager is passed both as the receiver and as an argument; the same instance
-                // is used for the lookup and the write.
-                isSuccess = _adManager.CreateUser(_adManager, rootOU, userName, firstName, lastName, userPassword);
+                // The same manager instance is used for the lookup and the write.
+                isSuccess = _adManager.CreateUser(rootOU, userName, firstName, lastName, userPassword);
                 
                 // On success the code is this method's own success value; on failure it comes from
                 // the directory manager, so the default code survives only when an exception
@@ -295,7 +294,7 @@ namespace BRARENEX.Authentication
                                
                 // The user is looked up by name under rootOU as an AUTHUSER object before the
                 // properties are written.
-                isSuccess = _adManager.SetActiveDirectoryUserProperties(_adManager, userName, rootOU, activeDirectoryUserProperties, ADManager.objectClass.AUTHUSER);
+                isSuccess = _adManager.SetActiveDirectoryUserProperties(userName, rootOU, activeDirectoryUserProperties, ADManager.objectClass.AUTHUSER);
                 
                 errorCodeTemp = isSuccess ? "92900281" : _adManager.ErrorAD;
             }
@@ -356,7 +355,7 @@ namespace BRARENEX.Authentication
                 
                 // The user name has to be resolved to a distinguished name first, because the
                 // delete call takes a DN rather than a user name.
-                string objectDN = _adManager.GetObjectDN(_adManager, ADManager.objectClass.AUTHUSER, userName, rootOU);
+                string objectDN = _adManager.GetObjectDN(ADManager.objectClass.AUTHUSER, userName.Split('@')[0], rootOU);
 
                 isSuccess = _adManager.DeleteObject(objectDN);
                
@@ -421,7 +420,7 @@ namespace BRARENEX.Authentication
 
                 _adManager = new ADManager(domainController, rootOU, adAdmin, password);
                
-                isSuccess = _adManager.SetUserPassword(_adManager, userName, rootOU, userPassword, ADManager.objectClass.AUTHUSER);
+                isSuccess = _adManager.SetUserPassword(userName, rootOU, userPassword, ADManager.objectClass.AUTHUSER);
                 
                 // The success code here belongs to a different range from this method's default
                 // code, so the two must be kept together if either changes.
@@ -481,7 +480,7 @@ namespace BRARENEX.Authentication
 
                 _adManager = new ADManager(domainController, rootOU, adAdmin, password);
                
-                isSuccess = _adManager.DisableUserAccount(_adManager, userName, rootOU, ADManager.objectClass.AUTHUSER);
+                isSuccess = _adManager.DisableUserAccount(userName, rootOU, ADManager.objectClass.AUTHUSER);
                 
                 // The success code sits in a different range from the default code above.
                 errorCodeTemp = isSuccess ? "92900571" : _adManager.ErrorAD;
@@ -539,7 +538,7 @@ namespace BRARENEX.Authentication
 
                 _adManager = new ADManager(domainController, rootOU, adAdmin, password);
                 
-                isSuccess = _adManager.EnableUserAccount(_adManager, userName, rootOU, ADManager.objectClass.AUTHUSER);
+                isSuccess = _adManager.EnableUserAccount(userName, rootOU, ADManager.objectClass.AUTHUSER);
                 
                 // The success code sits in a different range from the default code above.
                 errorCodeTemp = isSuccess ? "92900581" : _adManager.ErrorAD;
