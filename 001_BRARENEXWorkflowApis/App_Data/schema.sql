@@ -247,3 +247,207 @@ create table user_devices (
     created_date timestamptz not null default now(),
     unique (user_id, device_id)
 );
+
+-- Websites (issue 8): web servers with their IP pools, services and prices, websites and their transactions, parked domains,
+-- shared SSL, hosting packages, allowances, delivery methods and the mails sent about websites.
+
+alter table servers
+    add column ip_address text,
+    add column management_port integer not null default 8172,
+    add column management_user_name text,
+    add column management_password text,
+    add column management_password_hash_type text,
+    add column provisioning_platform_type_id integer,
+    add column provisioning_software_id integer not null default 0,
+    add column service_id integer,
+    add column server_role_id integer not null default 0,
+    add column balance_id integer not null default 0,
+    add column is_module_based boolean not null default false,
+    add column name_server1 text,
+    add column name_server2 text;
+
+alter table users add column media_in_group integer;
+
+create table server_ip_addresses (
+    server_id integer not null references servers (server_id) on delete cascade,
+    ip_offset integer not null,
+    ip_address text not null,
+    website_id integer,
+    primary key (server_id, ip_offset)
+);
+
+create table services (
+    service_id integer primary key,
+    service_name text not null,
+    provisioning_platform_type_id integer not null
+);
+
+create table prices (
+    price_id uuid primary key,
+    service_id integer not null references services (service_id),
+    fee numeric not null,
+    payment_period_id integer not null default 1
+);
+
+create table websites (
+    website_id serial primary key,
+    website_name text not null,
+    primary_url text not null,
+    owner_id integer not null default 0,
+    organization_id integer not null default 0,
+    provider_id integer,
+    server_id integer not null references servers (server_id),
+    service_id integer references services (service_id),
+    price_id uuid references prices (price_id),
+    fee numeric not null default 0,
+    payment_period_id integer not null default 0,
+    provisioning_platform_type_id integer not null,
+    provisioning_software_id integer not null default 0,
+    sys_user_name text not null,
+    vdir text,
+    status smallint not null default 1,
+    end_user_email text,
+    notes text,
+    site_starts_at timestamptz,
+    is_url_host_header boolean not null default false,
+    is_application_based boolean not null default false,
+    is_shared_hosting boolean not null default false,
+    is_name_based boolean not null default false,
+    is_module_based boolean not null default false,
+    bandwidth_limit integer,
+    diskspace_limit integer,
+    file_count_limit integer,
+    max_db_connections integer,
+    max_ftp_connections integer,
+    max_sub_domains integer,
+    is_deleted boolean not null default false,
+    created_date timestamptz not null default now()
+);
+
+create unique index websites_name_key on websites (lower(website_name)) where not is_deleted;
+
+create table website_transactions (
+    website_transaction_id serial primary key,
+    transaction_code text,
+    website_id integer not null references websites (website_id),
+    txn_process_type integer not null,
+    status_id integer not null,
+    is_done boolean not null default false,
+    comment text,
+    summary text,
+    message text,
+    image_path text,
+    transaction_status_code text,
+    cmd_owner_id integer,
+    by_user_id integer,
+    created_date timestamptz not null default now()
+);
+
+create table parked_domains (
+    parked_domain_id serial primary key,
+    parked_domain_name text not null unique,
+    website_id integer not null references websites (website_id),
+    owner_id integer not null default 0
+);
+
+create table shared_ssls (
+    shared_ssl_id serial primary key,
+    ip_address text not null,
+    ip_v6 text,
+    user_id integer,
+    created_date timestamptz not null default now()
+);
+
+create table website_allowances (
+    user_id integer not null references users (user_id) on delete cascade,
+    provisioning_platform_type_id integer not null,
+    max_websites integer not null,
+    primary key (user_id, provisioning_platform_type_id)
+);
+
+create table service_packages (
+    package_id integer primary key,
+    package_name text not null,
+    provisioning_platform_type_id integer not null
+);
+
+create table service_package_bill_types (
+    package_id integer not null references service_packages (package_id),
+    bill_type_id integer not null,
+    name text not null,
+    metrics_options text,
+    mutable boolean not null default false,
+    primary key (package_id, bill_type_id)
+);
+
+create table product_bill_types (
+    provisioning_platform_type_id integer not null,
+    bill_type_id integer not null,
+    primary key (provisioning_platform_type_id, bill_type_id)
+);
+
+create table package_allocation_settings (
+    server_id integer not null references servers (server_id),
+    provisioning_platform_type_id integer not null,
+    mail_server_type_id integer not null default 0,
+    plesk_pack integer,
+    lx_package_id integer,
+    primary key (server_id, provisioning_platform_type_id)
+);
+
+create table website_packages (
+    website_name text not null,
+    package_id integer not null references service_packages (package_id),
+    server_id integer not null,
+    bill_type_id integer not null,
+    fee numeric not null default 0,
+    include_billing boolean not null default false
+);
+
+create table organization_resources (
+    resource_id integer primary key,
+    provision_on_admin boolean,
+    delete_on_admin boolean,
+    update_on_admin boolean
+);
+
+create table c_resources (
+    c_resource_id serial primary key,
+    resource_id integer not null unique,
+    resource_name text not null
+);
+
+create table domain_infos (
+    domain_info_id serial primary key,
+    domain_name text not null,
+    owner_billing_cycle integer,
+    owner_company text,
+    owner_email text,
+    owner_phone text,
+    created_on_utc timestamptz not null,
+    by_user_id integer
+);
+
+create table delivery_methods (
+    item_id serial primary key,
+    owner_id integer not null,
+    is_default boolean not null default false,
+    smtp_username text not null,
+    smtp_password text not null,
+    smtp_host text not null,
+    smtp_port integer,
+    mail_type text
+);
+
+create table email_queue (
+    email_queue_id serial primary key,
+    url text,
+    mail_from text,
+    mail_to text,
+    cc text,
+    subject text,
+    status text not null,
+    reason text,
+    body text,
+    created_date timestamptz not null
+);

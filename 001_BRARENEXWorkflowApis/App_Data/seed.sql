@@ -48,3 +48,31 @@ insert into tiers (tier_id, tier_name, is_default) values
 
 update users set load_balancer_id = 1, time_zone_id = 1;
 insert into user_roles (user_id, role_id) select user_id, role_id from users;
+
+-- Websites (issue 8): the shared-hosting service and its price, the hosted-web-core server of this machine with its pool of
+-- site addresses, a hosting package, what the administrator provisions, and the composite resource of the price lists.
+insert into services (service_id, service_name, provisioning_platform_type_id) values (1, 'Shared web hosting', 1);
+
+insert into prices (price_id, service_id, fee, payment_period_id) values ('5b6a0c1e-8f0e-4a52-9a43-3f1d1b6c2a01', 1, 9.99, 1);
+
+insert into servers (server_name, platform_id, ip_address, management_user_name, management_password, provisioning_platform_type_id, service_id,
+    server_role_id, balance_id, name_server1, name_server2)
+    values ('web-01', 1, 'localhost', 'administrator', 'Web@Admin1', 1, 1, 1, 1, 'ns1.localhost', 'ns2.localhost');
+
+insert into server_ip_addresses (server_id, ip_offset, ip_address)
+    select s.server_id, o, '10.10.0.' || (10 + o) from servers s cross join generate_series(1, 5) as o where s.server_name = 'web-01';
+
+insert into service_packages (package_id, package_name, provisioning_platform_type_id) values (1, 'Shared hosting basic', 1);
+
+insert into service_package_bill_types (package_id, bill_type_id, name, metrics_options, mutable) values
+    (1, 1, 'Disk space', 'MB', true),
+    (1, 2, 'Traffic', 'GB', true);
+
+insert into product_bill_types (provisioning_platform_type_id, bill_type_id) values (1, 1);
+
+insert into package_allocation_settings (server_id, provisioning_platform_type_id)
+    select server_id, 1 from servers where server_name = 'web-01';
+
+insert into organization_resources (resource_id, provision_on_admin, delete_on_admin, update_on_admin) values (1, false, false, false);
+
+insert into c_resources (resource_id, resource_name) values (5, 'Offerings plans');

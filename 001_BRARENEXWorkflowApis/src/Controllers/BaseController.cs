@@ -7,6 +7,7 @@ namespace BRARENEX.Workflow.Apis.Controllers
     using System.Net;
     using System.Net.Http;
     using System.Web.Http;
+    using BRARENEX.Workflow.Apis.Core;
     using BRARENEX.Workflow.Apis.Models.User;
     using BRARENEX.Workflow.Apis.Transactions.Interfaces;
 
@@ -128,6 +129,57 @@ namespace BRARENEX.Workflow.Apis.Controllers
         /// </summary>
         protected static readonly List<int> POWERAPPSID_USERIDS = (ConfigurationManager.AppSettings["PowerAppsIdUserIds"] ?? string.Empty)
             .Split(new[] { ',' }, StringSplitOptions.RemoveEmptyEntries).Select(int.Parse).ToList();
+
+        #endregion
+
+        #region Websites
+
+        /// <summary>
+        /// The caller's details (UserDetail), as the website notices pass them on.
+        /// </summary>
+        protected UserDetailDto _apiUserInfo => UserDetail;
+
+        /// <summary>
+        /// The caller's name and what a user may manage.
+        /// </summary>
+        protected VarGeneral varGeneral => new VarGeneral(UserDetail);
+
+        /// <summary>
+        /// The number of characters of the text that are not ASCII letters or digits.
+        /// </summary>
+        protected static int CharLengthOtherThanAlphaNumeric(string text)
+        {
+            return text.Count(c => !(c < 128 && char.IsLetterOrDigit(c)));
+        }
+
+        /// <summary>
+        /// How a server's management password is given: the recorded hash type, "Clear" when none is recorded.
+        /// </summary>
+        protected static string DeterminePasswordHash(string passwordHashTypeInfo)
+        {
+            return string.IsNullOrEmpty(passwordHashTypeInfo) ? "Clear" : passwordHashTypeInfo;
+        }
+
+        /// <summary>
+        /// The user's name and contact, or null.
+        /// </summary>
+        protected UserV ViewCustomer(int ownerId)
+        {
+            return Service<IUserTransaction>().GetUser(ownerId);
+        }
+
+        /// <summary>
+        /// The user that owns the website of the system user, or -1.
+        /// </summary>
+        protected int GetOwnerByWebsiteWithSysUserName(string sysUserName)
+        {
+            return Service<IWebsitesTransaction>().GetOwnerByWebsiteWithSysUserName(sysUserName);
+        }
+
+        private T Service<T>()
+        {
+            return (T)Request.GetDependencyScope().GetService(typeof(T));
+        }
 
         #endregion
     }

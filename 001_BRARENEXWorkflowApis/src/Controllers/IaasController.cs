@@ -2,7 +2,6 @@ using System.Web.Http;
 using System.Net.Http;
 using BRARENEX.Workflow.Apis.Models.Iaas;
 using BRARENEX.Workflow.Apis.Attributes.Filters;
-using BRARENEX.Workflow.Apis.Common.Helpers;
 using BRARENEX.Workflow.Apis.Transactions.Interfaces;
 using System;
 

@@ -27,6 +27,8 @@ using BRARENEX.Workflow.Apis.Models.OrganizationUsers;
 
 namespace BRARENEX.Workflow.Apis.Controllers
 {
+    using Constants = BRARENEX.Common.Constants.Constants;
+
     /// <summary>
     /// Every route in this controller sits under "panel-users" and passes the rights filter;
     /// anonymous access is opened only where an action is marked AllowAnonymous.

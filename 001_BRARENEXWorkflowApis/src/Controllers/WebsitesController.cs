@@ -8,29 +8,22 @@ using System.Text.RegularExpressions;
 using System.Web.Http;
 using AutoMapper;
 using BRARENEX.Common.Helpers;
-using BRARENEX.Common.Logging;
 using BRARENEX.Provisioning.Endpoints.Website;
 using BRARENEX.Workflow.Apis.Attributes.Filters;
 using BRARENEX.Workflow.Apis.Core;
 using BRARENEX.Workflow.Apis.Models.Website;
 using BRARENEX.Workflow.Apis.Transactions.Interfaces;
-using BRARENEX.Workflow.Amazon;
-using BRARENEX.Workflow.Apis.Core.Validation;
 using BRARENEX.Workflow.Apis.Models;
 using BRARENEX.Workflow.Apis.Models.FtpUser;
 using BRARENEX.Workflow.Apis.Models.Packages;
 using BRARENEX.Workflow.Apis.Models.Permission;
-using BRARENEX.Workflow.Apis.Models.Providers;
 using BRARENEX.Workflow.Apis.Models.Server;
 using BRARENEX.Workflow.Apis.Models.ServerRoles;
-using BRARENEX.Workflow.Apis.Models.ServiceTypes;
 using BRARENEX.Workflow.Apis.Models.User;
 using BRARENEX.Common.Constants;
 using Microsoft.Web.Administration;
-using BRARENEX.Workflow.Apis.Core.Security;
 using BRARENEX.Workflow.Apis.Models.Common;
 using BRARENEX.Provisioning.ActionsCommon;
-using BRARENEX.Workflow.Apis.Core.Provisioning;
 
 namespace BRARENEX.Workflow.Apis.Controllers
 {
@@ -47,10 +40,14 @@ namespace BRARENEX.Workflow.Apis.Controllers
         private readonly IUserTransaction _userTransaction;
         private readonly IWebServerTransaction _webserverTransaction;
         private readonly IDnsTransaction _dnsTransaction;
+        private readonly ICResourceTransaction _cresTransaction;
+        private readonly IProvisioningTransaction _provisioningTransaction;
+        private readonly ICommonTransaction _commonTransaction;
 
         public WebsitesController(IUserPermissionsTransaction userPermTransaction, IWebsitesTransaction webSiteTransaction, IServersTransaction serversTransaction, IProviderTransaction providersTransaction,
             ICustomerSettingTransaction customerSettingTransaction, IEmailHelperTransaction emailHelperTransaction, IUserTransaction userTransaction, IWebServerTransaction webserverTransaction,
-            IDnsTransaction dnsTransaction, ICResourceTransaction cresTransaction, IProviderTransaction providerTransaction)
+            IDnsTransaction dnsTransaction, ICResourceTransaction cresTransaction, IProviderTransaction providerTransaction,
+            IProvisioningTransaction provisioningTransaction, ICommonTransaction commonTransaction)
         {
             _userPermTransaction = userPermTransaction;
             _websitesTransaction = webSiteTransaction;
@@ -61,6 +58,9 @@ namespace BRARENEX.Workflow.Apis.Controllers
             _userTransaction = userTransaction;
             _webserverTransaction = webserverTransaction;
             _dnsTransaction = dnsTransaction;
+            _cresTransaction = cresTransaction;
+            _provisioningTransaction = provisioningTransaction;
+            _commonTransaction = commonTransaction;
         }
 
         /// <summary>
@@ -394,10 +394,10 @@ namespace BRARENEX.Workflow.Apis.Controllers
 
                         if (input.SendWellcomeEmail && result1.Website.Status == (byte)Apis.Constants.DalConstants.WebsiteStatus.Active)
                         {
-                            if (userDomain!=null)
+                            if (ProviderEmail!=null)
                                 input.WellcomeEmailContent =
                                     input.WellcomeEmailContent.Replace("{your-billing-email}",
-                                        userDomain[0].StrValue1);
+                                        ProviderEmail);
                             else
                                 input.WellcomeEmailContent =
                                     input.WellcomeEmailContent.Replace("{your-billing-email}",
@@ -806,7 +806,7 @@ namespace BRARENEX.Workflow.Apis.Controllers
             ServerResult serverInfo = null;
 
             var ownersweb = GetOwnerByWebsiteWithSysUserName(websiteSearchDto.SysUserName);
-            UserV ownerInfo = ownersweb == -1 ? null : _userTransaction.GetUser(ownersweb);
+            UserV ownerInfo = _userTransaction.GetUser(ownersweb == -1 ? ApiUserInfo.UserId : ownersweb);
 
 
             switch ((Apis.Constants.DalConstants.ProvisioningSoftware)websiteSearchDto.ProvisioningSoftwareId)
@@ -825,7 +825,7 @@ namespace BRARENEX.Workflow.Apis.Controllers
                             IsSharedHosting = false,
                             IsNameBased = true,
                             ProvisioningSoftwareId =
-                                websiteSearchDto.ProvisioningPlatformTypeId
+                                websiteSearchDto.ProvisioningSoftwareId
 
                         });
                     break;
@@ -844,7 +844,7 @@ namespace BRARENEX.Workflow.Apis.Controllers
                             IsSharedHosting = false,
                             IsNameBased = true,
                             ProvisioningSoftwareId =
-                                websiteSearchDto.ProvisioningPlatformTypeId
+                                websiteSearchDto.ProvisioningSoftwareId
 
                         });
 
@@ -864,7 +864,7 @@ namespace BRARENEX.Workflow.Apis.Controllers
                             IsSharedHosting = false,
                             IsNameBased = true,
                             ProvisioningSoftwareId =
-                                websiteSearchDto.ProvisioningPlatformTypeId
+                                websiteSearchDto.ProvisioningSoftwareId
 
                         });
 
@@ -1015,8 +1015,8 @@ namespace BRARENEX.Workflow.Apis.Controllers
                 {
 
                     importserver = hServer;
-                    hServer.SetRemoteServer(serverInfo.IP, serverInfo.ManagementPort);
-                    hServer.SetUserNameCredentials(serverInfo.ManagementUsername, serverInfo.ManagementPassword, DeterminePasswordHash(serverInfo.ManagementPasswordHashTypeInfo));
+                    hServer.SetRemoteServer(serverInfo.IPAddress, serverInfo.ManagementPort);
+                    hServer.SetUserNameCredentials(serverInfo.ManagementUserName, serverInfo.ManagementPassword, DeterminePasswordHash(serverInfo.ManagementPasswordHashTypeInfo));
                 }
 
 
@@ -1244,7 +1244,7 @@ namespace BRARENEX.Workflow.Apis.Controllers
                 hServer.SetRemoteServer(serverInfo.IPAddress, serverInfo.ManagementPort);
                 hServer.SetUserNameCredentials(serverInfo.ManagementUserName, serverInfo.ManagementPassword,
                     serverInfo.ManagementPasswordHashTypeInfo);
-                returnvalue = _provisioningTransaction.UpdateStatsStatus(false, website.WebServerId, website.ServerID,
+                returnvalue = _provisioningTransaction.UpdateStatsStatus(true, website.WebServerId, website.ServerID,
                     website.WebsiteID,
                     varGeneral.CallerUserName,
                     hServer, serverInfo);
@@ -1283,7 +1283,7 @@ namespace BRARENEX.Workflow.Apis.Controllers
             var websitesData = _websitesTransaction.GetSpecificWebsiteList(
                 websitesSearch);
 
-            if (websitesData[0] != null)
+            if (websitesData?[0] != null)
             {
                
                 var result2 = _provisioningTransaction.AddSharedSsl(input.Ip, conditionalApiUserId, input.IpV6);
@@ -1331,7 +1331,7 @@ namespace BRARENEX.Workflow.Apis.Controllers
 
             var websitesData = _websitesTransaction.GetSpecificWebsiteList(websitesSearch);
 
-            if (websitesData[0] != null)
+            if (websitesData?[0] != null)
             {
                 var result = _websitesTransaction.DeleteSharedSsl(sslId);
 
@@ -1401,7 +1401,7 @@ namespace BRARENEX.Workflow.Apis.Controllers
 
             var websitesData = _websitesTransaction.GetSpecificWebsiteList(websitesSearch);
 
-            if (websitesData[0] != null)
+            if (websitesData?[0] != null)
             {
                 int? conditionalApiUserId =
                     UserPermissionHelper.GetConditionalApiUserId((int)Apis.Constants.DalConstants.Resources.Websites, (int)Apis.Constants.PermissionSettingId.View, ApiUserInfo);
@@ -1552,7 +1552,7 @@ namespace BRARENEX.Workflow.Apis.Controllers
             websitesSearch.WebsiteId = websiteId;
             websitesSearch.DeploymentAccountId = Convert.ToInt16(BRARENEX.Deployment.Core.Constants.PriceTypes.Prices.All);
 
-            var website = _websitesTransaction.GetSpecificWebsiteList(websitesSearch)[0];
+            var website = _websitesTransaction.GetSpecificWebsiteList(websitesSearch)?[0];
 
             if (website != null)
             {
@@ -1711,7 +1711,7 @@ namespace BRARENEX.Workflow.Apis.Controllers
             websitesSearch.WebsiteId = websiteId;
             websitesSearch.DeploymentAccountId = Convert.ToInt16(BRARENEX.Deployment.Core.Constants.PriceTypes.Prices.All);
 
-            var website = _websitesTransaction.GetSpecificWebsiteList(websitesSearch)[0];
+            var website = _websitesTransaction.GetSpecificWebsiteList(websitesSearch)?[0];
 
             if (website != null && website.VDir == null)
             {
@@ -1729,7 +1729,7 @@ namespace BRARENEX.Workflow.Apis.Controllers
                 var bIds = _serversTransaction.GetBalanceIDlist(new List<int> { website.ServerID });
 
                 var result1 = _websitesTransaction.AddWebsiteQuota(
-                    input.WebsiteId, 0, website.Name, website.ProvisioningPlatformTypeId, input.ServerId, 
+                    websiteId, 0, website.Name, website.ProvisioningPlatformTypeId, input.ServerId, 
                     -9999, 0,
                     input.Offset, website.offset, website.ServerID, serverInfo.ServerId,
                     serverInfo.UnusedIPAsInt, serverInfo.UnusedIPAsIPMask, BRARENEX.Common.Config.ResultType.Warning, -6999, 0, 0,
@@ -1820,7 +1820,7 @@ namespace BRARENEX.Workflow.Apis.Controllers
                     });
 
                 var result1 = _websitesTransaction.AddWebsiteQuota(
-                    input.WebsiteId, 0, website.Name, website.ProvisioningPlatformTypeId, 
+                    websiteId, 0, website.Name, website.ProvisioningPlatformTypeId, 
                     Convert.ToInt16(serverInfo.ServerId),
                     -9999, 0,
                     input.Offset, website.offset, website.ServerID, serverInfo.ServerId,
@@ -1965,7 +1965,7 @@ namespace BRARENEX.Workflow.Apis.Controllers
             websitesSearch.WebsiteId = websiteId;
             websitesSearch.DeploymentAccountId = Convert.ToInt16(BRARENEX.Deployment.Core.Constants.PriceTypes.Prices.All);
 
-            var website = _websitesTransaction.GetSpecificWebsiteList(websitesSearch)[0];
+            var website = _websitesTransaction.GetSpecificWebsiteList(websitesSearch)?[0];
 
             if (website != null)
             {
@@ -2031,7 +2031,7 @@ namespace BRARENEX.Workflow.Apis.Controllers
             websitesSearch.WebsiteId = websiteId;
             websitesSearch.DeploymentAccountId = Convert.ToInt16(BRARENEX.Deployment.Core.Constants.PriceTypes.Prices.All);
 
-            var website = _websitesTransaction.GetSpecificWebsiteList(websitesSearch)[0];
+            var website = _websitesTransaction.GetSpecificWebsiteList(websitesSearch)?[0];
 
             if (website != null)
             {
@@ -2201,7 +2201,7 @@ namespace BRARENEX.Workflow.Apis.Controllers
         /// <param name="websiteId">The Id of website</param>
         /// <param name="hostHeaderName">The hostHeaderName of website to be deleted</param>
         /// <returns></returns>
-        [Audit("websites", "DeleteParkedDomain", "", "hostHeaderName")]
+        [Audit("websites", "DeleteHostHeader", "", "hostHeaderName")]
         [Route("{websiteId:int:min(1)}/host-headers/{hostHeaderName}")]
         [HttpDelete]
         public HttpResponseMessage DeleteHostHeader(int websiteId, string hostHeaderName)
@@ -2272,7 +2272,7 @@ namespace BRARENEX.Workflow.Apis.Controllers
         /// </summary>
         /// <param name="input">The VirtualDirectoryDto object for updation</param>
         /// <returns>Status of updation</returns>
-        [Audit("Websites", "AddVirtualDirectory", "", "input.VirtualDirectoryName")]
+        [Audit("Websites", "UpdateVirtualDirectory", "", "input.VirtualDirectoryName")]
         [Route("{websiteId:int:min(1)}/virtual-directories")]
         [HttpPut]
         [ValidateModel]
@@ -2323,7 +2323,7 @@ namespace BRARENEX.Workflow.Apis.Controllers
 
             var websitesData = _websitesTransaction.GetSpecificWebsiteList(websitesSearch);
 
-            if (websitesData[0] != null)
+            if (websitesData?[0] != null)
             {
                 response = Request.CreateResponse(HttpStatusCode.OK,
                     _websitesTransaction.GetVirtualDirectoryInfoByProvisioning(websitesData[0].ServerID,
@@ -2364,7 +2364,7 @@ namespace BRARENEX.Workflow.Apis.Controllers
 
             var websitesData = _websitesTransaction.GetSpecificWebsiteList(websitesSearch);
 
-            if (websitesData[0] != null)
+            if (websitesData?[0] != null)
             {
                 response = Request.CreateResponse(HttpStatusCode.OK,
                     _websitesTransaction.GetVirtualDirectoryDetails(websitesData[0].ServerID,
@@ -2511,7 +2511,7 @@ namespace BRARENEX.Workflow.Apis.Controllers
 
             var websitesData = _websitesTransaction.GetSpecificWebsiteList(websitesSearch);
 
-            if (websitesData[0] != null)
+            if (websitesData?[0] != null)
             {
                 response = Request.CreateResponse(HttpStatusCode.OK,
                     _websitesTransaction.GetApplicationPool(true,
@@ -2545,7 +2545,7 @@ namespace BRARENEX.Workflow.Apis.Controllers
 
             var websitesData = _websitesTransaction.GetSpecificWebsiteList(websitesSearch);
 
-            if (websitesData[0] != null)
+            if (websitesData?[0] != null)
             {
                 response = Request.CreateResponse(HttpStatusCode.OK,
                     _websitesTransaction.GetApplicationPoolDetails(websitesData[0].ServerID,
@@ -2577,7 +2577,7 @@ namespace BRARENEX.Workflow.Apis.Controllers
             websitesSearch.WebsiteId = websiteId;
             websitesSearch.DeploymentAccountId = Convert.ToInt16(BRARENEX.Deployment.Core.Constants.PriceTypes.Prices.All);
 
-            var website = _websitesTransaction.GetSpecificWebsiteList(websitesSearch)[0];
+            var website = _websitesTransaction.GetSpecificWebsiteList(websitesSearch)?[0];
 
             if (website != null)
             {
@@ -2633,7 +2633,7 @@ namespace BRARENEX.Workflow.Apis.Controllers
             websitesSearch.WebsiteId = websiteId;
             websitesSearch.DeploymentAccountId = Convert.ToInt16(BRARENEX.Deployment.Core.Constants.PriceTypes.Prices.All);
 
-            var website = _websitesTransaction.GetSpecificWebsiteList(websitesSearch)[0];
+            var website = _websitesTransaction.GetSpecificWebsiteList(websitesSearch)?[0];
 
             if (website != null)
             {
@@ -2872,7 +2872,7 @@ namespace BRARENEX.Workflow.Apis.Controllers
 
             var websitesData = _websitesTransaction.GetSpecificWebsiteList(websitesSearch);
 
-            if (websitesData[0] != null)
+            if (websitesData?[0] != null)
             {
                 response = Request.CreateResponse(HttpStatusCode.OK,
                     _websitesTransaction.GetAccessPermissionsSettings(websitesData[0]));
@@ -3277,12 +3277,12 @@ namespace BRARENEX.Workflow.Apis.Controllers
         [Audit("FtpUser", "DeleteFtpUser", "ftpUserId", "")]
         [Route("{websiteId:int:min(1)}/ftp-users/{ftpUserId:int:min(1)}")]
         [HttpDelete]
-        public HttpResponseMessage DeleteFtpUser(int ftpUserId)
+        public HttpResponseMessage DeleteFtpUser(int websiteId, int ftpUserId)
         {
             HttpResponseMessage response;
 
             {
-                var result = _websitesTransaction.DeleteFtpUser(ApiUserInfo.OrganizationId);
+                var result = _websitesTransaction.DeleteFtpUser(websiteId, ftpUserId, ApiUserInfo.OrganizationId);
 
                 if (result.CRUDResult == ServerCRUDResult.Ok)
                 {
@@ -3313,7 +3313,7 @@ namespace BRARENEX.Workflow.Apis.Controllers
             websitesSearch.WebsiteId = websiteId;
             websitesSearch.DeploymentAccountId = Convert.ToInt16(BRARENEX.Deployment.Core.Constants.PriceTypes.Prices.All);
 
-            var website = _websitesTransaction.GetSpecificWebsiteList(websitesSearch)[0];
+            var website = _websitesTransaction.GetSpecificWebsiteList(websitesSearch)?[0];
             if (website != null)
             {
                 string failureMessage = "Unable to make site live";
@@ -3461,7 +3461,7 @@ namespace BRARENEX.Workflow.Apis.Controllers
             websitesSearch.WebsiteId = websiteId;
             websitesSearch.DeploymentAccountId = Convert.ToInt16(BRARENEX.Deployment.Core.Constants.PriceTypes.Prices.All);
 
-            var website = _websitesTransaction.GetSpecificWebsiteList(websitesSearch)[0];
+            var website = _websitesTransaction.GetSpecificWebsiteList(websitesSearch)?[0];
 
             if (website != null)
             {
@@ -3517,7 +3517,7 @@ namespace BRARENEX.Workflow.Apis.Controllers
             websitesSearch.WebsiteId = websiteId;
             websitesSearch.DeploymentAccountId = Convert.ToInt16(BRARENEX.Deployment.Core.Constants.PriceTypes.Prices.All);
 
-            var website = _websitesTransaction.GetSpecificWebsiteList(websitesSearch)[0];
+            var website = _websitesTransaction.GetSpecificWebsiteList(websitesSearch)?[0];
             int mediaingroup = Convert.ToInt32(ApiUserInfo.MediaInGroup ?? 0);
             if (website != null)
             {
@@ -3628,7 +3628,7 @@ namespace BRARENEX.Workflow.Apis.Controllers
             websitesSearch.WebsiteId = websiteId;
             websitesSearch.DeploymentAccountId = Convert.ToInt16(BRARENEX.Deployment.Core.Constants.PriceTypes.Prices.All);
 
-            var website = _websitesTransaction.GetSpecificWebsiteList(websitesSearch)[0];
+            var website = _websitesTransaction.GetSpecificWebsiteList(websitesSearch)?[0];
 
             if (website != null)
             {

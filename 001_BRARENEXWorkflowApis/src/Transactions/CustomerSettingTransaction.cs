@@ -1,6 +1,9 @@
 namespace BRARENEX.Workflow.Apis.Transactions
 {
+    using System.Collections.Generic;
     using BRARENEX.Web.Models.CustomerSettings;
+    using BRARENEX.Workflow.Apis.Models.Packages;
+    using BRARENEX.Workflow.Apis.Models.User;
     using BRARENEX.Workflow.Apis.Transactions.Interfaces;
 
     /// <summary>
@@ -45,5 +48,62 @@ namespace BRARENEX.Workflow.Apis.Transactions
         {
             return Db.QueryFirstOrDefault<LoadBalancerSettingDto>("select user_id from customer_load_balancer_settings where user_id = @userId", new { userId });
         }
+
+        #region Websites
+
+        /// <inheritdoc />
+        public DcCustomer GetCustomer(int userId)
+        {
+            return new UserTransaction().GetUserDCAccountInfo(userId);
+        }
+
+        /// <inheritdoc />
+        public DcCustomer GetCustomerDCAccountInfo(int userId)
+        {
+            return GetCustomer(userId);
+        }
+
+        /// <inheritdoc />
+        public ApplicationUserSettings GetApplicationUserSettings(int userId, string applicationName)
+        {
+            return new ApplicationUserSettings { Login = userId.ToString() };
+        }
+
+        /// <inheritdoc />
+        public OrganizationResource GetOrganizationResource(short resourceId)
+        {
+            return Db.QueryFirstOrDefault<OrganizationResource>(
+                "select provision_on_admin, delete_on_admin, update_on_admin from organization_resources where resource_id = @resourceId", new { resourceId }) ?? new OrganizationResource();
+        }
+
+        /// <inheritdoc />
+        public ServicePackageInfo GetServicePackage(int packageId)
+        {
+            return Db.QueryFirstOrDefault<ServicePackageInfo>("select package_id, package_name, provisioning_platform_type_id from service_packages where package_id = @packageId", new { packageId });
+        }
+
+        /// <inheritdoc />
+        public List<ServicePackageBillingType> GetServicePackageBillingTypes(int packageId, int resourceId)
+        {
+            return Db.Query<ServicePackageBillingType>(
+                "select bill_type_id as id, name, metrics_options, mutable from service_package_bill_types where package_id = @packageId order by bill_type_id", new { packageId });
+        }
+
+        /// <inheritdoc />
+        public bool IsBillingIncludedByProduct(int platformTypeId, int billTypeId)
+        {
+            return Db.ExecuteScalar<bool>(
+                "select exists (select 1 from product_bill_types where provisioning_platform_type_id = @platformTypeId and bill_type_id = @billTypeId)", new { platformTypeId, billTypeId });
+        }
+
+        /// <inheritdoc />
+        public PackageAllocationSetting GetPackageAllocationSetting(int serverId, int platformTypeId)
+        {
+            return Db.QueryFirstOrDefault<PackageAllocationSetting>(
+                "select mail_server_type_id, plesk_pack, lx_package_id from package_allocation_settings where server_id = @serverId and provisioning_platform_type_id = @platformTypeId",
+                new { serverId, platformTypeId });
+        }
+
+        #endregion
     }
 }

@@ -1,10 +1,14 @@
 namespace BRARENEX.Workflow.Apis.Transactions
 {
     using System;
+    using System.Collections.Generic;
+    using System.Net.Mail;
     using System.Security.Cryptography;
     using System.Threading.Tasks;
     using BRARENEX.Common.Constants;
+    using BRARENEX.Workflow.Apis.Core;
     using BRARENEX.Workflow.Apis.Models.User;
+    using BRARENEX.Workflow.Apis.Models.Website;
     using BRARENEX.Workflow.Apis.Transactions.Interfaces;
 
     /// <summary>
@@ -13,6 +17,23 @@ namespace BRARENEX.Workflow.Apis.Transactions
     public class EmailHelperTransaction : ServicesBaseTransaction, IEmailHelperTransaction
     {
         private const string HashColumns = "select uuid, user_id, created_date, attempts_count from confirmation_hashes ";
+
+        private readonly WorkflowSMTPEmailHandler _smtpHandler;
+
+        /// <summary>
+        /// The mails, sent from the panel's address.
+        /// </summary>
+        public EmailHelperTransaction()
+        {
+        }
+
+        /// <summary>
+        /// The mails, sent through the handler's SMTP account.
+        /// </summary>
+        public EmailHelperTransaction(WorkflowSMTPEmailHandler smtpHandler)
+        {
+            _smtpHandler = smtpHandler;
+        }
 
         /// <inheritdoc />
         public UserStatusDto GetUserStatus(int userId)
@@ -88,6 +109,31 @@ namespace BRARENEX.Workflow.Apis.Transactions
                 "update users set password_hash = @hash where user_id = @UserId returning email",
                 new { hash = TokenTransaction.HashPassword(password), confirmationHash.UserId });
             SendMail(email, "Your new password", "Your password has been reset. Your new password: " + password);
+        }
+
+        /// <inheritdoc />
+        public EmailSendResult SendEmailSmtp(string from, string fromName, List<string> to, string subject, string body, bool isHtml, List<string> cc, List<string> bcc)
+        {
+            try
+            {
+                using (var message = new MailMessage { From = new MailAddress(from ?? _smtpHandler?.Email?.EmailFrom, fromName), Subject = subject, Body = body, IsBodyHtml = isHtml })
+                {
+                    to.ForEach(message.To.Add);
+                    cc.ForEach(message.CC.Add);
+                    bcc.ForEach(message.Bcc.Add);
+                    SendMail(message);
+                }
+
+                return new EmailSendResult { Status = EmailStatus.Success };
+            }
+            catch (SmtpException)
+            {
+                return new EmailSendResult { Status = EmailStatus.Unreachable };
+            }
+            catch (FormatException)
+            {
+                return new EmailSendResult { Status = EmailStatus.Failed };
+            }
         }
     }
 }

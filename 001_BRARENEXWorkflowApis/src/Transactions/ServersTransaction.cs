@@ -1,7 +1,17 @@
 namespace BRARENEX.Workflow.Apis.Transactions
 {
+    using System;
+    using System.Collections.Generic;
+    using System.Linq;
+    using System.Net;
+    using BRARENEX.Common.Config;
+    using BRARENEX.Provisioning.ActionsCommon;
+    using BRARENEX.Workflow.Apis.Models.Server;
     using BRARENEX.Workflow.Apis.Models.Servers;
+    using BRARENEX.Workflow.Apis.Models.Website;
     using BRARENEX.Workflow.Apis.Transactions.Interfaces;
+    using Microsoft.Web.Administration;
+    using WebServerStandIn;
 
     /// <summary>
     /// The servers transaction over the panel database.
@@ -19,5 +29,151 @@ namespace BRARENEX.Workflow.Apis.Transactions
         {
             return Db.QueryFirstOrDefault<PlatformServerDto>("select server_id, server_name, platform_id, user_id from servers where server_id = @serverId", new { serverId });
         }
+
+        #region Websites
+
+        private const string ServerColumns =
+            "select server_id, server_name, ip_address, management_port, management_user_name, management_password, management_password_hash_type as management_password_hash_type_info, " +
+            "provisioning_platform_type_id, name_server1, name_server2 from servers ";
+
+        /// <inheritdoc />
+        public ServerResult GetWebserverIpAddress(WebServerSearchDto search)
+        {
+            var server = Db.QueryFirstOrDefault<ServerResult>(
+                "select s.server_id, s.ip_address as management_ip, s.management_port as manage_port, s.management_user_name as management_user, s.management_password, " +
+                "s.management_password_hash_type as managtementpassword_hash_type_info, p.ip_offset as unused_ip_offset, p.ip_address as unused_ip_as_ip_mask " +
+                "from servers s join server_ip_addresses p on p.server_id = s.server_id and p.website_id is null " +
+                "where s.provisioning_platform_type_id = @ProvisioningPlatformTypeId and s.provisioning_software_id = @ProvisioningSoftwareId " +
+                "and (@ServiceId = 0 or s.service_id = @ServiceId) and (@offset = 0 or p.ip_offset = @offset) and (not @IsModuleBased or s.is_module_based) " +
+                "order by s.server_id, p.ip_offset limit 1",
+                search);
+            if (server != null)
+            {
+                server.UnusedIPAsInt = IpAsInt(server.UnusedIPAsIPMask);
+            }
+
+            return server;
+        }
+
+        /// <inheritdoc />
+        public ServerInfo GetServerInformationByServerId(int serverId)
+        {
+            return Db.QueryFirstOrDefault<ServerInfo>(ServerColumns + "where server_id = @serverId", new { serverId });
+        }
+
+        /// <inheritdoc />
+        public ServerInfo GetServer(int serverId)
+        {
+            return GetServerInformationByServerId(serverId);
+        }
+
+        /// <inheritdoc />
+        public List<int> GetBalanceIDlist(List<int> serverIds)
+        {
+            return Db.Query<dynamic>("select balance_id, is_module_based from servers where server_id = any(@serverIds) order by server_id", new { serverIds })
+                .SelectMany(s => new[] { (int)s.balance_id, (bool)s.is_module_based ? 1 : 0 }).ToList();
+        }
+
+        /// <inheritdoc />
+        public Provisioning.Endpoints.ServerResult StartSite(int websiteId)
+        {
+            return OnWebsiteSite(websiteId, site => site.State = ObjectState.Started);
+        }
+
+        /// <inheritdoc />
+        public Provisioning.Endpoints.ServerResult StopSite(int websiteId)
+        {
+            return OnWebsiteSite(websiteId, site => site.State = ObjectState.Stopped);
+        }
+
+        /// <inheritdoc />
+        public void PushRecycleAppPool(int websiteId, string websiteName, int ownerRecordId, ServerType serverType, string vDir, ref string errReason)
+        {
+            var website = WebsiteOnServer(websiteId);
+            var machine = Connect(website.ServerID);
+            machine.Pool(machine.Site(website.WebsiteName).ApplicationPoolName).Recycle();
+        }
+
+        /// <inheritdoc />
+        public void PushBlockAllRequestToWebsite(int websiteId, bool enable, int ownerRecordId)
+        {
+            var website = WebsiteOnServer(websiteId);
+            Connect(website.ServerID).Site(website.WebsiteName).BlockAllRequests = enable;
+        }
+
+        /// <inheritdoc />
+        public void PushStartWebisite(int websiteId, string websiteName, int customerDcId, int serverId, int platformTypeId, ref string errReason)
+        {
+            Connect(serverId).Site(websiteName).State = ObjectState.Started;
+        }
+
+        /// <inheritdoc />
+        public void PushStopWebisite(int websiteId, string websiteName, int customerDcId, int serverId, int platformTypeId, ref string errReason)
+        {
+            Connect(serverId).Site(websiteName).State = ObjectState.Stopped;
+        }
+
+        /// <inheritdoc />
+        public void PushAppPoolStateChange(int customerId, int state, int websiteId, string websiteName, int serverId, int platformTypeId, ref string errReason)
+        {
+            var machine = Connect(serverId);
+            var pool = machine.Pool(machine.Site(websiteName).ApplicationPoolName);
+            if (state == 1)
+            {
+                pool.Start();
+            }
+            else
+            {
+                pool.Stop();
+            }
+        }
+
+        /// <summary>
+        /// The web server of the panel's server, signed in with the account the panel records for it.
+        /// </summary>
+        public WebServer Connect(int serverId)
+        {
+            var server = GetServerInformationByServerId(serverId) ?? throw new KeyNotFoundException("The server " + serverId + " is not recorded.");
+            using (var manager = new ServerManager())
+            {
+                manager.SetRemoteServer(server.IPAddress, server.ManagementPort);
+                manager.SetUserNameCredentials(server.ManagementUserName, server.ManagementPassword, server.ManagementPasswordHashTypeInfo);
+                return manager.Server;
+            }
+        }
+
+        /// <summary>
+        /// The IPv4 address as a number.
+        /// </summary>
+        public static long IpAsInt(string ip)
+        {
+            return IPAddress.TryParse(ip, out var address) ? address.GetAddressBytes().Aggregate(0L, (n, b) => (n << 8) | b) : 0;
+        }
+
+        private WebsiteInfo WebsiteOnServer(int websiteId)
+        {
+            return Db.QueryFirstOrDefault<WebsiteInfo>("select server_id, website_name from websites where website_id = @websiteId and not is_deleted", new { websiteId })
+                ?? throw new KeyNotFoundException("The website " + websiteId + " is not recorded.");
+        }
+
+        private Provisioning.Endpoints.ServerResult OnWebsiteSite(int websiteId, Action<Site> change)
+        {
+            try
+            {
+                var website = WebsiteOnServer(websiteId);
+                change(Connect(website.ServerID).Site(website.WebsiteName));
+                return new Provisioning.Endpoints.ServerResult { Status = ServerCRUDResult.Ok, ResultTypeMessage = ResultType.Success, ResultMessage = "Done." };
+            }
+            catch (KeyNotFoundException e)
+            {
+                return new Provisioning.Endpoints.ServerResult { Status = ServerCRUDResult.ExecFailed, ResultTypeMessage = ResultType.Error, ResultMessage = e.Message };
+            }
+            catch (UnauthorizedAccessException e)
+            {
+                return new Provisioning.Endpoints.ServerResult { Status = ServerCRUDResult.UnableToConnect, ResultTypeMessage = ResultType.Error, ResultMessage = e.Message };
+            }
+        }
+
+        #endregion
     }
 }

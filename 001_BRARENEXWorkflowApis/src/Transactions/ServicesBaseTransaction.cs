@@ -23,10 +23,20 @@ namespace BRARENEX.Workflow.Apis.Transactions
         /// </summary>
         protected void SendMail(string to, string subject, string body)
         {
+            using (var message = new MailMessage(ConfigurationManager.AppSettings["MailFrom"] ?? "noreply@localhost", to, subject, body))
+            {
+                SendMail(message);
+            }
+        }
+
+        /// <summary>
+        /// Sends the mail through the SMTP settings (the pickup folder).
+        /// </summary>
+        protected void SendMail(MailMessage message)
+        {
             var folder = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, ConfigurationManager.AppSettings["MailPickupFolder"] ?? "App_Data/Mail");
             Directory.CreateDirectory(folder);
             using (var client = new SmtpClient { DeliveryMethod = SmtpDeliveryMethod.SpecifiedPickupDirectory, PickupDirectoryLocation = folder })
-            using (var message = new MailMessage(ConfigurationManager.AppSettings["MailFrom"] ?? "noreply@localhost", to, subject, body))
             {
                 client.Send(message);
             }

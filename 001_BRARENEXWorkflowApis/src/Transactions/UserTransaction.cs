@@ -238,5 +238,49 @@ namespace BRARENEX.Workflow.Apis.Transactions
                 "left join time_zones tz on tz.time_zone_id = u.time_zone_id where d.user_id = @userId order by d.id",
                 new { userId });
         }
+
+        #region Websites
+
+        /// <inheritdoc />
+        public DcCustomer GetUserDCAccountInfo(int userId)
+        {
+            return Db.QueryFirstOrDefault<DcCustomer>(
+                "select u.user_id as id, case when r.flag = 'admin' or r.role_name = 'Reseller' then 1 else 2 end as account_type_id, r.flag = 'admin' as is_root, " +
+                "coalesce(u.owner_id, 0) as owner_id, u.first_name, u.last_name, u.email as contact_email from users u join roles r on r.role_id = u.role_id where u.user_id = @userId",
+                new { userId });
+        }
+
+        /// <inheritdoc />
+        public UserV GetUser(int userId)
+        {
+            return Db.QueryFirstOrDefault<UserV>(
+                "select user_id, coalesce(owner_id, 0) as owner_id, first_name, last_name, email as contact_email from users where user_id = @userId", new { userId });
+        }
+
+        /// <inheritdoc />
+        public void InsertDomainInfotoCMD(duUser domain)
+        {
+            Db.Execute(
+                "insert into domain_infos (domain_name, owner_billing_cycle, owner_company, owner_email, owner_phone, created_on_utc, by_user_id) " +
+                "values (@DomainName, @OwnerBillingCycle, @OwnerCompany, @OwnerEmail, @OwnerPhone, @CrateOnUtc, @ByUserId)",
+                domain);
+        }
+
+        /// <inheritdoc />
+        public byte GetUserAccountTypeInfo(int userId, int ownerId)
+        {
+            return GetUserDCAccountInfo(userId)?.AccountTypeId ?? 0;
+        }
+
+        /// <inheritdoc />
+        public int GetCListUltimateParent(int userId, int ownerId, short accountType)
+        {
+            return Db.ExecuteScalar<int>(
+                "with recursive up as (select user_id, owner_id from users where user_id = @userId " +
+                "union all select u.user_id, u.owner_id from users u join up on u.user_id = up.owner_id) select user_id from up where owner_id is null limit 1",
+                new { userId });
+        }
+
+        #endregion
     }
 }

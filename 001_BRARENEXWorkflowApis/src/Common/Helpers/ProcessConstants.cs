@@ -1,4 +1,4 @@
-namespace BRARENEX.Workflow.Apis.Common.Helpers
+namespace BRARENEX.Common.Helpers
 {
     using System.Configuration;
 

@@ -37,6 +37,11 @@ namespace BRARENEX.Workflow.Apis.Models.User
         public string DisplayName { get; set; }
 
         /// <summary>
+        /// The media group the user's website changes go through (null: none, the panel makes them itself).
+        /// </summary>
+        public int? MediaInGroup { get; set; }
+
+        /// <summary>
         /// The user's organisation (OrgId), as the area controllers name it.
         /// </summary>
         public int OrganizationId => OrgId;

@@ -1,6 +1,9 @@
 namespace BRARENEX.Workflow.Apis.Transactions.Interfaces
 {
+    using System.Collections.Generic;
     using BRARENEX.Web.Models.CustomerSettings;
+    using BRARENEX.Workflow.Apis.Models.Packages;
+    using BRARENEX.Workflow.Apis.Models.User;
 
     /// <summary>
     /// The customer setting transaction: per-customer dedicated-server and load-balancer settings.
@@ -32,5 +35,49 @@ namespace BRARENEX.Workflow.Apis.Transactions.Interfaces
         /// The user's load-balancer setting, or null.
         /// </summary>
         LoadBalancerSettingDto GetLoadBalancerSettings(int userId);
+
+        #region Websites
+
+        /// <summary>
+        /// The user's account, or null.
+        /// </summary>
+        DcCustomer GetCustomer(int userId);
+
+        /// <summary>
+        /// The user's account, or null.
+        /// </summary>
+        DcCustomer GetCustomerDCAccountInfo(int userId);
+
+        /// <summary>
+        /// The user's settings for the provisioning application (its login there is its user id).
+        /// </summary>
+        ApplicationUserSettings GetApplicationUserSettings(int userId, string applicationName);
+
+        /// <summary>
+        /// Whether the resource is provisioned, deleted and updated by an administrator (nothing set when not recorded).
+        /// </summary>
+        OrganizationResource GetOrganizationResource(short resourceId);
+
+        /// <summary>
+        /// The hosting package, or null.
+        /// </summary>
+        ServicePackageInfo GetServicePackage(int packageId);
+
+        /// <summary>
+        /// The billed measures of the hosting package.
+        /// </summary>
+        List<ServicePackageBillingType> GetServicePackageBillingTypes(int packageId, int resourceId);
+
+        /// <summary>
+        /// Whether the platform's products include the billed measure.
+        /// </summary>
+        bool IsBillingIncludedByProduct(int platformTypeId, int billTypeId);
+
+        /// <summary>
+        /// The packages the server's hosting panels give for the platform, or null.
+        /// </summary>
+        PackageAllocationSetting GetPackageAllocationSetting(int serverId, int platformTypeId);
+
+        #endregion
     }
 }

@@ -1,7 +1,9 @@
 namespace BRARENEX.Workflow.Apis.Transactions.Interfaces
 {
+    using System.Collections.Generic;
     using System.Threading.Tasks;
     using BRARENEX.Workflow.Apis.Models.User;
+    using BRARENEX.Workflow.Apis.Models.Website;
 
     /// <summary>
     /// The mails to users and the password-reset hashes they carry.
@@ -47,5 +49,10 @@ namespace BRARENEX.Workflow.Apis.Transactions.Interfaces
         /// Gives the hash's user a new password and mails it.
         /// </summary>
         void SendResetPasswordEmail(ConfirmationHashDto confirmationHash);
+
+        /// <summary>
+        /// Sends a mail from the address (through the SMTP account of the transaction's sender, if any); how it went.
+        /// </summary>
+        EmailSendResult SendEmailSmtp(string from, string fromName, List<string> to, string subject, string body, bool isHtml, List<string> cc, List<string> bcc);
     }
 }

@@ -1,5 +1,7 @@
 namespace BRARENEX.Workflow.Apis.Transactions.Interfaces
 {
+    using System.Collections.Generic;
+    using BRARENEX.Workflow.Apis.Models.Server;
     using BRARENEX.Workflow.Apis.Models.Servers;
 
     /// <summary>
@@ -16,5 +18,65 @@ namespace BRARENEX.Workflow.Apis.Transactions.Interfaces
         /// The server, or null.
         /// </summary>
         PlatformServerDto GetPlatformServerById(int serverId);
+
+        #region Websites
+
+        /// <summary>
+        /// A web server of the platform (and service, and hosting software) with an unused IP address in its pool, at the
+        /// offset when one is given; null when there is none.
+        /// </summary>
+        ServerResult GetWebserverIpAddress(WebServerSearchDto search);
+
+        /// <summary>
+        /// The server and how to reach its administration, or null.
+        /// </summary>
+        ServerInfo GetServerInformationByServerId(int serverId);
+
+        /// <summary>
+        /// The server and how to reach its administration, or null.
+        /// </summary>
+        ServerInfo GetServer(int serverId);
+
+        /// <summary>
+        /// For each server: its load-balancer id and 1 when its sites are module based (else 0).
+        /// </summary>
+        List<int> GetBalanceIDlist(List<int> serverIds);
+
+        /// <summary>
+        /// Starts the website's site on its server.
+        /// </summary>
+        BRARENEX.Provisioning.Endpoints.ServerResult StartSite(int websiteId);
+
+        /// <summary>
+        /// Stops the website's site on its server.
+        /// </summary>
+        BRARENEX.Provisioning.Endpoints.ServerResult StopSite(int websiteId);
+
+        /// <summary>
+        /// Recycles the application pool of the website's site.
+        /// </summary>
+        void PushRecycleAppPool(int websiteId, string websiteName, int ownerRecordId, BRARENEX.Provisioning.ActionsCommon.ServerType serverType, string vDir, ref string errReason);
+
+        /// <summary>
+        /// Makes the website's site refuse every request (or answer them again).
+        /// </summary>
+        void PushBlockAllRequestToWebsite(int websiteId, bool enable, int ownerRecordId);
+
+        /// <summary>
+        /// Starts the site of that name on the server.
+        /// </summary>
+        void PushStartWebisite(int websiteId, string websiteName, int customerDcId, int serverId, int platformTypeId, ref string errReason);
+
+        /// <summary>
+        /// Stops the site of that name on the server.
+        /// </summary>
+        void PushStopWebisite(int websiteId, string websiteName, int customerDcId, int serverId, int platformTypeId, ref string errReason);
+
+        /// <summary>
+        /// Starts (state 1) or stops (0) the application pool of the site of that name on the server.
+        /// </summary>
+        void PushAppPoolStateChange(int customerId, int state, int websiteId, string websiteName, int serverId, int platformTypeId, ref string errReason);
+
+        #endregion
     }
 }

@@ -11,5 +11,20 @@ namespace BRARENEX.Workflow.Apis.Transactions.Interfaces
         /// Makes the selected user type (a role id) the role the user acts as.
         /// </summary>
         void UpdateUserTypeSelected(UserTypeSelectedDto selectedUserType);
+
+        #region Websites
+
+        /// <summary>
+        /// Whether the owner may add the resource on the platform: an administrator always; another user while its websites
+        /// stay below the allowance recorded for it on the platform.
+        /// </summary>
+        bool IsAllowed(int permissionSettingId, int resourceId, int ownerId, int quantity, short providerType, int platformTypeId, int accountTypeId, string transactionCode);
+
+        /// <summary>
+        /// The user whose rights limit the caller's view of the resource: the caller (the transactions let an administrator see all).
+        /// </summary>
+        int GetConditionalApiUserId(int permissionLevel, int resourceId, int permissionSettingId, UserDetailDto apiUser);
+
+        #endregion
     }
 }

@@ -121,5 +121,34 @@ namespace BRARENEX.Workflow.Apis.Transactions.Interfaces
         /// The user's devices, with the user's time zone.
         /// </summary>
         List<UserDeviceDto> GetUserDevicesById(int userId);
+
+        #region Websites
+
+        /// <summary>
+        /// The user's account (a provider when its role is an administrator's or a reseller's; root when an administrator's), or null.
+        /// </summary>
+        DcCustomer GetUserDCAccountInfo(int userId);
+
+        /// <summary>
+        /// The user's name, contact and owner, or null.
+        /// </summary>
+        UserV GetUser(int userId);
+
+        /// <summary>
+        /// Records a domain for the customer database.
+        /// </summary>
+        void InsertDomainInfotoCMD(duUser domain);
+
+        /// <summary>
+        /// The user's account type.
+        /// </summary>
+        byte GetUserAccountTypeInfo(int userId, int ownerId);
+
+        /// <summary>
+        /// The topmost owner above the user (the user itself when it has none).
+        /// </summary>
+        int GetCListUltimateParent(int userId, int ownerId, short accountType);
+
+        #endregion
     }
 }

@@ -1,0 +1,12 @@
+namespace BRARENEX.Common.Config
+{
+    /// <summary>
+    /// The outcome of a server push.
+    /// </summary>
+    public enum ResultType
+    {
+        Success,
+        Warning,
+        Error
+    }
+}
