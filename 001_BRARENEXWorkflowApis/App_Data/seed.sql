@@ -60,7 +60,7 @@ insert into servers (server_name, platform_id, ip_address, management_user_name,
     values ('web-01', 1, 'localhost', 'administrator', 'Web@Admin1', 1, 1, 1, 1, 'ns1.localhost', 'ns2.localhost');
 
 insert into server_ip_addresses (server_id, ip_offset, ip_address)
-    select s.server_id, o, '10.10.0.' || (10 + o) from servers s cross join generate_series(1, 5) as o where s.server_name = 'web-01';
+    select s.server_id, o, '10.10.0.' || (10 + o) from servers s cross join generate_series(1, 100) as o where s.server_name = 'web-01';
 
 insert into service_packages (package_id, package_name, provisioning_platform_type_id) values (1, 'Shared hosting basic', 1);
 

@@ -42,7 +42,7 @@ namespace BRARENEX.Workflow.Apis.Transactions
             var server = Db.QueryFirstOrDefault<ServerResult>(
                 "select s.server_id, s.ip_address as management_ip, s.management_port as manage_port, s.management_user_name as management_user, s.management_password, " +
                 "s.management_password_hash_type as managtementpassword_hash_type_info, p.ip_offset as unused_ip_offset, p.ip_address as unused_ip_as_ip_mask " +
-                "from servers s join server_ip_addresses p on p.server_id = s.server_id and p.website_id is null " +
+                "from servers s join server_ip_addresses p on p.server_id = s.server_id and (p.website_id is null or @offset <> 0) " +
                 "where s.provisioning_platform_type_id = @ProvisioningPlatformTypeId and s.provisioning_software_id = @ProvisioningSoftwareId " +
                 "and (@ServiceId = 0 or s.service_id = @ServiceId) and (@offset = 0 or p.ip_offset = @offset) and (not @IsModuleBased or s.is_module_based) " +
                 "order by s.server_id, p.ip_offset limit 1",

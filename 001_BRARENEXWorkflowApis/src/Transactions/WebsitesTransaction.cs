@@ -99,7 +99,8 @@ namespace BRARENEX.Workflow.Apis.Transactions
         public List<WebsiteInfo> GetWebsitesListByWebsiteIds(List<int> websiteIds, int resourceId, int? apiUserId)
         {
             return Db.Query<WebsiteInfo>(
-                WebsiteColumns + "where w.website_id = any(@websiteIds) and not w.is_deleted and (@apiUserId is null or can_manage_user(w.owner_id, @apiUserId)) order by w.website_id",
+                WebsiteColumns + "where w.website_id = any(@websiteIds) and not w.is_deleted and (@apiUserId is null or can_manage_user(w.owner_id, @apiUserId) " +
+                "or w.owner_id = (select coalesce(owner_id, user_id) from users where user_id = @apiUserId)) order by w.website_id",
                 new { websiteIds, apiUserId });
         }
 

@@ -27,7 +27,7 @@ namespace BRARENEX.Workflow.Apis.Models.User
         public bool IsMicrosoftUser { get; set; }
 
         /// <summary>
-        /// The user that owns this one (its reseller or administrator), if any.
+        /// The user that owns this one (its reseller or administrator); a user that no one owns owns itself.
         /// </summary>
         public int OwnerId { get; set; }
 

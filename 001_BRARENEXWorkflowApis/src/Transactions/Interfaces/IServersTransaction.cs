@@ -22,8 +22,8 @@ namespace BRARENEX.Workflow.Apis.Transactions.Interfaces
         #region Websites
 
         /// <summary>
-        /// A web server of the platform (and service, and hosting software) with an unused IP address in its pool, at the
-        /// offset when one is given; null when there is none.
+        /// A web server of the platform (and service, and hosting software) with an unused IP address in its pool, or with
+        /// the address at the offset when one is given (used or not: the move checks); null when there is none.
         /// </summary>
         ServerResult GetWebserverIpAddress(WebServerSearchDto search);
 
