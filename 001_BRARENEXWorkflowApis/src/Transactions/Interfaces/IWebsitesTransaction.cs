@@ -76,7 +76,7 @@ namespace BRARENEX.Workflow.Apis.Transactions.Interfaces
         WebsiteInfo GetWebsiteDetails(int websiteId, int? apiUserId);
 
         /// <summary>
-        /// The website of that name, deleted or not, or null.
+        /// The website of that name (not deleted), or null.
         /// </summary>
         WebsiteInfo GetWebsiteDetails(string websiteName);
 
