@@ -27,7 +27,7 @@ namespace BRARENEX.Workflow.Apis.Models.User
         public bool IsMicrosoftUser { get; set; }
 
         /// <summary>
-        /// The user that owns this one (its reseller or administrator), if any.
+        /// The user that owns this one (its reseller or administrator); a user that no one owns owns itself.
         /// </summary>
         public int OwnerId { get; set; }
 
@@ -35,6 +35,11 @@ namespace BRARENEX.Workflow.Apis.Models.User
         /// First and last name.
         /// </summary>
         public string DisplayName { get; set; }
+
+        /// <summary>
+        /// The media group the user's website changes go through (null: none, the panel makes them itself).
+        /// </summary>
+        public int? MediaInGroup { get; set; }
 
         /// <summary>
         /// The user's organisation (OrgId), as the area controllers name it.
