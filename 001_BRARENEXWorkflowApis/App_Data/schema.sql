@@ -247,3 +247,142 @@ create table user_devices (
     created_date timestamptz not null default now(),
     unique (user_id, device_id)
 );
+
+-- Skype users and queues, Rbx, automated services (issue 12): SIP domains, server resources (pools) with
+-- their servers' roles, the users' organisation server roles, Skype users, their delegates and team members,
+-- line URIs, location policies, response-group queues; servers' Exchange role flags and Rbx state, Rbx
+-- settings and log; the outgoing mail queue.
+
+alter table servers
+    add column if not exists organization_id integer,
+    add column if not exists server_flags integer not null default 0,
+    add column if not exists prior_server_name text,
+    add column if not exists actual_server_name text,
+    add column if not exists ip text,
+    add column if not exists port integer,
+    add column if not exists previous_rbx_execution_date timestamptz,
+    add column if not exists server_config_state text;
+
+create table skype_sip_domains (
+    sip_domain_id serial primary key,
+    organization_id integer not null references organizations (organization_id) on delete cascade,
+    sip_domain_name text not null
+);
+
+create table server_resources (
+    server_resource_id serial primary key,
+    organization_id integer not null references organizations (organization_id) on delete cascade,
+    primary_fqdn text not null,
+    server_id integer not null references servers (server_id) on delete cascade,
+    role_name text not null
+);
+
+create table user_organization_server_roles (
+    user_id integer not null references users (user_id) on delete cascade,
+    skype_server_organisation_id integer not null references organizations (organization_id) on delete cascade,
+    lync_user_role_id integer not null,
+    ip_address text not null,
+    credential text not null,
+    connector_token text,
+    primary key (user_id, skype_server_organisation_id)
+);
+
+create table skype_users (
+    id serial primary key,
+    organization_id integer not null,
+    sip_domain integer,
+    puid integer,
+    username text not null,
+    display_name text,
+    dial_plan text,
+    voice_policy text,
+    pin_policy text,
+    client_policy text,
+    conference_policy text,
+    archiving_policy text,
+    external_access_policy text,
+    location_policy text,
+    hosted_voice_mail text,
+    client_version_policy text,
+    mobility_policy text,
+    presence_policy text,
+    line_uri text,
+    line_server_uri text,
+    registrar_pool text,
+    home_server text,
+    pool_fqdn text,
+    aaa_account text,
+    enable_voice_mail boolean,
+    ts_collab_pack boolean,
+    ei_power_shell_version text,
+    user_enabled boolean,
+    status text not null default 'Staged',
+    error_code text,
+    enterprise_voice_enabled boolean,
+    pstn_trunk text,
+    recording_bot text,
+    um_disabled boolean,
+    enabled_for_e964 boolean,
+    forwarding_destination text,
+    forwarding_number text,
+    forwarding_type text,
+    pin_policy_status text,
+    directory_server text,
+    password_changed_date timestamptz,
+    created_date timestamptz not null default now()
+);
+
+create table skype_user_members (
+    skype_user_id integer not null references skype_users (id) on delete cascade,
+    member_user_id integer not null references skype_users (id) on delete cascade,
+    member_type text not null,
+    primary key (skype_user_id, member_user_id, member_type)
+);
+
+create table line_uris (
+    line_uri text primary key,
+    organization_id integer,
+    is_assigned boolean not null default false
+);
+
+create table skype_location_policies (
+    location_policy_name text primary key
+);
+
+create table skype_queues (
+    skype_queue_id serial primary key,
+    organization_id integer not null,
+    owner_id integer not null references users (user_id) on delete cascade,
+    response_queue_name text not null unique,
+    description text,
+    parts text not null default '[]'
+);
+
+create table rbx_settings (
+    server_id integer primary key references servers (server_id) on delete cascade,
+    backup_path text,
+    log_path text,
+    restore_path text,
+    log_ext text,
+    use_same_as_backup_path boolean not null default false,
+    modified_by integer,
+    modified_date timestamptz not null default now()
+);
+
+create table rbx_logs (
+    rbx_log_id serial primary key,
+    server_id integer not null references servers (server_id) on delete cascade,
+    rule_id integer not null,
+    message text not null,
+    created_by integer not null,
+    created_date timestamptz not null default now()
+);
+
+create table email_queue (
+    email_queue_id serial primary key,
+    to_address text not null,
+    subject text not null default '',
+    body text not null default '',
+    is_sent boolean not null default false,
+    sent_date timestamptz
+);

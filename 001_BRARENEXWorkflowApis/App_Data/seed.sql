@@ -48,3 +48,33 @@ insert into tiers (tier_id, tier_name, is_default) values
 
 update users set load_balancer_id = 1, time_zone_id = 1;
 insert into user_roles (user_id, role_id) select user_id, role_id from users;
+
+-- Skype users and queues, Rbx (issue 12): a Skype organisation with its SIP domain, front-end pool, line URIs
+-- and the administrator's role on its server (address and credential of the server, LyncServers in
+-- Web.config); Exchange servers with their role flags (ServerRole: 1 Bridgehead, 2 ClientAccess,
+-- 8 Mailbox, 16 Ex2010, 32 Ex2013).
+insert into organizations (organization_name, created_by) values ('Skype organisation', 1);
+
+insert into servers (server_name, platform_id, user_id, organization_id, ip)
+    select 'skype-fe-01', 1, 1, organization_id, '127.0.0.1' from organizations where organization_name = 'Skype organisation';
+
+insert into skype_sip_domains (organization_id, sip_domain_name)
+    select organization_id, 'skype.test' from organizations where organization_name = 'Skype organisation';
+
+insert into server_resources (organization_id, primary_fqdn, server_id, role_name)
+    select s.organization_id, 'pool01.skype.test', s.server_id, r.role_name
+    from servers s cross join (values ('FRONTEND'), ('VMS')) as r (role_name) where s.server_name = 'skype-fe-01';
+
+insert into user_organization_server_roles (user_id, skype_server_organisation_id, lync_user_role_id, ip_address, credential, connector_token)
+    select 1, organization_id, 1, '127.0.0.1', 'lyncadmin:Lync#2024', 'skype-connector-01' from organizations where organization_name = 'Skype organisation';
+
+insert into line_uris (line_uri, organization_id)
+    select u.line_uri, o.organization_id from organizations o cross join (values ('tel:+15550100'), ('tel:+15550101'), ('tel:+15550102')) as u (line_uri)
+    where o.organization_name = 'Skype organisation';
+
+insert into skype_location_policies (location_policy_name) values ('Global');
+
+insert into servers (server_name, platform_id, user_id, server_flags, ip, prior_server_name, actual_server_name) values
+    ('ex2013-01', 1, 1, 42, '127.0.0.1', 'EX2013-OLD', 'EX2013-01'),
+    ('ex2010-01', 1, 1, 24, '127.0.0.1', 'EX2010-01', 'EX2010-01'),
+    ('edge-01', 1, 1, 1, '127.0.0.1', 'EDGE-01', 'EDGE-01');

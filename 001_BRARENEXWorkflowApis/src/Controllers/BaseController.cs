@@ -7,8 +7,12 @@ namespace BRARENEX.Workflow.Apis.Controllers
     using System.Net;
     using System.Net.Http;
     using System.Web.Http;
+    using BRARENEX.Common.Constants.DataInput;
+    using BRARENEX.Workflow.Apis.Models.Shared;
+    using BRARENEX.Workflow.Apis.Models.Skype;
     using BRARENEX.Workflow.Apis.Models.User;
     using BRARENEX.Workflow.Apis.Transactions.Interfaces;
+    using Newtonsoft.Json;
 
     /// <summary>
     /// Base of every API controller: the caller context that ValidateRights fills, and the common responses.
@@ -128,6 +132,90 @@ namespace BRARENEX.Workflow.Apis.Controllers
         /// </summary>
         protected static readonly List<int> POWERAPPSID_USERIDS = (ConfigurationManager.AppSettings["PowerAppsIdUserIds"] ?? string.Empty)
             .Split(new[] { ',' }, StringSplitOptions.RemoveEmptyEntries).Select(int.Parse).ToList();
+
+        #endregion
+
+        #region Skype, Rbx and automated services
+
+        /// <summary>
+        /// Runs the work and answers its outcome: the data with 200, or the message with the outcome's status;
+        /// an exception is answered by ExceptionResponse.
+        /// </summary>
+        protected HttpResponseMessage GenerateResponse(Func<ResponseDto> work)
+        {
+            return ExceptionWrapper(() =>
+            {
+                var outcome = work();
+                return outcome.Outcome == ApiOutcomeCodes.OK
+                    ? Request.CreateResponse(HttpStatusCode.OK, outcome.Data)
+                    : Request.CreateErrorResponse((HttpStatusCode)outcome.Outcome, outcome.Message);
+            });
+        }
+
+        /// <summary>
+        /// Runs the action's work; an exception is answered by ExceptionResponse.
+        /// </summary>
+        protected HttpResponseMessage ExceptionWrapper(Func<HttpResponseMessage> work)
+        {
+            try
+            {
+                return work();
+            }
+            catch (Exception ex)
+            {
+                return ExceptionResponse(ex);
+            }
+        }
+
+        /// <summary>
+        /// Runs the work and answers its value with 200; an exception is answered by ExceptionResponse.
+        /// </summary>
+        protected HttpResponseMessage ExceptionWrapper<T>(Func<T> work)
+        {
+            return ExceptionWrapper(() => Request.CreateResponse(HttpStatusCode.OK, work()));
+        }
+
+        /// <summary>
+        /// A 500 response with the exception's message.
+        /// </summary>
+        protected HttpResponseMessage ExceptionResponse(Exception ex)
+        {
+            return Request.CreateErrorResponse(HttpStatusCode.InternalServerError, ex.Message);
+        }
+
+        /// <summary>
+        /// An error response with the status and message.
+        /// </summary>
+        protected HttpResponseMessage CreateErrorResponse(HttpStatusCode statusCode, string message)
+        {
+            return Request.CreateErrorResponse(statusCode, message);
+        }
+
+        /// <summary>
+        /// A 409 response: the value of the field is already used.
+        /// </summary>
+        protected HttpResponseMessage NotUniqueResponse(string key, string value)
+        {
+            return Request.CreateErrorResponse(HttpStatusCode.Conflict, string.Format(MessageKeys.NotUnique, key, value));
+        }
+
+        /// <summary>
+        /// A 201 response with the new queue's id and its address (route GetSkypeQueueDetails).
+        /// </summary>
+        protected HttpResponseMessage CreateSkypeQueueResponse(int skypeQueueId)
+        {
+            var response = Request.CreateResponse(HttpStatusCode.Created, skypeQueueId);
+            response.Headers.Location = new Uri(Url.Link("GetSkypeQueueDetails", new { skypeResponseQueueId = skypeQueueId }));
+            return response;
+        }
+
+        /// <summary>
+        /// The rows of a bulk Skype users source as JSON.
+        /// </summary>
+        protected static string SerializeSkypeBulkUsersListDto(IEnumerable<SkypeBulkUsersListDto> users)
+        {
+            return JsonConvert.SerializeObject(users);
+        }
 
         #endregion
     }

@@ -136,7 +136,7 @@ namespace BRARENEX.Workflow.Apis.Controllers
             if (!cleanShutdownLogToBackup)
             {
                 // An empty string means the check could not be done (404); any non-empty file name
-                // means the logs are not clean (412). Which case returns null is not handled here.
+                // means the logs are not clean (412); null means they are clean.
                 if (lastRequiredFile == string.Empty)
                 {
                     return Request.CreateResponse(HttpStatusCode.NotFound, new StatusDto()
@@ -145,7 +145,7 @@ namespace BRARENEX.Workflow.Apis.Controllers
                         StatusCode = ResponseStatus.InvalidData.ToString("d"),
                     });
                 }
-                if (lastRequiredFile.Length > 0)
+                if (lastRequiredFile?.Length > 0)
                     return Request.CreateResponse(HttpStatusCode.PreconditionFailed, new StatusDto()
                     {
                         Status = "Log files in the provided log folder are not clean. Clean start-up of the Exchange database(s) to which these log files belong to required before Rbx analysis.",
@@ -168,9 +168,9 @@ namespace BRARENEX.Workflow.Apis.Controllers
                 ExecutionMode = executionMode
             };
             var analyzeReport = _rbxTransaction.ExchangeServerAnalyzeSummary(serverId, rbxModel, ApiUser.Id);
-            // An empty database list is answered with 200 and the RbxTimeInterval status code, not
-            // with an error status.
-            if (!analyzeReport.XmlReportObject.ExchangeDatabases.Any())
+            // No report (the agent did not answer) or an empty database list is answered with 200 and
+            // the RbxTimeInterval status code, not with an error status.
+            if (analyzeReport == null || !analyzeReport.XmlReportObject.ExchangeDatabases.Any())
             {
                 return Request.CreateResponse(HttpStatusCode.OK, new StatusDto()
                 {
@@ -252,7 +252,7 @@ namespace BRARENEX.Workflow.Apis.Controllers
         [Route("~/rbx/servers/{serverId:int:min(1)}/Logging", Name = "GetRbxLoggingDetails")]
         public HttpResponseMessage GetRbxLoggingDetails(int serverId, [FromUri] RbxLoggingSearchDto input)
         {
-            // serverId from the route is not passed on; only the search input decides which log
+            // The search's ServerId is bound from the route's serverId, so only that server's log
             // entries come back.
             var @object = _rbxTransaction.GetRbxLoggingDetails(input);
             return Request.CreateResponse(HttpStatusCode.OK, @object);

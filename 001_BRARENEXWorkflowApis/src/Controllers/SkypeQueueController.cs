@@ -2,7 +2,6 @@ using BRARENEX.Common.Constants;
 using BRARENEX.Common.Constants.DataInput;
 using BRARENEX.Workflow.Apis.Attributes.Filters;
 using BRARENEX.Workflow.Apis.Helpers;
-using BRARENEX.Workflow.Apis.Helpers.EnumStrings;
 using BRARENEX.Workflow.Apis.Helpers.Extensions;
 using BRARENEX.Workflow.Apis.Models.Skype;
 using BRARENEX.Workflow.Apis.Transactions.Interfaces;
@@ -111,7 +110,7 @@ namespace BRARENEX.Workflow.Apis.Controllers
         /// <returns></returns>
         [HttpDelete]
         [Route("{skypeResponseQueueId:int:min(1)}")]
-        [Audit("SkypeQueue", "DeleteSkypeQueue","","input.ResponseQueueName")]
+        [Audit("SkypeQueue", "DeleteSkypeQueue","skypeResponseQueueId","")]
         public HttpResponseMessage DeleteSkypeQueue(int skypeResponseQueueId)
         {
             return ExceptionWrapper(() =>
@@ -139,7 +138,7 @@ namespace BRARENEX.Workflow.Apis.Controllers
         [HttpPut]
         [ValidateModel]
         [Route("{skypeResponseQueueId:int:min(1)}/properties", Name = "UpdateSkypeQueueProperties")]
-        [Audit("SkypeQueue", "UpdateSkypeQueueProperties","","input.ResponseQueueName")]
+        [Audit("SkypeQueue", "UpdateSkypeQueueProperties","skypeResponseQueueId","skypeQueueDto.ResponseQueueName")]
         public HttpResponseMessage UpdateSkypeQueueProperties(int skypeResponseQueueId, SkypeQueueDto skypeQueueDto)
         {
             return ExceptionWrapper(() =>
@@ -152,6 +151,7 @@ namespace BRARENEX.Workflow.Apis.Controllers
                     return CreateErrorResponse(HttpStatusCode.Unauthorized, errorMessage);
                 }
 
+                skypeQueueDto.SkypeQueueId = skypeResponseQueueId;
                 _skypeQueueTransaction.UpdateNoneStatusSkypeConfiguration(skypeQueueDto);
                 return Request.CreateResponse(HttpStatusCode.OK);
             });

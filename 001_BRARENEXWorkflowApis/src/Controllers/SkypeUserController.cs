@@ -13,7 +13,6 @@ using BRARENEX.Workflow.Apis.Transactions.Interfaces;
 using BRARENEX.Workflow.Apis.Models.Shared;
 using BRARENEX.Workflow.Apis.Models.Skype;
 using BRARENEX.Workflow.Apis.Models.ServerResourcesReport;
-using BRARENEX.Workflow.Apis.Constants;
 
 
 namespace BRARENEX.Workflow.Apis.Controllers
@@ -81,7 +80,7 @@ namespace BRARENEX.Workflow.Apis.Controllers
         [ValidateModel]
         public HttpResponseMessage AddSkypeUser(SkypeUserDto input)
         {
-            var pool = input.PoolsList.FirstOrDefault(sip => sip.IsSelected == true);
+            var pool = input.PoolsList?.FirstOrDefault(sip => sip.IsSelected == true);
 
             return GenerateResponse(() =>
                         {
@@ -260,7 +259,7 @@ namespace BRARENEX.Workflow.Apis.Controllers
                             {
                                 String lyncResult = LyncServiceProxy.changeLyncUserPassword(userId, passwordDto.Password, skypeDetails.LyncUserRoleId,
                                     skypeDetails.IPAddress, skypeDetails.Credential);
-                                if (lyncResult.Equals("Success", StringComparison.OrdinalIgnoreCase))
+                                if (lyncResult != null && lyncResult.Equals("Success", StringComparison.OrdinalIgnoreCase))
                                 {
                                     var result = _skypeUserTransaction.ChangeSkypeUserPassword(userId, passwordDto);
                                     return ResponseDtoGenerator.CreateResponse(result);
@@ -468,7 +467,7 @@ namespace BRARENEX.Workflow.Apis.Controllers
         /// <param name="userStatusDto">"userStatusDto": { 
         /// "IsDeleted":false, "UpdateSkypeColleagues":false, "UserEnabled":true} </param>
         [HttpPut]
-        [Audit("SkypeUser", "AddSkypeUser")]
+        [Audit("SkypeUser", "UpdateSkypeUserStatus")]
         [Route("{userId:int:min(1)}/status", Name="UpdateSkypeUserStatus")]
         public HttpResponseMessage UpdateSkypeUserStatus(int userId, SkypeUserStatusDto userStatusDto)
         {
@@ -533,7 +532,7 @@ namespace BRARENEX.Workflow.Apis.Controllers
                        }
 
 
-                       Boolean umEnabled = (userDetails.EIPowerShellVersion.Equals(CommonConstants.SKYPE_EI_POWER_VERSION_CU6) == true)
+                       Boolean umEnabled = (string.Equals(userDetails.EIPowerShellVersion, CommonConstants.SKYPE_EI_POWER_VERSION_CU6) == true)
                              && (userForwardingDto.EnabledForE964 == true);
                        IList<UserOrganizationServerRolesDto> skypeList =
                            _userPermTransaction.GetUserSkypeOrganization(i => i.SkypeServerOrganisationId.Equals(userDetails.OrganizationId));

@@ -1,5 +1,8 @@
 namespace BRARENEX.Workflow.Apis.Transactions
 {
+    using System.Linq;
+    using System;
+    using BRARENEX.Workflow.Apis.Models.Organization;
     using BRARENEX.Workflow.Apis.Models.OrganizationUsers;
     using BRARENEX.Workflow.Apis.Transactions.Interfaces;
 
@@ -20,6 +23,12 @@ namespace BRARENEX.Workflow.Apis.Transactions
                 "update users set org_id = m.organization_id from member m where users.user_id = @userId returning m.organization_id",
                 new { organizationUser.OrganizationId, organizationUser.Comment, apiUserId, userId });
             return organizationUser.OrganizationId == null ? null : organizationUser;
+        }
+
+        /// <inheritdoc />
+        public bool ExistsOrganization(Func<OrganizationDto, bool> predicate)
+        {
+            return Db.Query<OrganizationDto>("select organization_id as id, organization_name from organizations").Any(predicate);
         }
     }
 }

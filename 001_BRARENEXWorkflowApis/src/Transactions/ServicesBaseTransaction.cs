@@ -4,8 +4,10 @@ namespace BRARENEX.Workflow.Apis.Transactions
     using System.Configuration;
     using System.IO;
     using System.Net.Mail;
+    using System.Threading;
     using BRARENEX.DAL;
     using BRARENEX.Workflow.Apis.Models.Shared;
+    using BRARENEX.Workflow.Apis.Models.User;
     using Dapper;
 
     /// <summary>
@@ -46,5 +48,10 @@ namespace BRARENEX.Workflow.Apis.Transactions
                 TotalRecords = Db.ExecuteScalar<int>("select count(*) " + fromWhere, parameters)
             };
         }
+
+        /// <summary>
+        /// The caller of the request being served (set by ValidateRights); 0 when anonymous.
+        /// </summary>
+        protected static int CallerId => (Thread.CurrentPrincipal as ApiUserPrincipal)?.Id ?? 0;
     }
 }

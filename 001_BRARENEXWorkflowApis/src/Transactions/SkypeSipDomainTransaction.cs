@@ -1,5 +1,8 @@
 namespace BRARENEX.Workflow.Apis.Transactions
 {
+    using System.Linq;
+    using System;
+    using BRARENEX.Workflow.Apis.Models.Skype;
     using BRARENEX.Workflow.Apis.Transactions.Interfaces;
 
     /// <summary>
@@ -7,5 +10,10 @@ namespace BRARENEX.Workflow.Apis.Transactions
     /// </summary>
     public class SkypeSipDomainTransaction : ServicesBaseTransaction, ISkypeSipDomainTransaction
     {
+        /// <inheritdoc />
+        public bool ExistsSkypeSipDomain(Func<SkypeSipDomainDto, bool> predicate)
+        {
+            return Db.Query<SkypeSipDomainDto>("select sip_domain_id as id, organization_id, sip_domain_name from skype_sip_domains").Any(predicate);
+        }
     }
 }

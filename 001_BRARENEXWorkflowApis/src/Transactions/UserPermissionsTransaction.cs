@@ -1,5 +1,9 @@
 namespace BRARENEX.Workflow.Apis.Transactions
 {
+    using System.Collections.Generic;
+    using System.Linq;
+    using System;
+    using BRARENEX.Workflow.Apis.Models.Shared;
     using BRARENEX.Workflow.Apis.Models.User;
     using BRARENEX.Workflow.Apis.Transactions.Interfaces;
 
@@ -14,6 +18,15 @@ namespace BRARENEX.Workflow.Apis.Transactions
             Db.Execute(
                 "update users set role_id = @roleId, modified_by = @ApiUserId, modified_date = now() where user_id = @UserId",
                 new { roleId = int.Parse(selectedUserType.SelectedUserType), selectedUserType.ApiUserId, selectedUserType.UserId });
+        }
+
+        /// <inheritdoc />
+        public IList<UserOrganizationServerRolesDto> GetUserSkypeOrganization(Func<UserOrganizationServerRolesDto, bool> filter = null)
+        {
+            return Db.Query<UserOrganizationServerRolesDto>(
+                    "select skype_server_organisation_id, lync_user_role_id, ip_address, credential from user_organization_server_roles " +
+                    "where user_id = @CallerId order by skype_server_organisation_id", new { CallerId })
+                .Where(filter ?? (r => true)).ToList();
         }
     }
 }

@@ -5,6 +5,9 @@ namespace BRARENEX.Workflow.Apis.Models.Organization
     /// </summary>
     public class OrganizationDto
     {
+        public int Id { get; set; }
+
+        public string OrganizationName { get; set; }
     }
 
     /// <summary>

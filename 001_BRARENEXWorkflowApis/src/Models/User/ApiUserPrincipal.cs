@@ -1,5 +1,7 @@
 namespace BRARENEX.Workflow.Apis.Models.User
 {
+    using System.Globalization;
+    using System.Security.Claims;
     using System.Security.Principal;
 
     /// <summary>
@@ -8,12 +10,19 @@ namespace BRARENEX.Workflow.Apis.Models.User
     public class ApiUserPrincipal : GenericPrincipal
     {
         /// <summary>
-        /// The principal of the user.
+        /// The claim of the caller's organisation id.
+        /// </summary>
+        public const string OrganizationIdClaim = "hc-organization-id";
+
+        /// <summary>
+        /// The principal of the user; its identity claims the user id (name identifier) and organisation id.
         /// </summary>
         public ApiUserPrincipal(UserDetailDto user)
             : base(new GenericIdentity(user.UserName), new string[0])
         {
             Id = user.UserId;
+            ((ClaimsIdentity)Identity).AddClaim(new Claim(ClaimTypes.NameIdentifier, user.UserId.ToString(CultureInfo.InvariantCulture)));
+            ((ClaimsIdentity)Identity).AddClaim(new Claim(OrganizationIdClaim, user.OrgId.ToString(CultureInfo.InvariantCulture)));
         }
 
         /// <summary>

@@ -1,5 +1,7 @@
 namespace BRARENEX.Workflow.Apis.Transactions.Interfaces
 {
+    using System;
+    using BRARENEX.Workflow.Apis.Models.Organization;
     using BRARENEX.Workflow.Apis.Models.OrganizationUsers;
 
     /// <summary>
@@ -12,5 +14,10 @@ namespace BRARENEX.Workflow.Apis.Transactions.Interfaces
         /// the membership with its organisation id, or null when the organisation is unknown.
         /// </summary>
         OrganizationUserDto AddClientOrganization(OrganizationUserDto organizationUser, int apiUserId, int userId);
+
+        /// <summary>
+        /// True when an organisation matches.
+        /// </summary>
+        bool ExistsOrganization(Func<OrganizationDto, bool> predicate);
     }
 }

@@ -1,5 +1,8 @@
 namespace BRARENEX.Workflow.Apis.Transactions.Interfaces
 {
+    using System;
+    using System.Collections.Generic;
+    using BRARENEX.Workflow.Apis.Models.ServerResourcesReport;
     using BRARENEX.Workflow.Apis.Models.Servers;
 
     /// <summary>
@@ -16,5 +19,20 @@ namespace BRARENEX.Workflow.Apis.Transactions.Interfaces
         /// The server, or null.
         /// </summary>
         PlatformServerDto GetPlatformServerById(int serverId);
+
+        /// <summary>
+        /// True when a server matches.
+        /// </summary>
+        bool ExistsServer(Func<ServerDto, bool> predicate);
+
+        /// <summary>
+        /// The organisation's server resources that have a server in the role.
+        /// </summary>
+        IList<ServerResourceDto> ListAllServerResources(int organizationId, string roleName);
+
+        /// <summary>
+        /// The servers that have any of the ServerRole flags of the mask.
+        /// </summary>
+        IEnumerable<ServerDto> GetServers(int serverRoleMask);
     }
 }

@@ -1,5 +1,8 @@
 namespace BRARENEX.Workflow.Apis.Transactions.Interfaces
 {
+    using System;
+    using System.Collections.Generic;
+    using BRARENEX.Workflow.Apis.Models.Shared;
     using BRARENEX.Workflow.Apis.Models.User;
 
     /// <summary>
@@ -11,5 +14,10 @@ namespace BRARENEX.Workflow.Apis.Transactions.Interfaces
         /// Makes the selected user type (a role id) the role the user acts as.
         /// </summary>
         void UpdateUserTypeSelected(UserTypeSelectedDto selectedUserType);
+
+        /// <summary>
+        /// The caller's Skype organisations and their servers' roles, those matching the filter when given.
+        /// </summary>
+        IList<UserOrganizationServerRolesDto> GetUserSkypeOrganization(Func<UserOrganizationServerRolesDto, bool> filter = null);
     }
 }
