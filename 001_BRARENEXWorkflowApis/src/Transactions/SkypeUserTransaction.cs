@@ -45,7 +45,7 @@ namespace BRARENEX.Workflow.Apis.Transactions
         {
             return Db.Query<SkypeUserDto>(
                 "select " + UserColumns + " from skype_users where organization_id = @organizationId and lower(username) = lower(@username) " +
-                "and coalesce(puid, 0) = coalesce(@puid, 0) order by id desc", new { organizationId, username, puid });
+                "and coalesce(puid, 0) = coalesce(@puid, 0) and status <> 'Success' order by id desc", new { organizationId, username, puid });
         }
 
         /// <inheritdoc />

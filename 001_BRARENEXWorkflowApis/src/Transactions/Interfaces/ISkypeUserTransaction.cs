@@ -17,7 +17,7 @@ namespace BRARENEX.Workflow.Apis.Transactions.Interfaces
         SkypeUserDto AddSkypeUser(SkypeUserDto input);
 
         /// <summary>
-        /// The staged rows of a user name (and puid) in the organisation, latest first.
+        /// The staged rows (not yet provisioned) of a user name (and puid) in the organisation, latest first.
         /// </summary>
         IEnumerable<SkypeUserDto> ListSkypeUsersOnStagingDB(int organizationId, string username, int? puid);
 
