@@ -126,7 +126,11 @@ namespace BRARENEX.Workflow.Apis
         /// </summary>
         public static string invokeCmdsGetPINManagementService(string directoryServer, int roleId, string ipAddress, string credential)
         {
-            return Run(ipAddress, credential, s => bool.TryParse(s.GetPinFlag(directoryServer, "ManagementService"), out _) ? LyncServer.Success : s.GetPinFlag(directoryServer, "ManagementService"));
+            return Run(ipAddress, credential, s =>
+            {
+                var flag = s.GetPinFlag(directoryServer, "ManagementService");
+                return bool.TryParse(flag, out _) ? LyncServer.Success : flag;
+            });
         }
 
         /// <summary>
