@@ -2,6 +2,9 @@ namespace BRARENEX.Workflow.Apis.Transactions.Interfaces
 {
     using System.Collections.Generic;
     using BRARENEX.Workflow.Apis.Models.Server;
+    using System;
+    using System.Collections.Generic;
+    using BRARENEX.Workflow.Apis.Models.ServerResourcesReport;
     using BRARENEX.Workflow.Apis.Models.Servers;
 
     /// <summary>
@@ -78,5 +81,20 @@ namespace BRARENEX.Workflow.Apis.Transactions.Interfaces
         void PushAppPoolStateChange(int customerId, int state, int websiteId, string websiteName, int serverId, int platformTypeId, ref string errReason);
 
         #endregion
+
+        /// <summary>
+        /// True when a server matches.
+        /// </summary>
+        bool ExistsServer(Func<ServerDto, bool> predicate);
+
+        /// <summary>
+        /// The organisation's server resources that have a server in the role.
+        /// </summary>
+        IList<ServerResourceDto> ListAllServerResources(int organizationId, string roleName);
+
+        /// <summary>
+        /// The servers that have any of the ServerRole flags of the mask.
+        /// </summary>
+        IEnumerable<ServerDto> GetServers(int serverRoleMask);
     }
 }

@@ -1,5 +1,8 @@
 namespace BRARENEX.Workflow.Apis.Transactions.Interfaces
 {
+    using System;
+    using System.Collections.Generic;
+    using BRARENEX.Workflow.Apis.Models.Shared;
     using BRARENEX.Workflow.Apis.Models.User;
 
     /// <summary>
@@ -26,5 +29,10 @@ namespace BRARENEX.Workflow.Apis.Transactions.Interfaces
         int GetConditionalApiUserId(int permissionLevel, int resourceId, int permissionSettingId, UserDetailDto apiUser);
 
         #endregion
+
+        /// <summary>
+        /// The caller's Skype organisations and their servers' roles, those matching the filter when given.
+        /// </summary>
+        IList<UserOrganizationServerRolesDto> GetUserSkypeOrganization(Func<UserOrganizationServerRolesDto, bool> filter = null);
     }
 }
