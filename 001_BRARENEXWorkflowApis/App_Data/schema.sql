@@ -580,3 +580,216 @@ create table rbx_logs (
     created_by integer not null,
     created_date timestamptz not null default now()
 );
+
+-- Billing, reports and the marketplace (issue 13): the users' domains and application switch, the owners' billing
+-- switches, the billing permissions of sub-administrators, currencies, tax rules, billing cycles, pricing periods,
+-- invoices, usage samples, quotas, the dynamic reports with their columns and saved filters, the saved billing-report
+-- filters, custom Exchange reports, the applications' databases, and marketplace sign-ups with their jobs.
+
+alter table users
+    add column domain_name text unique,
+    add column application_enabled boolean not null default false,
+    add column preferred_language text not null default 'en';
+
+alter table user_billing_settings
+    add column billing_enabled boolean not null default false,
+    add column tax_enabled boolean not null default false,
+    add column gateways_enabled boolean not null default false;
+
+alter table servers
+    add column application_path text,
+    add column script_url text;
+
+-- The account a user acts for in billing: a user of an administrator's role that has an owner (a sub-administrator)
+-- acts for that owner; any other user for itself.
+create function billing_owner(p_user_id integer) returns integer language sql stable as $$
+    select case when r.flag = 'admin' and u.owner_id is not null then u.owner_id else u.user_id end
+    from users u join roles r on r.role_id = u.role_id where u.user_id = p_user_id
+$$;
+
+create table user_permissions (
+    user_id integer not null references users (user_id) on delete cascade,
+    owner_id integer not null references users (user_id) on delete cascade,
+    permission_name text not null,
+    primary key (user_id, owner_id, permission_name)
+);
+
+create table currencies (
+    currency_id serial primary key,
+    owner_id integer not null references users (user_id) on delete cascade,
+    code text not null,
+    name text not null,
+    symbol text,
+    exchange_rate numeric not null default 1,
+    is_active boolean not null default true
+);
+
+create table tax_rules (
+    tax_rule_id serial primary key,
+    owner_id integer not null references users (user_id) on delete cascade,
+    tax_rule_name text not null,
+    rate numeric not null default 0,
+    country text
+);
+
+create table recurring_durations (
+    recurring_duration_id serial primary key,
+    owner_id integer not null references users (user_id) on delete cascade,
+    recurring_type text not null,
+    display_name text not null,
+    months integer not null default 1
+);
+
+create table item_recurring_durations (
+    source_item_id integer not null,
+    source_item_type text not null,
+    recurring_duration_id integer not null references recurring_durations (recurring_duration_id) on delete cascade,
+    price numeric not null,
+    primary key (source_item_id, source_item_type, recurring_duration_id)
+);
+
+create table invoices (
+    invoice_id serial primary key,
+    owner_id integer not null references users (user_id) on delete cascade,
+    user_id integer not null references users (user_id) on delete cascade,
+    source_item_id integer,
+    source_item_type text,
+    invoice_date date not null default current_date,
+    due_date date not null default current_date + 30,
+    amount numeric not null,
+    tax_amount numeric not null default 0,
+    status text not null default 'unpaid',
+    paid_date date
+);
+
+create table disk_usages (
+    user_id integer not null references users (user_id) on delete cascade,
+    server_id integer references servers (server_id) on delete cascade,
+    website_name text not null,
+    usage_date date not null,
+    usage_mb numeric not null
+);
+
+create table bandwidth_usages (like disk_usages including all);
+
+create table user_quotas (
+    user_id integer not null references users (user_id) on delete cascade,
+    resource_name text not null,
+    allocated integer not null,
+    used integer not null default 0,
+    primary key (user_id, resource_name)
+);
+
+create table resource_usages (
+    user_id integer not null references users (user_id) on delete cascade,
+    resource_name text not null,
+    usage_date date not null,
+    used integer not null
+);
+
+-- A report runs its SQL (with the caller as @UserId) and keeps the rows whose key_column is among the ids asked for.
+create table dynamic_reports (
+    report_id serial primary key,
+    report_name text not null unique,
+    display_name text not null,
+    description text,
+    category text not null default 'standard',
+    source_sql text not null,
+    key_column text not null
+);
+
+create table dynamic_report_columns (
+    report_id integer not null references dynamic_reports (report_id) on delete cascade,
+    column_name text not null,
+    display_name text not null,
+    data_type text not null default 'text',
+    sort_order integer not null,
+    primary key (report_id, column_name)
+);
+
+create table dynamic_report_filters (
+    id serial primary key,
+    report_id integer not null references dynamic_reports (report_id) on delete cascade,
+    user_id integer not null references users (user_id) on delete cascade,
+    display_name text not null,
+    column_name text not null,
+    operation text not null,
+    value text
+);
+
+create table billing_filter_reports (
+    id serial primary key,
+    billing_report_group_id integer not null references dynamic_reports (report_id) on delete cascade,
+    user_id integer not null references users (user_id) on delete cascade,
+    name text not null,
+    start_date date,
+    end_date date,
+    user_types text,
+    search_text text
+);
+
+create table exchange_custom_reports (
+    report_id serial primary key,
+    user_id integer not null references users (user_id) on delete cascade,
+    report_name text not null,
+    report_command text not null,
+    report_category_type text,
+    report_for text,
+    report_type text,
+    created_date timestamptz not null default now()
+);
+
+create table database_hosts (
+    database_host_id serial primary key,
+    server_ip text not null,
+    port integer not null default 3306,
+    admin_user_name text not null,
+    admin_password text not null,
+    is_active boolean not null default true
+);
+
+create table databases (
+    database_id serial primary key,
+    website_id integer not null,
+    database_host_id integer not null references database_hosts (database_host_id),
+    name text not null,
+    is_additional boolean not null default false,
+    is_active boolean not null default true
+);
+
+create table auto_signups (
+    auto_signup_id serial primary key,
+    owner_id integer not null references users (user_id) on delete cascade,
+    company_name text not null,
+    domain_name text not null,
+    domain_id integer,
+    account_number text,
+    website_type integer not null,
+    server_id integer not null,
+    server_name text,
+    server_ip text,
+    application_path text,
+    script_url text,
+    available_token text,
+    admin_user_name text,
+    customer_id integer not null default 0,
+    customer_email text,
+    scripts text,
+    website_id integer not null default 0,
+    database_id integer references databases (database_id),
+    is_deleted boolean not null default false,
+    created_date timestamptz not null default now()
+);
+
+create table auto_install_jobs (
+    auto_install_job_id serial primary key,
+    auto_signup_id integer not null references auto_signups (auto_signup_id) on delete cascade,
+    server_id integer not null,
+    website_type integer not null,
+    script_type integer not null,
+    status integer not null default 0,
+    customer_domain_name text,
+    base_path text,
+    application_path text,
+    created_date timestamptz not null default now()
+);

@@ -105,3 +105,57 @@ insert into servers (server_name, platform_id, user_id, server_flags, ip_address
     ('ex2013-01', 1, 1, 42, '127.0.0.1', 'EX2013-OLD', 'EX2013-01'),
     ('ex2010-01', 1, 1, 24, '127.0.0.1', 'EX2010-01', 'EX2010-01'),
     ('edge-01', 1, 1, 1, '127.0.0.1', 'EDGE-01', 'EDGE-01');
+
+-- Billing, reports and the marketplace (issue 13): the administrator's domain, billing switches, currencies (billing in
+-- US dollars), a tax rule and billing cycles; the folder of web-01's sites for marketplace applications; the reports.
+update users set domain_name = 'panel.localhost' where user_name = 'admin';
+
+insert into user_billing_settings (user_id, billing_enabled) select user_id, true from users where user_name = 'admin'
+    on conflict (user_id) do update set billing_enabled = true;
+
+insert into currencies (owner_id, code, name, symbol, exchange_rate)
+    select u.user_id, c.code, c.name, c.symbol, c.rate from users u
+    cross join (values ('USD', 'US dollar', '$', 1), ('EUR', 'Euro', '€', 0.92), ('INR', 'Indian rupee', '₹', 83.1)) as c (code, name, symbol, rate)
+    where u.user_name = 'admin';
+
+update users set currency_id = (select min(currency_id) from currencies) where user_name = 'admin';
+
+insert into tax_rules (owner_id, tax_rule_name, rate, country) select user_id, 'VAT', 20, 'GB' from users where user_name = 'admin';
+
+insert into recurring_durations (owner_id, recurring_type, display_name, months)
+    select u.user_id, 'hosting', d.name, d.months from users u
+    cross join (values ('Monthly', 1), ('Quarterly', 3), ('Yearly', 12)) as d (name, months) where u.user_name = 'admin';
+
+update servers set application_path = '/inetpub/sites' where server_name = 'web-01';
+
+insert into dynamic_reports (report_name, display_name, description, category, source_sql, key_column) values
+    ('users', 'Users', 'The users the caller manages.', 'standard',
+     'select u.user_id, u.user_name, u.email, r.role_name, u.created_date from users u join roles r on r.role_id = u.role_id where can_manage_user(u.user_id, @UserId)', 'user_id'),
+    ('websites', 'Websites', 'The websites of the users the caller manages.', 'standard',
+     'select w.website_id, w.website_name, w.primary_url, u.user_name as owner_name, w.created_date from websites w join users u on u.user_id = w.owner_id where not w.is_deleted and can_manage_user(w.owner_id, @UserId)', 'website_id'),
+    ('invoices', 'Invoices', 'The invoices the caller''s account sent.', 'billing',
+     'select i.invoice_id, u.user_name, i.invoice_date, i.due_date, i.amount, i.tax_amount, i.status from invoices i join users u on u.user_id = i.user_id where i.owner_id = billing_owner(@UserId)', 'invoice_id'),
+    ('white-label-users', 'White-label users', 'The users of white-labelled organisations.', 'white_label',
+     'select u.user_id, u.user_name, o.white_label from users u join organizations o on o.organization_id = u.org_id where o.white_label is not null and can_manage_user(u.user_id, @UserId)', 'user_id'),
+    ('quota-usage', 'Quota usage', 'The resources allocated to and used by the users.', 'custom',
+     'select q.user_id, u.user_name, q.resource_name, q.allocated, q.used from user_quotas q join users u on u.user_id = q.user_id where can_manage_user(q.user_id, @UserId)', 'user_id'),
+    ('marketplace-applications', 'Marketplace applications', 'The applications installed from the marketplace.', 'automation',
+     'select s.auto_signup_id, s.domain_name, s.company_name, s.server_name, s.created_date from auto_signups s where not s.is_deleted and can_manage_user(s.owner_id, @UserId)', 'auto_signup_id');
+
+insert into dynamic_report_columns (report_id, column_name, display_name, data_type, sort_order)
+    select r.report_id, c.column_name, c.display_name, c.data_type, c.sort_order from dynamic_reports r join (values
+        ('users', 'user_id', 'Id', 'number', 1), ('users', 'user_name', 'User name', 'text', 2), ('users', 'email', 'E-mail', 'text', 3),
+        ('users', 'role_name', 'Role', 'text', 4), ('users', 'created_date', 'Created', 'date', 5),
+        ('websites', 'website_id', 'Id', 'number', 1), ('websites', 'website_name', 'Website', 'text', 2), ('websites', 'primary_url', 'Domain', 'text', 3),
+        ('websites', 'owner_name', 'Owner', 'text', 4), ('websites', 'created_date', 'Created', 'date', 5),
+        ('invoices', 'invoice_id', 'Invoice', 'number', 1), ('invoices', 'user_name', 'Customer', 'text', 2), ('invoices', 'invoice_date', 'Date', 'date', 3),
+        ('invoices', 'due_date', 'Due', 'date', 4), ('invoices', 'amount', 'Amount', 'number', 5), ('invoices', 'tax_amount', 'Tax', 'number', 6),
+        ('invoices', 'status', 'Status', 'text', 7),
+        ('white-label-users', 'user_id', 'Id', 'number', 1), ('white-label-users', 'user_name', 'User name', 'text', 2),
+        ('white-label-users', 'white_label', 'White label', 'text', 3),
+        ('quota-usage', 'user_id', 'Id', 'number', 1), ('quota-usage', 'user_name', 'User name', 'text', 2), ('quota-usage', 'resource_name', 'Resource', 'text', 3),
+        ('quota-usage', 'allocated', 'Allocated', 'number', 4), ('quota-usage', 'used', 'Used', 'number', 5),
+        ('marketplace-applications', 'auto_signup_id', 'Id', 'number', 1), ('marketplace-applications', 'domain_name', 'Site', 'text', 2),
+        ('marketplace-applications', 'company_name', 'Customer', 'text', 3), ('marketplace-applications', 'server_name', 'Server', 'text', 4),
+        ('marketplace-applications', 'created_date', 'Installed', 'date', 5)
+    ) as c (report_name, column_name, display_name, data_type, sort_order) on c.report_name = r.report_name;

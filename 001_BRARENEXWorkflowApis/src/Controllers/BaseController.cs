@@ -6,13 +6,21 @@ namespace BRARENEX.Workflow.Apis.Controllers
     using System.Linq;
     using System.Net;
     using System.Net.Http;
+    using System.Net.Http.Headers;
+    using System.Security.Principal;
+    using System.Threading;
     using System.Web.Http;
+    using BRARENEX.Common.Constants;
+    using BRARENEX.Common.Helpers;
+    using BRARENEX.Provisioning.Contracts;
     using BRARENEX.Workflow.Apis.Core;
     using BRARENEX.Common.Constants.DataInput;
+    using BRARENEX.Workflow.Apis.Models.Report;
     using BRARENEX.Workflow.Apis.Models.Shared;
     using BRARENEX.Workflow.Apis.Models.Skype;
     using BRARENEX.Workflow.Apis.Models.User;
     using BRARENEX.Workflow.Apis.Transactions.Interfaces;
+    using LicenseServer;
     using Newtonsoft.Json;
 
     /// <summary>
@@ -267,6 +275,130 @@ namespace BRARENEX.Workflow.Apis.Controllers
         protected static string SerializeSkypeBulkUsersListDto(IEnumerable<SkypeBulkUsersListDto> users)
         {
             return JsonConvert.SerializeObject(users);
+        }
+
+        #endregion
+    
+
+        #region Billing, reports and marketplace
+
+        /// <summary>
+        /// The base of MarketplaceController, which hands over the caller context of its thread.
+        /// </summary>
+        protected BaseController(IPrincipal userContext)
+        {
+        }
+
+        /// <summary>
+        /// The caller context of the thread (the principal ValidateRights sets).
+        /// </summary>
+        protected static IPrincipal UserContext => Thread.CurrentPrincipal;
+
+        /// <summary>
+        /// Whether the user, or the owner it acts for in billing, has unpaid dues.
+        /// </summary>
+        protected bool CheckForDefaulter(int userId)
+        {
+            var users = Service<IUserTransaction>();
+            return users.GetDetailsById(userId)?.IsDefaulter == true || users.GetDetailsById(Service<IUserPermissionsTransaction>().GetOwnerId(userId))?.IsDefaulter == true;
+        }
+
+        /// <summary>
+        /// Whether the licence allows white-labelled (private brand) reports; the key server decides.
+        /// </summary>
+        protected bool IsPrivateBrandAssigned => IsLicensed("PrivateBrand");
+
+        /// <summary>
+        /// Whether the licence allows custom reports; the key server decides.
+        /// </summary>
+        protected bool IsCustomReportAllowed => IsLicensed("CustomReports");
+
+        /// <summary>
+        /// Whether the licence allows automation reports; the key server decides.
+        /// </summary>
+        protected bool IsAutomationReportsAllowed => IsLicensed("AutomationReports");
+
+        /// <summary>
+        /// Whether the account the caller acts for bills its users (its billing switch is on).
+        /// </summary>
+        protected bool IsBillableUser => Service<IBillingConfigTransaction>().GetBillingConfig(ConditionalApiUserId, false, out _).BillingEnabled;
+
+        /// <summary>
+        /// The order a search asks for: "column asc" or "column desc"; null when it names no column.
+        /// </summary>
+        protected string GetSortExpression(SortedSearchDto search)
+        {
+            return string.IsNullOrWhiteSpace(search?.SortColumn) ? null
+                : search.SortColumn + (string.Equals(search.SortOrder, "desc", StringComparison.OrdinalIgnoreCase) ? " desc" : " asc");
+        }
+
+        /// <summary>
+        /// A 200 response with the file as an attachment (PDF, else XLSX, by the name's extension).
+        /// </summary>
+        protected HttpResponseMessage ReturnFileContent(Base64FileDto file)
+        {
+            var response = Request.CreateResponse(HttpStatusCode.OK);
+            response.Content = new ByteArrayContent(Convert.FromBase64String(file.Base64FileContent));
+            response.Content.Headers.ContentType = new MediaTypeHeaderValue(file.filename.EndsWith(".pdf", StringComparison.OrdinalIgnoreCase)
+                ? "application/pdf" : "application/vnd.openxmlformats-officedocument.spreadsheetml.sheet");
+            response.Content.Headers.ContentDisposition = new ContentDispositionHeaderValue("attachment") { FileName = file.filename };
+            return response;
+        }
+
+        /// <summary>
+        /// The kind of web server the panel drives (appSettings "WebServerType"; nginx when not set).
+        /// </summary>
+        protected static ServerType WebServerType => (ServerType)Enum.Parse(typeof(ServerType), ConfigHelper.GetString("WebServerType") ?? nameof(ServerType.Nginx), true);
+
+        /// <summary>
+        /// The caller's domain: its customer name and the folder of its sites under /home.
+        /// </summary>
+        protected string DomainName => UserDetail?.DomainName;
+
+        /// <summary>
+        /// The suffix of the marketplace tokens the panel generates (appSettings "AvailableTokenValue").
+        /// </summary>
+        protected static string AvailableTokenValue => ConfigHelper.GetString("AvailableTokenValue");
+
+        /// <summary>
+        /// Calls the key/licence server with the endpoint's body: its answer, or its refusal.
+        /// </summary>
+        protected static APIResult<T> InternalApi<T>(RestServices.Endpoint endpoint)
+        {
+            return CallKeyServer<T>(endpoint, endpoint.Body, null);
+        }
+
+        /// <summary>
+        /// Calls the key/licence server with the body: its answer, or its refusal.
+        /// </summary>
+        protected static APIResult<TResult> InternalApi<TResult, TBody>(RestServices.Endpoint endpoint, TBody body)
+        {
+            return CallKeyServer<TResult>(endpoint, JsonConvert.SerializeObject(body), null);
+        }
+
+        /// <summary>
+        /// Calls the key/licence server with the body, adding its refusal to the messages.
+        /// </summary>
+        protected static APIResult<TResult> InternalApi<TResult, TBody>(RestServices.Endpoint endpoint, TBody body, ListAPIResult<string> messages)
+        {
+            return CallKeyServer<TResult>(endpoint, JsonConvert.SerializeObject(body), messages);
+        }
+
+        private static APIResult<T> CallKeyServer<T>(RestServices.Endpoint endpoint, string body, ListAPIResult<string> messages)
+        {
+            var answer = KeyServer.Send(endpoint.Method, endpoint.Url, body);
+            if (!answer.Accepted)
+            {
+                messages?.Messages.Add(answer.Message);
+                return new APIResult<T> { Message = answer.Message };
+            }
+
+            return new APIResult<T> { IsSuccess = true, Data = JsonConvert.DeserializeObject<T>(answer.Body) };
+        }
+
+        private static bool IsLicensed(string feature)
+        {
+            return InternalApi<bool>(EndpointServices.CheckLicenseFeature(feature)).Data;
         }
 
         #endregion

@@ -9,9 +9,6 @@ using BRARENEX.Workflow.Apis.Models.BillingConfig;
 using BRARENEX.Workflow.Apis.Models.Invoice;
 using BRARENEX.Workflow.Apis.Transactions.Interfaces;
 using BRARENEX.Workflow.Apis.Util;
-using BRARENEX.Workflow.Data.Models;
-using BRARENEX.Workflow.Data.Models.Invoice;
-using BRARENEX.Workflow.Data.Models.UserAccount;
 
 namespace BRARENEX.Workflow.Apis.Controllers
 {
@@ -106,7 +103,7 @@ namespace BRARENEX.Workflow.Apis.Controllers
         [Route("billing-config/{billingconfigId:int:min(1)}")]
         [HttpPut]
         [ValidateModel]
-        [Audit("billingConfig", "UpdateBillingConfig", "input.BillingConfigId", "")]
+        [Audit("billingConfig", "UpdateBillingConfig", "billingconfigId", "")]
         public HttpResponseMessage UpdateBillingConfig(int billingconfigId, BillingConfigDto input)
         {
             // The guard block is repeated verbatim in each write action. Keep all copies in step

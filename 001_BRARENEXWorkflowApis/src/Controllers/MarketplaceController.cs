@@ -1,11 +1,9 @@
 using BRARENEX.Common.Constants;
-using BRARENEX.Common.FileTransfer.Helpers;
 using BRARENEX.Common.Helpers;
 using BRARENEX.DAL;
 using BRARENEX.Provisioning.Contracts;
 using BRARENEX.Provisioning.Endpoints;
 using BRARENEX.Workflow.Apis.Attributes.Filters;
-using BRARENEX.Workflow.Apis.Common;
 using BRARENEX.Workflow.Apis.Constants;
 using BRARENEX.Workflow.Apis.Helpers;
 using BRARENEX.Workflow.Apis.Models.AutoSignup;
@@ -169,7 +167,7 @@ namespace BRARENEX.Workflow.Apis.Controllers
                 if (!IsPathWithinBase(Path.Combine("/home", DomainName), Path.Combine("/home", DomainName, signupDto.DomainName)))
                     return Request.CreateResponse(HttpStatusCode.OK, ResourceMessages.signupRecordNotFoundValidationMessage);
 
-                var pendingInstallationJobFilter = new AutoInstallJob.Filters { CustomerDomainName = DomainName, WebsiteType = signupDto.WebsiteType, AutoSignupId = signupDto.AutoSignupId, ScriptType = signupDto.ScriptType };
+                var pendingInstallationJobFilter = new AutoInstallJob.Filters { CustomerDomainName = DomainName, WebsiteType = signupDto.WebsiteType, AutoSignupId = signupDto.AutoSignupId, ScriptType = signupDto.ScriptType, Status = AutmationStatus.Pending };
 
                 if (signupDto.WebsiteType == WebsiteTypes.NodejsVm)
                 {
@@ -279,7 +277,7 @@ namespace BRARENEX.Workflow.Apis.Controllers
                         ServerId = signupDto.ServerId,
                         DomainName = signupDto.DomainName,
                         ApplicationPath = signupDto.ApplicationPath,
-                        CompanyId = _userTransaction.UserInfo().CompanyId,
+                        CompanyId = autoInstallJob.CompanyId,
                         CompanyName = DomainName,
                         CustomerDomainName = DomainName,
                         CustomerDomainPassword = signupDto.DomainPassword,
@@ -381,7 +379,7 @@ namespace BRARENEX.Workflow.Apis.Controllers
                         ServerId = 1,
                         DomainName = DomainName,
                         ApplicationPath = Path.Combine("/home", DomainName),
-                        CompanyId = _userTransaction.UserInfo().CompanyId,
+                        CompanyId = autoInstallJob.CompanyId,
                         CompanyName = DomainName,
                         CustomerDomainName = DomainName,
                         CustomerDomainPassword = "",
@@ -477,7 +475,7 @@ namespace BRARENEX.Workflow.Apis.Controllers
 
             if (!string.IsNullOrEmpty(signUpRecord.Data.DomainName))
             {
-                var websiteRecord = _websitesTransaction.GetWebsiteById(signUpRecord.Data.DomainName, DomainName);
+                var websiteRecord = _websitesTransaction.GetWebsiteByName(signUpRecord.Data.DomainName, DomainName);
                 if (websiteRecord.Data != null)
                     websiteId = websiteRecord.Data.Id;
             }
@@ -767,8 +765,8 @@ namespace BRARENEX.Workflow.Apis.Controllers
                             // Lets call internal api method based on the response from KMS
                             InternalApi<bool, BRARENEX.Provisioning.Contracts.MarketplaceDetails>(endpoint, new BRARENEX.Provisioning.Contracts.MarketplaceDetails
                             {
-                                CustomerId = _userTransaction.UserInfo().Id,
-                                CompanyId = _userTransaction.UserInfo().CompanyId,
+                                CustomerId = updateInstallationJob.CustomerId,
+                                CompanyId = updateInstallationJob.CompanyId,
                                 CompanyName = DomainName,
                                 FirstInstallation = firstInstallation,
                             },

@@ -7,6 +7,7 @@ using BRARENEX.Workflow.Apis.Models.Reports.BandwidthUsage;
 using BRARENEX.Workflow.Apis.Models.Reports.Quota;
 using BRARENEX.Workflow.Apis.Transactions;
 using BRARENEX.Workflow.Apis.Transactions.Interfaces;
+using Newtonsoft.Json;
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -333,7 +334,7 @@ namespace BRARENEX.Workflow.Apis.Controllers
         {
             var theResult = _exchangeServerReportTransaction.GetCustomReportResult(reportId, conditionalApiUserId);
             HttpResponseMessage ret = Request.CreateResponse(HttpStatusCode.OK, theResult);
-            ret.Headers.Add("X-Pagination", theResult.ToJsonString());
+            ret.Headers.Add("X-Pagination", JsonConvert.SerializeObject(new { theResult.TotalCount, theResult.CurrentPage, theResult.PageSize }));
             return ret;
         }
 

@@ -1,5 +1,6 @@
 namespace BRARENEX.Workflow.Apis.Transactions
 {
+    using BRARENEX.Workflow.Apis.Models.Shared;
     using System.Collections.Generic;
     using BRARENEX.Web.Models.CustomerSettings;
     using BRARENEX.Workflow.Apis.Models.Packages;
@@ -102,6 +103,25 @@ namespace BRARENEX.Workflow.Apis.Transactions
             return Db.QueryFirstOrDefault<PackageAllocationSetting>(
                 "select mail_server_type_id, plesk_pack, lx_package_id from package_allocation_settings where server_id = @serverId and provisioning_platform_type_id = @platformTypeId",
                 new { serverId, platformTypeId });
+        }
+
+        #endregion
+    
+
+        #region Marketplace
+
+        /// <inheritdoc />
+        public TransactionResult<bool> CheckIfApplicationEnabled(string customerDomain)
+        {
+            var enabled = Db.ExecuteScalar<bool?>("select application_enabled from users where domain_name = @customerDomain", new { customerDomain });
+            return enabled.HasValue ? TransactionResult<bool>.Ok(enabled.Value) : TransactionResult<bool>.Fail("No customer has the domain " + customerDomain + ".");
+        }
+
+        /// <inheritdoc />
+        public TransactionResult<bool> EnabledApplicationByCustomer(string customerDomain)
+        {
+            return Db.Execute("update users set application_enabled = true where domain_name = @customerDomain", new { customerDomain }) > 0
+                ? TransactionResult<bool>.Ok(true) : TransactionResult<bool>.Fail("No customer has the domain " + customerDomain + ".");
         }
 
         #endregion

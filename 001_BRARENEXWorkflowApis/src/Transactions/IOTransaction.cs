@@ -1,5 +1,9 @@
 namespace BRARENEX.Workflow.Apis.Transactions
 {
+    using BRARENEX.Workflow.Apis.Models.Shared;
+    using BRARENEX.Common.Helpers;
+    using System.IO;
+    using System;
     using BRARENEX.Workflow.Apis.Transactions.Interfaces;
     using RbxAgent;
 
@@ -14,6 +18,27 @@ namespace BRARENEX.Workflow.Apis.Transactions
             var serverName = Db.QueryFirstOrDefault<string>("select coalesce(actual_server_name, server_name) from servers where server_id = @serverId", new { serverId });
             var host = ExchangeHost.Find(serverName);
             return host == null ? string.Empty : host.LastRequiredFile(path);
+        }
+    
+
+        /// <inheritdoc />
+        public TransactionResult<bool> CheckFileExistenceInPath(string path)
+        {
+            return TransactionResult<bool>.Ok(File.Exists(LocalPath(path)));
+        }
+
+        /// <inheritdoc />
+        public string ReadFile(string path)
+        {
+            return File.ReadAllText(LocalPath(path));
+        }
+
+        /// <summary>
+        /// The folder of this machine that holds the application server's path.
+        /// </summary>
+        private static string LocalPath(string path)
+        {
+            return Path.Combine(AppDomain.CurrentDomain.BaseDirectory, ConfigHelper.GetString("AppServerRoot") ?? "App_Data/AppServer", path.TrimStart('/', '\\'));
         }
     }
 }

@@ -5,6 +5,7 @@ namespace BRARENEX.Workflow.Apis.Transactions
     using System.Linq;
     using System.Net;
     using BRARENEX.Common.Config;
+    using BRARENEX.Common.Constants;
     using BRARENEX.Provisioning.ActionsCommon;
     using BRARENEX.Workflow.Apis.Models.Server;
     using System.Collections.Generic;
@@ -204,5 +205,17 @@ namespace BRARENEX.Workflow.Apis.Transactions
                 "select server_id as id, organization_id, prior_server_name, coalesce(actual_server_name, server_name) as actual_server_name, ip_address as ip, port, server_flags, " +
                 "previous_rbx_execution_date, server_config_state from servers where " + where + " order by server_id", param);
         }
+    
+
+        #region Marketplace
+
+        /// <inheritdoc />
+        public BRARENEX.DAL.DarwinServer GetServerById(int serverId, string customerDomain)
+        {
+            return Db.QueryFirstOrDefault<BRARENEX.DAL.DarwinServer>(
+                "select server_id, server_name, ip_address as server_ip, application_path, script_url from servers where server_id = @serverId", new { serverId });
+        }
+
+        #endregion
     }
 }

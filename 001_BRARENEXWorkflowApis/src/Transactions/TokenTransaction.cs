@@ -134,7 +134,7 @@ namespace BRARENEX.Workflow.Apis.Transactions
         {
             return Db.QueryFirstOrDefault<UserDetailDto>(
                 "select u.user_id, u.user_name, u.email, u.role_id, u.org_id, u.status_id, u.is_defaulter, coalesce(u.owner_id, u.user_id) as owner_id, " +
-                "u.media_in_group, " +
+                "u.media_in_group, u.domain_name, u.preferred_language as preffered_language, " +
                 "trim(concat(u.first_name, ' ', u.last_name)) as display_name from tokens t join users u on u.user_id = t.user_id " +
                 "where t.token = @token and not t.is_revoked and t.expiry_date > now() and (t.otp is null or t.otp_verified)",
                 new { token });

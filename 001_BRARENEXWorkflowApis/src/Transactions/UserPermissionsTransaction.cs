@@ -48,5 +48,24 @@ namespace BRARENEX.Workflow.Apis.Transactions
                     "where user_id = @CallerId order by skype_server_organisation_id", new { CallerId })
                 .Where(filter ?? (r => true)).ToList();
         }
+    
+
+        #region Billing
+
+        /// <inheritdoc />
+        public int GetOwnerId(int userId)
+        {
+            return Db.ExecuteScalar<int?>("select billing_owner(@userId)", new { userId }) ?? userId;
+        }
+
+        /// <inheritdoc />
+        public bool UserHasPermission(int userId, int ownerId, string permission)
+        {
+            return userId == ownerId || Db.ExecuteScalar<bool>(
+                "select exists (select 1 from user_permissions where user_id = @userId and owner_id = @ownerId and permission_name = @permission)",
+                new { userId, ownerId, permission });
+        }
+
+        #endregion
     }
 }

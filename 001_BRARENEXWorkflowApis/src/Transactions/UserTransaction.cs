@@ -1,5 +1,6 @@
 namespace BRARENEX.Workflow.Apis.Transactions
 {
+    using BRARENEX.Workflow.Apis.Models.Shared;
     using System.Collections.Generic;
     using System.Linq;
     using System.Net;
@@ -279,6 +280,49 @@ namespace BRARENEX.Workflow.Apis.Transactions
                 "with recursive up as (select user_id, owner_id from users where user_id = @userId " +
                 "union all select u.user_id, u.owner_id from users u join up on u.user_id = up.owner_id) select user_id from up where owner_id is null limit 1",
                 new { userId });
+        }
+
+        #endregion
+    
+
+        #region Billing and marketplace
+
+        /// <inheritdoc />
+        public bool ValidateUserIsSubAdmin(int userId)
+        {
+            return Db.ExecuteScalar<bool>("select exists (select 1 from users u join roles r on r.role_id = u.role_id where u.user_id = @userId and r.flag = 'admin')", new { userId });
+        }
+
+        /// <inheritdoc />
+        public string GetFullNameByUserId(int userId)
+        {
+            return Db.ExecuteScalar<string>("select trim(concat(first_name, ' ', last_name)) from users where user_id = @userId", new { userId });
+        }
+
+        /// <inheritdoc />
+        public UserDetailDto UserInfo()
+        {
+            return GetDetailsById(CallerId);
+        }
+
+        /// <inheritdoc />
+        public TransactionResult<int> CreateCustomerOriginalAuthUser(string email)
+        {
+            var userId = Db.ExecuteScalar<int?>("select user_id from users where lower(email) = lower(@email) order by user_id limit 1", new { email });
+            return userId.HasValue ? TransactionResult<int>.Ok(userId.Value) : TransactionResult<int>.Fail("No user has the e-mail address " + email + ".");
+        }
+
+        /// <inheritdoc />
+        public TransactionResult<UserDetailDto> GetOriginalUserById(int userId)
+        {
+            var user = GetDetailsById(userId);
+            return user != null ? TransactionResult<UserDetailDto>.Ok(user) : TransactionResult<UserDetailDto>.Fail("The user was not found.");
+        }
+
+        /// <inheritdoc />
+        public TransactionResult<UserDetailDto> GetUserSuperordinateById(int userId, string domainName)
+        {
+            return GetOriginalUserById(Db.ExecuteScalar<int?>("select coalesce(owner_id, user_id) from users where user_id = @userId", new { userId }) ?? userId);
         }
 
         #endregion

@@ -76,5 +76,54 @@ namespace BRARENEX.Common.Helpers
         {
             return string.IsNullOrEmpty(text);
         }
+
+        #region Marketplace
+
+        /// <summary>
+        /// Whether the text is null, empty or only white space.
+        /// </summary>
+        public static bool IsEmpty(this string text)
+        {
+            return string.IsNullOrWhiteSpace(text);
+        }
+
+        /// <summary>
+        /// The trimmed, non-empty items of a comma-separated list; none for null.
+        /// </summary>
+        public static string[] SplitStringIntoArray(this string text)
+        {
+            return (text ?? string.Empty).Split(',').Select(s => s.Trim()).Where(s => s.Length > 0).ToArray();
+        }
+
+        /// <summary>
+        /// Whether an item equals the value (case ignored), an item's '*' standing for any text.
+        /// </summary>
+        public static bool WCExists(this string[] items, string value)
+        {
+            return value != null && items.Any(i => System.Text.RegularExpressions.Regex.IsMatch(value,
+                "^" + System.Text.RegularExpressions.Regex.Escape(i).Replace(@"\*", ".*") + "$", System.Text.RegularExpressions.RegexOptions.IgnoreCase));
+        }
+
+        /// <summary>
+        /// The text between the first two double quotes; empty when there are none.
+        /// </summary>
+        public static string DwDoubleQuotesValue(this string text)
+        {
+            var parts = (text ?? string.Empty).Split('"');
+            return parts.Length > 2 ? parts[1] : string.Empty;
+        }
+
+        /// <summary>
+        /// A token made from the text: the lower-case hex of its SHA-256.
+        /// </summary>
+        public static string GenerateToken(this string text)
+        {
+            using (var sha = SHA256.Create())
+            {
+                return string.Concat(sha.ComputeHash(Encoding.UTF8.GetBytes(text ?? string.Empty)).Select(b => b.ToString("x2")));
+            }
+        }
+
+        #endregion
     }
 }

@@ -1,5 +1,8 @@
 namespace BRARENEX.Workflow.Apis.Models.BandWidthUsage
 {
+    using System;
+    using BRARENEX.Workflow.Apis.Models.Shared;
+
     /// <summary>
     /// A bandwidth sample.
     /// </summary>
@@ -15,10 +18,17 @@ namespace BRARENEX.Workflow.Apis.Models.BandWidthUsage
     }
 
     /// <summary>
-    /// The filter of a usage report.
+    /// The filter of a usage report: the server or cluster (load balancer) and the dates.
     /// </summary>
     public class UsageSearchDto
     {
+        public int? ServerId { get; set; }
+
+        public int? ClusterId { get; set; }
+
+        public DateTime? StartDate { get; set; }
+
+        public DateTime? EndDate { get; set; }
     }
 
     /// <summary>
@@ -29,9 +39,18 @@ namespace BRARENEX.Workflow.Apis.Models.BandWidthUsage
     }
 
     /// <summary>
-    /// The filter of a usage report per user.
+    /// The filter, text, order and page of a usage report per user.
     /// </summary>
-    public class UsersUsageSearchDto
+    public class UsersUsageSearchDto : SortedSearchDto
     {
+        public int? ServerId { get; set; }
+
+        public int? ClusterId { get; set; }
+
+        public DateTime? StartDate { get; set; }
+
+        public DateTime? EndDate { get; set; }
+
+        public string Search { get; set; }
     }
 }

@@ -91,3 +91,22 @@ namespace BRARENEX.Workflow.Apis.Models.Databases
     {
     }
 }
+
+namespace BRARENEX.Workflow.Apis.Models.Databases
+{
+    /// <summary>
+    /// A website's database beside its application's default one, with its host's administrator and port.
+    /// </summary>
+    public class AdditionalDatabaseDto
+    {
+        public int Id { get; set; }
+
+        public string Name { get; set; }
+
+        public string HostAdminUserName { get; set; }
+
+        public string HostAdminPassword { get; set; }
+
+        public int HostPort { get; set; }
+    }
+}

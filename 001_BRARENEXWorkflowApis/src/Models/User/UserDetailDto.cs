@@ -55,5 +55,26 @@ namespace BRARENEX.Workflow.Apis.Models.User
         /// The signed-in user's id (UserId), as the area controllers name it.
         /// </summary>
         public int LoginUserId => UserId;
+    
+
+        /// <summary>
+        /// The user's domain: its customer name and the folder of its sites.
+        /// </summary>
+        public string DomainName { get; set; }
+
+        /// <summary>
+        /// The user's organisation (OrgId), as the marketplace names it.
+        /// </summary>
+        public int CompanyId => OrgId;
+
+        /// <summary>
+        /// The user id (UserId), as the marketplace names it.
+        /// </summary>
+        public int Id => UserId;
+
+        /// <summary>
+        /// The language the user reads the panel in.
+        /// </summary>
+        public string PrefferedLanguage { get; set; }
     }
 }

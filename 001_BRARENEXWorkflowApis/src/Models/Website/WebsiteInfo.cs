@@ -2,6 +2,7 @@ namespace BRARENEX.Workflow.Apis.Models.Website
 {
     using System;
     using BRARENEX.Provisioning.ActionsCommon;
+    using BRARENEX.Common.Constants;
 
     /// <summary>
     /// A website as the panel records it, with its server and IP address; the get-only members are the names other pages give the same values.
@@ -90,6 +91,19 @@ namespace BRARENEX.Workflow.Apis.Models.Website
         public bool IsModuleBased { get; set; }
 
         public DateTime CreatedDate { get; set; }
+
+        #region Marketplace
+
+        public int Id => WebsiteID;
+
+        /// <summary>
+        /// The kind of website (4: a domain's master site) and its parent website, which the panel does not record.
+        /// </summary>
+        public int WebsiteTypeId { get; set; }
+
+        public string ParentID { get; set; }
+
+        #endregion
     }
 
     /// <summary>

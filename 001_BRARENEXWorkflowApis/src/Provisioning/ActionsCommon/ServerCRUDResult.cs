@@ -26,14 +26,6 @@ namespace BRARENEX.Provisioning.ActionsCommon
     }
 
     /// <summary>
-    /// The kind of web server.
-    /// </summary>
-    public enum ServerType
-    {
-        IIS = 0
-    }
-
-    /// <summary>
     /// The outcome of a provisioning action, as the transactions answer it.
     /// </summary>
     public class CrudResult

@@ -1,5 +1,7 @@
 using BRARENEX.Workflow.Apis.Models.AutoSignup;
 using BRARENEX.Workflow.Apis.Models.Shared;
+using BRARENEX.Workflow.Apis.Models.Report;
+using BRARENEX.DAL;
 
 namespace BRARENEX.Workflow.Apis.Transactions.Interfaces
 {
@@ -50,5 +52,50 @@ namespace BRARENEX.Workflow.Apis.Transactions.Interfaces
         /// <param name="settingData"></param>
         /// <returns></returns>
         StatusDto UpdateMarketplaceConfig(AutoSignupDto input, string settingData);
+    
+
+        #region Marketplace
+
+        /// <summary>
+        /// The jobs that match the filter.
+        /// </summary>
+        PagedResultDto<AutoInstallJob> ListAutomationJobLogs(AutoInstallJob.Filters filter);
+
+        /// <summary>
+        /// Whether another sign-up (not deleted) on the server holds the domain for the account.
+        /// </summary>
+        TransactionResult<bool> CheckSignupExistenceByFilter(AutoSignupSearchDto filter);
+
+        /// <summary>
+        /// The number of the customer's Node.js applications.
+        /// </summary>
+        TransactionResult<int> SubdomainExistCount(string customerDomain);
+
+        /// <summary>
+        /// Records the caller's sign-up (anew, or again for AutoSignupId) with a pending job for the agent; its id.
+        /// </summary>
+        TransactionResult<int> InstallMarketplace(InstallSignupDto input);
+
+        /// <summary>
+        /// The caller's sign-ups (of all the users it manages) that match the filter, one page.
+        /// </summary>
+        PagedResultDto<AutoSignupListDto> ListAutoSignUps(AutoSignupSearchDto filter);
+
+        /// <summary>
+        /// The sign-up, if the caller may manage its owner; else null.
+        /// </summary>
+        AutoSignupListDto GetAutoSignUpById(int autoSignupId);
+
+        /// <summary>
+        /// What an uninstall needs of the sign-up; null data when there is no such sign-up.
+        /// </summary>
+        TransactionResult<SignupDetailsDto> GetEditSignupDetails(int autoSignupId);
+
+        /// <summary>
+        /// The scripts installed with the sign-up (comma-separated).
+        /// </summary>
+        TransactionResult<string> ListScriptsByAutoSignupId(int autoSignupId);
+
+        #endregion
     }
 }

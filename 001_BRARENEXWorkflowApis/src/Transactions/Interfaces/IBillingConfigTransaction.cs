@@ -32,5 +32,51 @@ namespace BRARENEX.Workflow.Apis.Transactions.Interfaces
         /// Resumes the user's paused billing cycle.
         /// </summary>
         void ResumeBillingCyclebyUserId(int userId, int apiUserId);
+    
+
+        #region Owner billing configuration
+
+        /// <summary>
+        /// Adds a config to the owner (billingConfigId 0) or changes the owner's config; its id.
+        /// </summary>
+        int AddOrUpdateBillingConfig(int ownerId, int billingConfigId, BillingConfigDto input);
+
+        /// <summary>
+        /// The billing configuration of the account the caller acts for, or of the caller's own owner when ownerBilling
+        /// is true; ownerId tells whose it is.
+        /// </summary>
+        OwnerBillingConfigDto GetBillingConfig(int callerId, bool ownerBilling, out int ownerId);
+
+        /// <summary>
+        /// The user's billing settings, or null when the caller may not manage the user; ownerId is the user's owner.
+        /// </summary>
+        UserBillingSettingsDto GetUserBillingSettings(int callerId, int userId, out int ownerId);
+
+        /// <summary>
+        /// Switches billing on or off for the owner.
+        /// </summary>
+        void SetBillingStatus(int ownerId, bool enabled);
+
+        /// <summary>
+        /// Switches taxes on or off for the owner.
+        /// </summary>
+        void SetTaxStatus(int ownerId, bool enabled);
+
+        /// <summary>
+        /// Switches the payment gateways on or off for the owner.
+        /// </summary>
+        void SetGatewaysStatus(int ownerId, bool enabled);
+
+        /// <summary>
+        /// The currency the owner bills in.
+        /// </summary>
+        CurrencyConfigDto GetCurrencyConfig(int ownerId);
+
+        /// <summary>
+        /// Sets the currency the owner bills in (one of its currencies).
+        /// </summary>
+        void UpdateCurrencyConfig(int ownerId, CurrencyConfigDto input);
+
+        #endregion
     }
 }

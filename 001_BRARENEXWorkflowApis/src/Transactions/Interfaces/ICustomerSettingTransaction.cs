@@ -1,5 +1,6 @@
 namespace BRARENEX.Workflow.Apis.Transactions.Interfaces
 {
+    using BRARENEX.Workflow.Apis.Models.Shared;
     using System.Collections.Generic;
     using BRARENEX.Web.Models.CustomerSettings;
     using BRARENEX.Workflow.Apis.Models.Packages;
@@ -77,6 +78,21 @@ namespace BRARENEX.Workflow.Apis.Transactions.Interfaces
         /// The packages the server's hosting panels give for the platform, or null.
         /// </summary>
         PackageAllocationSetting GetPackageAllocationSetting(int serverId, int platformTypeId);
+
+        #endregion
+    
+
+        #region Marketplace
+
+        /// <summary>
+        /// Whether the applications feature is on for the customer of the domain; a failure when no customer has it.
+        /// </summary>
+        TransactionResult<bool> CheckIfApplicationEnabled(string customerDomain);
+
+        /// <summary>
+        /// Switches the applications feature on for the customer of the domain.
+        /// </summary>
+        TransactionResult<bool> EnabledApplicationByCustomer(string customerDomain);
 
         #endregion
     }

@@ -1,5 +1,6 @@
 namespace BRARENEX.Workflow.Apis.Transactions.Interfaces
 {
+    using BRARENEX.Workflow.Apis.Models.Shared;
     /// <summary>
     /// The IO transaction.
     /// </summary>
@@ -10,5 +11,16 @@ namespace BRARENEX.Workflow.Apis.Transactions.Interfaces
         /// checked (no such server, folder or checkpoint), null when the logs are clean.
         /// </summary>
         string GetLastRequiredFile(int serverId, string path);
+    
+
+        /// <summary>
+        /// Whether the file exists on the application server (a folder of this machine, appSettings "AppServerRoot").
+        /// </summary>
+        TransactionResult<bool> CheckFileExistenceInPath(string path);
+
+        /// <summary>
+        /// The text of the file on the application server.
+        /// </summary>
+        string ReadFile(string path);
     }
 }

@@ -58,7 +58,7 @@ namespace BRARENEX.Workflow.Apis.Transactions.Interfaces
         /// <summary>
         /// Recycles the application pool of the website's site.
         /// </summary>
-        void PushRecycleAppPool(int websiteId, string websiteName, int ownerRecordId, BRARENEX.Provisioning.ActionsCommon.ServerType serverType, string vDir, ref string errReason);
+        void PushRecycleAppPool(int websiteId, string websiteName, int ownerRecordId, BRARENEX.Common.Constants.ServerType serverType, string vDir, ref string errReason);
 
         /// <summary>
         /// Makes the website's site refuse every request (or answer them again).
@@ -96,5 +96,15 @@ namespace BRARENEX.Workflow.Apis.Transactions.Interfaces
         /// The servers that have any of the ServerRole flags of the mask.
         /// </summary>
         IEnumerable<ServerDto> GetServers(int serverRoleMask);
+    
+
+        #region Marketplace
+
+        /// <summary>
+        /// The server as a host of marketplace applications, or null.
+        /// </summary>
+        BRARENEX.DAL.DarwinServer GetServerById(int serverId, string customerDomain);
+
+        #endregion
     }
 }

@@ -34,5 +34,20 @@ namespace BRARENEX.Workflow.Apis.Transactions.Interfaces
         /// The caller's Skype organisations and their servers' roles, those matching the filter when given.
         /// </summary>
         IList<UserOrganizationServerRolesDto> GetUserSkypeOrganization(Func<UserOrganizationServerRolesDto, bool> filter = null);
+    
+
+        #region Billing
+
+        /// <summary>
+        /// The account the user acts for in billing: the owner of a sub-administrator, else the user itself.
+        /// </summary>
+        int GetOwnerId(int userId);
+
+        /// <summary>
+        /// Whether the user holds the permission on the owner's account (an owner holds every permission on its own).
+        /// </summary>
+        bool UserHasPermission(int userId, int ownerId, string permission);
+
+        #endregion
     }
 }

@@ -1,5 +1,6 @@
 namespace BRARENEX.Workflow.Apis.Transactions.Interfaces
 {
+    using BRARENEX.Workflow.Apis.Models.Shared;
     using System.Collections.Generic;
     using System.Threading.Tasks;
     using BRARENEX.Workflow.Apis.Http;
@@ -148,6 +149,41 @@ namespace BRARENEX.Workflow.Apis.Transactions.Interfaces
         /// The topmost owner above the user (the user itself when it has none).
         /// </summary>
         int GetCListUltimateParent(int userId, int ownerId, short accountType);
+
+        #endregion
+    
+
+        #region Billing and marketplace
+
+        /// <summary>
+        /// Whether the user has an administrator's role (the administrator or a sub-administrator).
+        /// </summary>
+        bool ValidateUserIsSubAdmin(int userId);
+
+        /// <summary>
+        /// The user's first and last name.
+        /// </summary>
+        string GetFullNameByUserId(int userId);
+
+        /// <summary>
+        /// The caller of the request being served, or null.
+        /// </summary>
+        UserDetailDto UserInfo();
+
+        /// <summary>
+        /// The id of the user with this e-mail address; a failure when no user has it.
+        /// </summary>
+        TransactionResult<int> CreateCustomerOriginalAuthUser(string email);
+
+        /// <summary>
+        /// The user; a failure when it is unknown.
+        /// </summary>
+        TransactionResult<UserDetailDto> GetOriginalUserById(int userId);
+
+        /// <summary>
+        /// The user that owns the user (the user itself when none does); a failure when it is unknown.
+        /// </summary>
+        TransactionResult<UserDetailDto> GetUserSuperordinateById(int userId, string domainName);
 
         #endregion
     }

@@ -363,5 +363,31 @@ namespace BRARENEX.Workflow.Apis.Transactions.Interfaces
         void EmailQueueFailed(string url, string from, string to, string cc, string subject, EmailStatus status, string reason, DateTime createdOn, string body);
 
         #endregion
+    
+
+        #region Marketplace
+
+        /// <summary>
+        /// The website of that name (not deleted); a failure when there is none.
+        /// </summary>
+        TransactionResult<WebsiteInfo> GetWebsiteByName(string name, string customerDomain);
+
+        /// <summary>
+        /// The owner's websites under the parent website with the domain.
+        /// </summary>
+        TransactionResult<BRARENEX.Workflow.Apis.Models.Report.PagedResultDto<WebsiteInfo>> ListWebsites(BRARENEX.Provisioning.Endpoints.WebsiteSearch search, string customerDomain);
+
+        /// <summary>
+        /// Deletes the website (WebsiteID) from its server.
+        /// </summary>
+        TransactionResult<bool> DeleteWebsite(BRARENEX.DWAPI.Models.WebsiteRequest request);
+
+        /// <summary>
+        /// Uninstalls the marketplace application of the website (ParentID): its sign-ups are deleted, and the backup
+        /// website (WebsiteID) when there is one.
+        /// </summary>
+        TransactionResult<bool> UnInstallMarketplace(BRARENEX.DWAPI.Models.WebsiteRequest request);
+
+        #endregion
     }
 }
