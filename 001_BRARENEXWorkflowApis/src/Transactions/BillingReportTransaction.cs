@@ -37,7 +37,7 @@ namespace BRARENEX.Workflow.Apis.Transactions
                 "from (select u.user_id, u.user_name, count(*) as invoice_count, sum(i.amount) as invoiced_amount, " +
                 "coalesce(sum(i.amount) filter (where i.status = 'paid'), 0) as paid_amount, coalesce(sum(i.amount) filter (where i.status <> 'paid'), 0) as outstanding_amount " +
                 "from invoices i join users u on u.user_id = i.user_id where @isBillableUser and i.owner_id = billing_owner(@callerId) " +
-                "and (@StartDate is null or i.invoice_date >= @StartDate) and (@EndDate is null or i.invoice_date <= @EndDate) " +
+                "and (@StartDate::date is null or i.invoice_date >= @StartDate::date) and (@EndDate::date is null or i.invoice_date <= @EndDate::date) " +
                 "and (@SearchText is null or u.user_name ilike '%' || @SearchText || '%') group by u.user_id, u.user_name) r",
                 "user_name", search.CurrentPage, search.PageSize, new { callerId, isBillableUser, search.StartDate, search.EndDate, search.SearchText });
         }

@@ -150,7 +150,7 @@ namespace BRARENEX.Workflow.Apis.Transactions
             return Page<UserTaxReportDto>("*",
                 "from (select u.user_id, u.user_name, r.role_name, date_trunc('month', i.invoice_date) as month, sum(i.amount) as invoiced_amount, " +
                 "sum(i.tax_amount) as tax_amount from invoices i join users u on u.user_id = i.user_id join roles r on r.role_id = u.role_id " +
-                "where i.owner_id = billing_owner(@UserId) and (@StartDate is null or i.invoice_date >= @StartDate) and (@EndDate is null or i.invoice_date <= @EndDate) " +
+                "where i.owner_id = billing_owner(@UserId) and (@StartDate::date is null or i.invoice_date >= @StartDate::date) and (@EndDate::date is null or i.invoice_date <= @EndDate::date) " +
                 "and (cardinality(@UserTypes) = 0 or r.role_name = any(@UserTypes)) group by 1, 2, 3, 4) t",
                 OrderBy(search.SortExpression, "month desc, user_name", "user_name", "role_name", "month", "invoiced_amount", "tax_amount"),
                 search.PageNumber, search.PageSize, new { search.UserId, search.StartDate, search.EndDate, UserTypes = search.UserTypes ?? new string[0] });

@@ -71,7 +71,7 @@ namespace BRARENEX.Workflow.Apis.Transactions
         {
             return "select " + keys + ", sum(d.usage_mb) as usage from " + _table + " d left join servers s on s.server_id = d.server_id " +
                 "where can_manage_user(d.user_id, @UserId) and (@ServerId is null or d.server_id = @ServerId) and (@ClusterId is null or s.balance_id = @ClusterId) " +
-                "and (@StartDate is null or d.usage_date >= @StartDate) and (@EndDate is null or d.usage_date <= @EndDate) group by " + keys;
+                "and (@StartDate::date is null or d.usage_date >= @StartDate::date) and (@EndDate::date is null or d.usage_date <= @EndDate::date) group by " + keys;
         }
     }
 }
