@@ -247,3 +247,93 @@ create table user_devices (
     created_date timestamptz not null default now(),
     unique (user_id, device_id)
 );
+
+-- Exchange (issue 9): organisation states, the organisations' Exchange server roles and their stored servers,
+-- Exchange licences, recipients (resource mailboxes, dynamic distribution lists), Exchange mail domains with the
+-- credentials of the administrator provisioned for them, and key/value customer settings.
+
+alter table organizations add column state_id integer not null default 1;
+
+-- True when the user may act on the organisation: its creator, a member, one who may manage its lead user, or an administrator.
+create function can_access_organization(p_organization_id integer, p_user_id integer) returns boolean language sql stable as $$
+    select exists (select 1 from organizations o where o.organization_id = p_organization_id
+        and (o.created_by = p_user_id or coalesce(can_manage_user(o.lead_user_id, p_user_id), false)
+             or exists (select 1 from organization_users m where m.organization_id = o.organization_id and m.user_id = p_user_id)))
+$$;
+
+create table exchange_server_roles (
+    server_role_id serial primary key,
+    organization_id integer not null references organizations (organization_id) on delete cascade,
+    server_name text not null,
+    user_name text not null,
+    password text not null,
+    prior_server_name text,
+    mailbox_database text,
+    exchange_site_code integer not null default 0,
+    is_default boolean not null default false
+);
+
+alter table servers
+    add column if not exists server_flags integer not null default 0,
+    add column exchange_server_role_id integer references exchange_server_roles (server_role_id) on delete cascade,
+    add column prior_server_name text,
+    add column ip_address text,
+    add column public_ip text,
+    add column server_type_id integer not null default 1,
+    add column server_status_id integer not null default 1,
+    add column is_published boolean not null default true,
+    add column is_modified boolean not null default false;
+
+create table exchange_licenses (
+    organization_id integer primary key references organizations (organization_id) on delete cascade,
+    edition_name text,
+    mailbox_limit integer,
+    expiry_date timestamptz not null
+);
+
+create table exchange_recipients (
+    recipient_id serial primary key,
+    organization_id integer not null references organizations (organization_id) on delete cascade,
+    recipient_type text not null,
+    sam_account_name text not null,
+    display_name text,
+    email_address text,
+    exg_server_id integer references exchange_server_roles (server_role_id) on delete set null,
+    is_disabled boolean not null default false,
+    created_date timestamptz not null default now(),
+    unique (organization_id, sam_account_name)
+);
+
+create table exchange_mail_domains (
+    exchange_mail_domain_id serial primary key,
+    organization_id integer not null references organizations (organization_id) on delete cascade,
+    mail_domain text not null unique,
+    is_active boolean not null default true,
+    created_by integer not null,
+    modified_by integer,
+    created_date timestamptz not null default now()
+);
+
+create table provisioned_applications (
+    application_id serial primary key,
+    application_type_id integer not null,
+    reference_id integer not null,
+    organization_id integer not null references organizations (organization_id) on delete cascade,
+    application_node text,
+    first_name text,
+    last_name text,
+    location_code text,
+    user_principal_name text,
+    password text,
+    site_status text,
+    is_active boolean not null default true,
+    product_cost numeric,
+    unique (application_type_id, reference_id)
+);
+
+create table customer_settings (
+    owner_id integer not null,
+    setting_key text not null,
+    value text,
+    primary key (owner_id, setting_key)
+);

@@ -130,5 +130,25 @@ namespace BRARENEX.Workflow.Apis.Controllers
             .Split(new[] { ',' }, StringSplitOptions.RemoveEmptyEntries).Select(int.Parse).ToList();
 
         #endregion
+
+        #region Exchange
+
+        /// <summary>
+        /// A response with the envelope as its body and its StatusCode as the status.
+        /// </summary>
+        protected HttpResponseMessage GetResponse(object envelope)
+        {
+            return Request.CreateResponse((HttpStatusCode)envelope.GetType().GetProperty("StatusCode").GetValue(envelope), envelope);
+        }
+
+        /// <summary>
+        /// The caller's user id from the bearer token (ConditionalApiUserId).
+        /// </summary>
+        protected int GetApiUserIdFromToken()
+        {
+            return ConditionalApiUserId;
+        }
+
+        #endregion
     }
 }

@@ -8,7 +8,6 @@ using BRARENEX.Workflow.Apis.Attributes.Filters;
 using BRARENEX.Workflow.Apis.Helpers;
 using BRARENEX.Workflow.Apis.Models;
 using BRARENEX.Workflow.Apis.Models.Exchange;
-using BRARENEX.Workflow.Apis.Models.Mailflow;
 using BRARENEX.Workflow.Apis.Models.ExchangeServer;
 using BRARENEX.Workflow.Apis.Transactions.Interfaces;
 
@@ -117,12 +116,11 @@ namespace BRARENEX.Workflow.Apis.Controllers
                     // Temporarily keeps only the first entry. Line 101 overwrites it in both
                     // branches, so this value never reaches the transaction.
                     rulesDto.CompanyList = splitDepartment.FirstOrDefault();
-                    // The first entry is skipped here, so only organizations after it are looked
-                    // up. For "5,12,14", organizations 12 and 14 are candidates. Each one
+                    // Every entry is a candidate, in order: for "5,12,14", organizations 5, 12 and 14. Each one
                     // contributes the ApiUserId of its first AppApiUserId, and organizations
                     // without one are filtered out. This query is deferred, so lookups run only
                     // when FirstOrDefault below enumerates it, and they stop at the first match.
-                    selectedDepartment = from c in splitDepartment.Skip(1)
+                    selectedDepartment = from c in splitDepartment
                                          let aatapiid = _organizationTransaction.GetOrganizationById(HcConvert.ToInt(c)).AppApiUserId.FirstOrDefault()
                                          where aatapiid != null
                                          select aatapiid.ApiUserId;
@@ -134,7 +132,7 @@ namespace BRARENEX.Workflow.Apis.Controllers
                     selectedDepartment = new List<int>() { _organizationTransaction.GetOrganizationById(HcConvert.ToInt(rulesDto.CompanyList)).AppApiUserId.FirstOrDefault().ApiUserId };
                 }
                 // Maps the first selected API user back to its organization id and stores it as
-                // the rule's company value. If no later entry had an API user, FirstOrDefault
+                // the rule's company value. If no entry had an API user, FirstOrDefault
                 // yields 0, and 0 is what gets looked up.
                 rulesDto.CompanyList = Convert.ToString(new OrganizationCommon().GetOrganizationIdByUserId(selectedDepartment.FirstOrDefault()));
             }

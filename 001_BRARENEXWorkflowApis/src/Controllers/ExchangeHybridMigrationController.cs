@@ -7,7 +7,6 @@ using BRARENEX.Workflow.Apis.Attributes.Filters;
 using BRARENEX.Workflow.Apis.Models.Office365;
 using BRARENEX.Workflow.Apis.Transactions.Interfaces;
 using BRARENEX.Workflow.Apis.Models.Organization;
-using BRARENEX.Workflow.Apis.Models.UserPermissions;
 using BRARENEX.Workflow.Apis.ValidationRules;
 
 namespace BRARENEX.Workflow.Apis.Controllers
@@ -162,10 +161,8 @@ namespace BRARENEX.Workflow.Apis.Controllers
         {
             int onPremisesorganizationId = _userPermissionsTransaction.GetUserOrganizationIdByRole(AppConstants.EXCH_HYB_MANAGED_ROLEID);
 
-            // Unlike the other actions, this one passes the role id EXCH_HYB_MANAGED_ROLEID to the
-            // transaction instead of the looked-up organisation id.
             if ((input.OrganizationId == onPremisesorganizationId) || AppConstants.ExchHybOnlyFunctionsIds.Contains(input.OrganizationId))
-                return _exchangeHybridMigrationTransaction.GetMigrationUsers(input,AppConstants.EXCH_HYB_MANAGED_ROLEID);
+                return _exchangeHybridMigrationTransaction.GetMigrationUsers(input,onPremisesorganizationId);
 
             return Request.CreateResponse(HttpStatusCode.Forbidden, "No Access to Exchange Hybrid in Specified Org..!");
         }

@@ -130,7 +130,7 @@ namespace BRARENEX.Workflow.Apis.Controllers
                 // With CanViewAllDomains set, domains are listed for the conditional user;
                 // otherwise only the original caller's domains are listed. This is the same switch
                 // used in the details endpoint.
-                bool canViewAllDomains = Convert.ToBoolean(this._customerSettingTransaction.GetCustomerSettingByOwnerIdAndKey(ConditionalApiUserId, CustomerSettingKeyConstants.CanViewAllDomains).Value);
+                bool canViewAllDomains = Convert.ToBoolean(this._customerSettingTransaction.GetCustomerSettingByOwnerIdAndKey(ConditionalApiUserId, CustomerSettingKeyConstants.CanViewAllDomains)?.Value);
                 int userId;
 
                 userId = canViewAllDomains ? ConditionalApiUserId : OriginalApiUserId;
@@ -356,7 +356,7 @@ namespace BRARENEX.Workflow.Apis.Controllers
                 // organization. With CanViewAllDomains set, the conditional (acting) user is used;
                 // otherwise only the original caller's own access counts. Convert.ToBoolean of a
                 // null Value yields false.
-                bool canViewAllDomains = Convert.ToBoolean(this._customerSettingTransaction.GetCustomerSettingByOwnerIdAndKey(ConditionalApiUserId, CustomerSettingKeyConstants.CanViewAllDomains).Value);
+                bool canViewAllDomains = Convert.ToBoolean(this._customerSettingTransaction.GetCustomerSettingByOwnerIdAndKey(ConditionalApiUserId, CustomerSettingKeyConstants.CanViewAllDomains)?.Value);
                 bool isUserAuthorized = false;
 
                 if (canViewAllDomains)
@@ -384,7 +384,7 @@ namespace BRARENEX.Workflow.Apis.Controllers
                         // active, published Exchange row, so the public IP and server list below
                         // describe one site. The site code comes from that first matching row in
                         // list order.
-                        exchangeSiteCode = serverRoleDetails.Where(w => w.Role == ProductTypeEnum.Exchange && w.ServerTypeId == ServerTypeEnum.InService && w.ServerStatusId == ServerStatusEnum.Active && w.IsPublished == true).FirstOrDefault().ExchangeSiteCode;
+                        exchangeSiteCode = serverRoleDetails.Where(w => w.Role == ProductTypeEnum.Exchange && w.ServerTypeId == ServerTypeEnum.InService && w.ServerStatusId == ServerStatusEnum.Active && w.IsPublished == true).FirstOrDefault()?.ExchangeSiteCode ?? 0;
                         serverRoleDetails.RemoveAll(w => w.ExchangeSiteCode != exchangeSiteCode);
                     }
                     // The public IP falls back to a not-available message when no server rows
@@ -425,7 +425,7 @@ namespace BRARENEX.Workflow.Apis.Controllers
                     // Narrow to in-service, active, published servers before the per-user
                     // filtering. The site trim above already limited the list to one site, so this
                     // only removes inactive or unpublished rows on that site.
-                    serverRoleDetails = serverRoleDetails.Where(serverRole => (serverRole.ServerTypeId == ServerTypeEnum.InService && serverRole.ServerStatusId == ServerStatusEnum.Active && serverRole.IsPublished == true)).ToList();
+                    serverRoleDetails = (serverRoleDetails ?? new List<ServerSqlToGetMaxSpaceUsedDtoFromDbOut>()).Where(serverRole => (serverRole.ServerTypeId == ServerTypeEnum.InService && serverRole.ServerStatusId == ServerStatusEnum.Active && serverRole.IsPublished == true)).ToList();
 
                     // The dedicated-or-single-user filtering is chosen by whose rows are present:
                     // rows for the conditional (acting) user take priority, and only if there are

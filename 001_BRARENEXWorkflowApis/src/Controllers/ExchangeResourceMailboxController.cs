@@ -15,8 +15,8 @@ using AutoMapper;
 using BRARENEX.Common.Constants;
 using BRARENEX.Workflow.Apis.Models.ExchangeServer;
 using BRARENEX.Common.Provisioning.Dtos.User;
-using BRARENEX.Workflow.Apis.Controllers.ExchangeServer;
-using BRARENEX.Common.Services.EndPointProvisioning.Dtos.Exchange.Commands;
+using ExchangeMailboxForwardingDto = BRARENEX.Workflow.Apis.Models.Exchange.ExchangeMailboxForwardingDto;
+using ExchangeRecipientListDto = BRARENEX.Workflow.Apis.Models.Exchange.ExchangeRecipientListDto;
 
 namespace BRARENEX.Workflow.Apis.Controllers
 {
@@ -63,13 +63,14 @@ namespace BRARENEX.Workflow.Apis.Controllers
                 var exgServerInputdto = Mapper.Map<GetExchangeServerInputDto>(input);
                 // The lookup is narrowed by a fixed API set value taken from the
                 // ExchangeServerApiSets enum.
-                exgServerInputdto.ApiSetId = (int)Common.Constants.Enums.ExchangeServerApiSets.NewRemoveExchangeMobileDeviceMailboxPolicy;
+                exgServerInputdto.ApiSetId = (int)BRARENEX.Common.Constants.Enums.ExchangeServerApiSets.NewRemoveExchangeMobileDeviceMailboxPolicy;
                 exgServerId = _exchangeTransaction.GetCustomerDefaultExchangeServer(exgServerInputdto);
                 if (exgServerId == null)
                 {
                     var response = Request.CreateErrorResponse(System.Net.HttpStatusCode.BadRequest, BRARENEX.Common.Resources.Messages.OrgExchangeServerNotFound);
                     return response;
                 }
+                input.ExgServerId = exgServerId;
             }
             // A SamAccountName is required. An empty or null value skips every step below and
             // falls through to the bad request at the end.
@@ -295,7 +296,7 @@ namespace BRARENEX.Workflow.Apis.Controllers
         /// </summary>
         /// <param name="mailboxId"></param>
         /// <returns></returns>
-        [Route("{mailboxId:int:min(1)}/archive-mailbox")]
+        [Route("{mailboxId:int:min(1)}/archive-mailbox", Name = RouteConstants.GetExchangeResourceMailboxArchiveMailboxActionName)]
         [HttpGet]
         public HttpResponseMessage GetArchiveResourceMailboxSettings(int mailboxId)
         {
@@ -398,7 +399,7 @@ namespace BRARENEX.Workflow.Apis.Controllers
         /// <param name="mailboxId"></param>
         /// <param name="input"></param>
         /// <returns></returns>
-        [Audit("ExchangeResourceMailbox", "UpdateExchangeResourceMailboxGeneralProperties", "exgMailboxId", "")]
+        [Audit("ExchangeResourceMailbox", "UpdateExchangeResourceMailboxGeneralProperties", "mailboxId", "")]
         [Route("{mailboxId:int:min(1)}/general-properties")]
         [ValidateModel]
         [HttpPut]
@@ -1428,9 +1429,7 @@ namespace BRARENEX.Workflow.Apis.Controllers
             var mailboxDet = _mailboxTransaction.GetExchangeMailboxRecord(mailboxId);
             if (mailboxDet == null)
                 return Request.CreateErrorResponse(HttpStatusCode.BadRequest, BRARENEX.Common.Resources.Messages.NoExgMailboxRecord);
-            // The mailbox id is not passed to the transaction call here. Only the mapped recipient
-            // list goes in.
-            var retcode = _exgResourceMailboxTransaction.AddResourceMailboxBookInPolicyRequest(Mapper.Map<BRARENEX.Common.Provisioning.Dtos.Exchange.ExchangeResourceDelegatesDto>(input));
+            var retcode = _exgResourceMailboxTransaction.AddResourceMailboxBookInPolicyRequest(Mapper.Map<BRARENEX.Common.Provisioning.Dtos.Exchange.ExchangeResourceDelegatesDto>(input), mailboxId);
             switch (retcode)
             {
                 case -(int)ExchangeUserMailboxProvisioningStatus.UserNotFound:
@@ -1482,7 +1481,7 @@ namespace BRARENEX.Workflow.Apis.Controllers
             var mailboxDet = _mailboxTransaction.GetExchangeMailboxRecord(mailboxId);
             if (mailboxDet == null)
                 return Request.CreateErrorResponse(HttpStatusCode.BadRequest, BRARENEX.Common.Resources.Messages.NoExgMailboxRecord);
-            var retcode = _exgResourceMailboxTransaction.RemoveResourceMailboxBookInPolicyUsers(Mapper.Map<BRARENEX.Common.Provisioning.Dtos.Exchange.ExchangeResourceDelegatesDto>(input));
+            var retcode = _exgResourceMailboxTransaction.RemoveResourceMailboxBookInPolicyUsers(Mapper.Map<BRARENEX.Common.Provisioning.Dtos.Exchange.ExchangeResourceDelegatesDto>(input), mailboxId);
             switch (retcode)
             {
                 // Both -51 and RecipientNotFound give the same "user does not exist" message.
@@ -1520,7 +1519,7 @@ namespace BRARENEX.Workflow.Apis.Controllers
             var mailboxDet = _mailboxTransaction.GetExchangeMailboxRecord(mailboxId);
             if (mailboxDet == null)
                 return Request.CreateErrorResponse(HttpStatusCode.BadRequest, BRARENEX.Common.Resources.Messages.NoExgMailboxRecord);
-            var retcode = _exgResourceMailboxTransaction.AddResourceMailboxRequestInPolicyUsers(Mapper.Map<BRARENEX.Common.Provisioning.Dtos.Exchange.ExchangeResourceDelegatesDto>(input));
+            var retcode = _exgResourceMailboxTransaction.AddResourceMailboxRequestInPolicyUsers(Mapper.Map<BRARENEX.Common.Provisioning.Dtos.Exchange.ExchangeResourceDelegatesDto>(input), mailboxId);
             switch (retcode)
             {
                 case -(int)ExchangeUserMailboxProvisioningStatus.UserNotFound:
@@ -1572,7 +1571,7 @@ namespace BRARENEX.Workflow.Apis.Controllers
             var mailboxDet = _mailboxTransaction.GetExchangeMailboxRecord(mailboxId);
             if (mailboxDet == null)
                 return Request.CreateErrorResponse(HttpStatusCode.BadRequest, BRARENEX.Common.Resources.Messages.NoExgMailboxRecord);
-            var retcode = _exgResourceMailboxTransaction.RemoveResourceMailboxRequestInPolicyUsers(Mapper.Map<BRARENEX.Common.Provisioning.Dtos.Exchange.ExchangeResourceDelegatesDto>(input));
+            var retcode = _exgResourceMailboxTransaction.RemoveResourceMailboxRequestInPolicyUsers(Mapper.Map<BRARENEX.Common.Provisioning.Dtos.Exchange.ExchangeResourceDelegatesDto>(input), mailboxId);
             switch (retcode)
             {
                 // Both -53 and RecipientNotFound give the same "user does not exist" message.
@@ -1610,7 +1609,7 @@ namespace BRARENEX.Workflow.Apis.Controllers
             var mailboxDet = _mailboxTransaction.GetExchangeMailboxRecord(mailboxId);
             if (mailboxDet == null)
                 return Request.CreateErrorResponse(HttpStatusCode.BadRequest, BRARENEX.Common.Resources.Messages.NoExgMailboxRecord);
-            var retcode = _exgResourceMailboxTransaction.AddResourceMailboxOutPolicyUsers(Mapper.Map<BRARENEX.Common.Provisioning.Dtos.Exchange.ExchangeResourceDelegatesDto>(input));
+            var retcode = _exgResourceMailboxTransaction.AddResourceMailboxOutPolicyUsers(Mapper.Map<BRARENEX.Common.Provisioning.Dtos.Exchange.ExchangeResourceDelegatesDto>(input), mailboxId);
             switch (retcode)
             {
                 case -(int)ExchangeUserMailboxProvisioningStatus.UserNotFound:
@@ -1662,7 +1661,7 @@ namespace BRARENEX.Workflow.Apis.Controllers
             var mailboxDet = _mailboxTransaction.GetExchangeMailboxRecord(mailboxId);
             if (mailboxDet == null)
                 return Request.CreateErrorResponse(HttpStatusCode.BadRequest, BRARENEX.Common.Resources.Messages.NoExgMailboxRecord);
-            var retcode = _exgResourceMailboxTransaction.RemoveResourceMailboxOutPolicyUsers(Mapper.Map<BRARENEX.Common.Provisioning.Dtos.Exchange.ExchangeResourceDelegatesDto>(input));
+            var retcode = _exgResourceMailboxTransaction.RemoveResourceMailboxOutPolicyUsers(Mapper.Map<BRARENEX.Common.Provisioning.Dtos.Exchange.ExchangeResourceDelegatesDto>(input), mailboxId);
             switch (retcode)
             {
                 case -(int)ExchangeUserMailboxProvisioningStatus.UserNotFound:
@@ -1696,7 +1695,7 @@ namespace BRARENEX.Workflow.Apis.Controllers
         [ValidateModel]
         [Route("{mailboxId:int:min(1)}/resource-mailbox-policy-settings")]
         [HttpPut]
-        [Audit("ExchangeResourceMailbox", "UpdateResourceMaiboxPolicySettings", "exgMailboxId", "")]
+        [Audit("ExchangeResourceMailbox", "UpdateResourceMaiboxPolicySettings", "mailboxId", "")]
         public HttpResponseMessage UpdateResourceMaiboxPolicySettings(int mailboxId, ResourceMailboxPropertiesDto input)
         {
             var exchangeMailbox = _mailboxTransaction.GetExchangeMailboxRecord(mailboxId);

@@ -129,7 +129,7 @@ namespace BRARENEX.Workflow.Apis.Controllers
             // Servers are only looked up when the stored settings have at least one entry;
             // otherwise the result stays null.
             if (exchangeSettings.Data.Any())
-                servers = _exchangeServerTransaction.GetExchangeDomainControllers(exchangeSettings);
+                servers = _exchangeServerTransaction.GetExchangeServers(exchangeSettings);
             ServerDto primaryCasServer = null;
             if (servers?.Data != null)
                 servers.Data = servers?.Data.Where(item => item.ServerFlags == (int)ServerRole.ClientAccess).ToList();

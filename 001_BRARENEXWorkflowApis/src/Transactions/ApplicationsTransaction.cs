@@ -1,13 +1,14 @@
 namespace BRARENEX.Workflow.Apis.Transactions
 {
     using System;
+    using BRARENEX.Workflow.Apis.Models.ApplicationProvisioning;
     using BRARENEX.Workflow.Apis.Models.Applications;
     using BRARENEX.Workflow.Apis.Models.Shared;
     using BRARENEX.Workflow.Apis.Transactions.Interfaces;
 
     /// <summary>
-    /// The applications transaction over the panel database. No first-commit line calls the members that
-    /// the interface declares yet, so each refuses with NotImplementedException.
+    /// The applications transaction over the panel database. No first-commit line calls its Sitepro and
+    /// SpamExperts members yet, so each refuses with NotImplementedException.
     /// </summary>
     public class ApplicationsTransaction : ServicesBaseTransaction, IApplicationsTransaction
     {
@@ -20,5 +21,14 @@ namespace BRARENEX.Workflow.Apis.Transactions
         StatusDto IApplicationsTransaction.DisableSpamExpertsDomain(SpamExpertsDomainDto spamExpertsDomainDto) => throw new NotImplementedException();
         SpamExpertsWebAccessDto IApplicationsTransaction.RefreshOCA(SpamExpertsDomainDto spamExpertsDomainDto) => throw new NotImplementedException();
         SpamExpertsDomainDto IApplicationsTransaction.GetSpamExpertsDomainsDetails(int spamExpertsMailDomainId) => throw new NotImplementedException();
+
+        /// <inheritdoc />
+        public ApplicationRoleDto GetApplications(int id, int applicationTypeId)
+        {
+            return Db.QueryFirstOrDefault<ApplicationRoleDto>(
+                "select a.organization_id, o.organization_name, a.application_node, a.first_name, a.last_name, a.location_code, a.user_principal_name, a.password, a.site_status, a.is_active, a.product_cost " +
+                "from provisioned_applications a join organizations o on o.organization_id = a.organization_id where a.reference_id = @id and a.application_type_id = @applicationTypeId",
+                new { id, applicationTypeId });
+        }
     }
 }

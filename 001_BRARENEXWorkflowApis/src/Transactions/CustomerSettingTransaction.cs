@@ -45,5 +45,12 @@ namespace BRARENEX.Workflow.Apis.Transactions
         {
             return Db.QueryFirstOrDefault<LoadBalancerSettingDto>("select user_id from customer_load_balancer_settings where user_id = @userId", new { userId });
         }
+    
+
+        /// <inheritdoc />
+        public CustomerSettingDto GetCustomerSettingByOwnerIdAndKey(int ownerId, string key)
+        {
+            return Db.QueryFirstOrDefault<CustomerSettingDto>("select owner_id, setting_key, value from customer_settings where owner_id = @ownerId and setting_key = @key", new { ownerId, key });
+        }
     }
 }

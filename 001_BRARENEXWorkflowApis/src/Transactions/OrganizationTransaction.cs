@@ -1,6 +1,9 @@
 namespace BRARENEX.Workflow.Apis.Transactions
 {
+    using System.Linq;
+    using BRARENEX.Workflow.Apis.Models.Organization;
     using BRARENEX.Workflow.Apis.Models.OrganizationUsers;
+    using BRARENEX.Workflow.Apis.Models.User;
     using BRARENEX.Workflow.Apis.Transactions.Interfaces;
 
     /// <summary>
@@ -21,5 +24,46 @@ namespace BRARENEX.Workflow.Apis.Transactions
                 new { organizationUser.OrganizationId, organizationUser.Comment, apiUserId, userId });
             return organizationUser.OrganizationId == null ? null : organizationUser;
         }
+    
+
+        #region Exchange
+
+        /// <inheritdoc />
+        public OrganizationDto GetOrganization(int organizationId)
+        {
+            return Db.QueryFirstOrDefault<OrganizationDto>("select organization_id, organization_name, state_id from organizations where organization_id = @organizationId", new { organizationId });
+        }
+
+        /// <inheritdoc />
+        public OrganizationDto GetOrganizationById(int organizationId)
+        {
+            var organization = GetOrganization(organizationId);
+            if (organization != null)
+            {
+                organization.AppApiUserId = Db.Query<AppApiUserDto>(
+                    "select user_id as api_user_id from organization_users where organization_id = @organizationId order by created_date, user_id", new { organizationId }).ToList();
+            }
+
+            return organization;
+        }
+
+        /// <inheritdoc />
+        public OrganizationDto GetOrganizationByOrganizationId(int organizationId) => GetOrganization(organizationId);
+
+        /// <inheritdoc />
+        public UserDetailDto GetUserByOrganizationId(int organizationId)
+        {
+            return Db.QueryFirstOrDefault<UserDetailDto>(
+                "select coalesce(o.lead_user_id, 0) as user_id, coalesce(u.owner_id, o.created_by) as owner_id, u.user_name, u.email, coalesce(u.org_id, o.organization_id) as org_id " +
+                "from organizations o left join users u on u.user_id = o.lead_user_id where o.organization_id = @organizationId", new { organizationId });
+        }
+
+        /// <inheritdoc />
+        public bool IsUserAuthorized(int userId, int organizationId)
+        {
+            return Db.ExecuteScalar<bool>("select can_access_organization(@organizationId, @userId)", new { organizationId, userId });
+        }
+
+        #endregion
     }
 }

@@ -20,9 +20,9 @@ namespace BRARENEX.Tests.Api
         {
             var token = _api.SignIn();
             var all = ApiFixture.Json(_api.Send(HttpMethod.Get, "user-roles", token));
-            Assert.Equal(8, all.Count());
+            Assert.Equal(9, all.Count());
             var clients = ApiFixture.Json(_api.Send(HttpMethod.Get, "user-roles/client", token));
-            Assert.Equal(new[] { "Reseller", "Customer", "Collaborator", "FreeMarkOne", "ClientFeaturesManagement", "ClientFinance" }, clients.Select(r => (string)r["RoleName"]));
+            Assert.Equal(new[] { "Reseller", "Customer", "Collaborator", "FreeMarkOne", "ClientFeaturesManagement", "ClientFinance", "ExchangeHybridManaged" }, clients.Select(r => (string)r["RoleName"]));
         }
 
         [Fact]

@@ -46,5 +46,15 @@ namespace BRARENEX.Common.Constants
         public const string PasswordExpiryMessage = "The password reset link has expired.";
 
         public const string UserIsInactive = "The user is not active.";
+
+        /// <summary>
+        /// The separator of the fields of a formatted recipient.
+        /// </summary>
+        public const string colon = ":";
+
+        /// <summary>
+        /// The separator of the fields of a formatted forwarding address.
+        /// </summary>
+        public const string comma = ",";
     }
 }

@@ -1,10 +1,14 @@
 namespace BRARENEX.Workflow.Apis.Models.Exchange
 {
+    using System.Collections.Generic;
+    using System.ComponentModel.DataAnnotations;
+
     /// <summary>
     /// A list of Exchange recipients.
     /// </summary>
     public class ExchangeRecipientListDto
     {
+        public List<string> RecipientName { get; set; }
     }
 
     /// <summary>
@@ -12,19 +16,21 @@ namespace BRARENEX.Workflow.Apis.Models.Exchange
     /// </summary>
     public class AddRecipientEmailAddressDto
     {
+        [Required]
+        public string EmailAddress { get; set; }
     }
 
     /// <summary>
     /// An e-mail address to remove from a recipient.
     /// </summary>
-    public class DeleteRecipientEmailAddressDto
+    public class DeleteRecipientEmailAddressDto : AddRecipientEmailAddressDto
     {
     }
 
     /// <summary>
     /// The primary e-mail address to set on a recipient.
     /// </summary>
-    public class SetRecipientPrimaryEmailAddressDto
+    public class SetRecipientPrimaryEmailAddressDto : AddRecipientEmailAddressDto
     {
     }
 
@@ -131,6 +137,24 @@ namespace BRARENEX.Workflow.Apis.Models.Exchange
     /// </summary>
     public class ExgMailboxDto
     {
+        public int MailboxId { get; set; }
+
+        public int OrganizationID { get; set; }
+
+        public int? ExgServerId { get; set; }
+
+        public string SamAccountName { get; set; }
+
+        public string DisplayName { get; set; }
+
+        public string EmailAddress { get; set; }
+
+        /// <summary>
+        /// UserMailbox, RoomMailbox, EquipmentMailbox or DynamicDistributionGroup.
+        /// </summary>
+        public string RecipientType { get; set; }
+
+        public bool IsDisabled { get; set; }
     }
 
     /// <summary>
@@ -152,6 +176,7 @@ namespace BRARENEX.Workflow.Apis.Models.Exchange
     /// </summary>
     public class ExgMailboxEnableDisableDto
     {
+        public bool IsDisabled { get; set; }
     }
 
     /// <summary>
@@ -166,12 +191,18 @@ namespace BRARENEX.Workflow.Apis.Models.Exchange
     /// </summary>
     public class CreateArchiveMailboxDto
     {
+        public string ArchiveName { get; set; }
+
+        /// <summary>
+        /// The archive quota in MB.
+        /// </summary>
+        public int? ArchiveQuota { get; set; }
     }
 
     /// <summary>
     /// Changes to an archive mailbox.
     /// </summary>
-    public class UpdateArchiveMailboxDto
+    public class UpdateArchiveMailboxDto : CreateArchiveMailboxDto
     {
     }
 
@@ -180,6 +211,9 @@ namespace BRARENEX.Workflow.Apis.Models.Exchange
     /// </summary>
     public class UpdateArchiveMailboxStatusDto
     {
+        public int ExchangeMailboxId { get; set; }
+
+        public bool IsDisabledArchiveMailbox { get; set; }
     }
 
     /// <summary>
@@ -187,6 +221,15 @@ namespace BRARENEX.Workflow.Apis.Models.Exchange
     /// </summary>
     public class UpdateUserGeneralPropertiesDto
     {
+        public int? ExgServerId { get; set; }
+
+        public string DisplayName { get; set; }
+
+        public string Department { get; set; }
+
+        public string Office { get; set; }
+
+        public string Notes { get; set; }
     }
 
     /// <summary>
@@ -199,21 +242,21 @@ namespace BRARENEX.Workflow.Apis.Models.Exchange
     /// <summary>
     /// An e-mail address to add to a mailbox.
     /// </summary>
-    public class AddUserMailboxEmailAddressDto
+    public class AddUserMailboxEmailAddressDto : AddRecipientEmailAddressDto
     {
     }
 
     /// <summary>
     /// An e-mail address to remove from a mailbox.
     /// </summary>
-    public class DeleteUserMailboxEmailAddressDto
+    public class DeleteUserMailboxEmailAddressDto : AddRecipientEmailAddressDto
     {
     }
 
     /// <summary>
     /// The primary e-mail address to set on a mailbox.
     /// </summary>
-    public class SetPrimaryEmailAddressDto
+    public class SetPrimaryEmailAddressDto : AddRecipientEmailAddressDto
     {
     }
 
@@ -222,6 +265,19 @@ namespace BRARENEX.Workflow.Apis.Models.Exchange
     /// </summary>
     public class UserMailboxAdvancedPropertiesDto
     {
+        public bool? HiddenFromAddressListsEnabled { get; set; }
+
+        /// <summary>
+        /// The largest message sent or received, in KB.
+        /// </summary>
+        public int? MaxSendSize { get; set; }
+
+        public int? MaxReceiveSize { get; set; }
+
+        /// <summary>
+        /// The quota at which sending stops, in MB.
+        /// </summary>
+        public int? ProhibitSendQuota { get; set; }
     }
 
     /// <summary>
@@ -229,6 +285,9 @@ namespace BRARENEX.Workflow.Apis.Models.Exchange
     /// </summary>
     public class ExchangeMailboxForwardingDto
     {
+        public string ForwardingAddress { get; set; }
+
+        public bool DeliverToMailboxAndForward { get; set; }
     }
 
     /// <summary>

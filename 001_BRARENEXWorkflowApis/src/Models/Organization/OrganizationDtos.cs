@@ -1,10 +1,33 @@
 namespace BRARENEX.Workflow.Apis.Models.Organization
 {
+    using System.Collections.Generic;
+
     /// <summary>
     /// An organisation.
     /// </summary>
     public class OrganizationDto
     {
+        public int OrganizationId { get; set; }
+
+        public string OrganizationName { get; set; }
+
+        /// <summary>
+        /// The state (Enums.OrganizationStates).
+        /// </summary>
+        public int StateId { get; set; }
+
+        /// <summary>
+        /// The users of the organisation, the first one first.
+        /// </summary>
+        public List<AppApiUserDto> AppApiUserId { get; set; } = new List<AppApiUserDto>();
+    }
+
+    /// <summary>
+    /// A user of an organisation.
+    /// </summary>
+    public class AppApiUserDto
+    {
+        public int ApiUserId { get; set; }
     }
 
     /// <summary>

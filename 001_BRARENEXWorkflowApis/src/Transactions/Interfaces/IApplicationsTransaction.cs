@@ -1,3 +1,4 @@
+using BRARENEX.Workflow.Apis.Models.ApplicationProvisioning;
 using BRARENEX.Workflow.Apis.Models.Applications;
 using BRARENEX.Workflow.Apis.Models.Shared;
 
@@ -80,5 +81,10 @@ namespace BRARENEX.Workflow.Apis.Transactions.Interfaces
         /// <param name="spamExpertsMailDomainId"></param>
         /// <returns></returns>
         SpamExpertsDomainDto GetSpamExpertsDomainsDetails(int spamExpertsMailDomainId);
+
+        /// <summary>
+        /// The application of the type provisioned for the record (an Exchange mail domain), with its organisation; null when there is none.
+        /// </summary>
+        ApplicationRoleDto GetApplications(int id, int applicationTypeId);
     }
 }

@@ -32,5 +32,10 @@ namespace BRARENEX.Workflow.Apis.Transactions.Interfaces
         /// The user's load-balancer setting, or null.
         /// </summary>
         LoadBalancerSettingDto GetLoadBalancerSettings(int userId);
+
+        /// <summary>
+        /// The customer's setting of the key, or null.
+        /// </summary>
+        CustomerSettingDto GetCustomerSettingByOwnerIdAndKey(int ownerId, string key);
     }
 }
