@@ -68,6 +68,150 @@ namespace BRARENEX.Tests.Exchange
             Assert.Equal(Messages.LicensesLimitReached, Licensed("('Enterprise', 0, now() + interval '1 day')"));
         }
 
+        [Fact]
+        public void ArchiveMailboxIsCreatedReadChangedAndDisabled()
+        {
+            var token = _api.SignIn();
+            var archive = Mailboxes + "/" + ExchangeWorld.RoomMailbox(_api, token, out _) + "/archive-mailbox";
+            var created = _api.Send(HttpMethod.Post, archive, token, new { ArchiveName = "Old bookings", ArchiveQuota = 1024 });
+            Assert.Equal(HttpStatusCode.OK, created.StatusCode);
+            Assert.EndsWith(archive, (string)ApiFixture.Json(created)["Url"]);
+            Assert.Equal(Messages.ExgMbxArchiveEnabledAlready, ExchangeWorld.Text(_api.Send(HttpMethod.Post, archive, token, new { ArchiveName = "Again" })));
+
+            Assert.Equal(HttpStatusCode.NoContent, _api.Send(HttpMethod.Put, archive, token, new { ArchiveQuota = 2048 }).StatusCode);
+            var read = ApiFixture.Json(_api.Send(HttpMethod.Get, archive, token));
+            Assert.Equal(new object[] { true, "Old bookings", 2048 }, new object[] { (bool)read["ArchiveEnabled"], (string)read["ArchiveName"], (int)read["ArchiveQuota"] });
+            Assert.Equal(HttpStatusCode.NoContent, _api.Send(HttpMethod.Put, archive + "/enable-disable", token, new { IsDisabledArchiveMailbox = true }).StatusCode);
+            Assert.False((bool)ApiFixture.Json(_api.Send(HttpMethod.Get, archive, token))["ArchiveEnabled"]);
+            Assert.Equal(Messages.ExgMbxArchiveSpaceDisableFailed, ExchangeWorld.Text(_api.Send(HttpMethod.Put, archive + "/enable-disable", token, new { IsDisabledArchiveMailbox = true })));
+        }
+
+        [Fact]
+        public void GeneralAndAdvancedPropertiesAreWrittenAndRead()
+        {
+            var token = _api.SignIn();
+            var mailbox = Mailboxes + "/" + ExchangeWorld.RoomMailbox(_api, token, out var name);
+            Assert.Equal(HttpStatusCode.NoContent, _api.Send(HttpMethod.Put, mailbox + "/general-properties", token, new { DisplayName = "Board room", Department = "Facilities" }).StatusCode);
+            var general = ApiFixture.Json(_api.Send(HttpMethod.Get, mailbox + "/general-properties", token));
+            Assert.Equal(new[] { "Board room", "Facilities", name + "@contoso.local" }, new[] { (string)general["DisplayName"], (string)general["Department"], (string)general["PrimarySmtpAddress"] });
+            Assert.Equal("Board room", (string)ApiFixture.Json(_api.Send(HttpMethod.Get, mailbox, token))["DisplayName"]);
+
+            Assert.Equal(HttpStatusCode.NoContent, _api.Send(HttpMethod.Put, mailbox + "/advanced-properties", token, new { HiddenFromAddressListsEnabled = true, MaxSendSize = 10240 }).StatusCode);
+            var advanced = ApiFixture.Json(_api.Send(HttpMethod.Get, mailbox + "/advanced-properties", token));
+            Assert.True((bool)advanced["HiddenFromAddressListsEnabled"]);
+            Assert.Equal(10240, (int)advanced["MaxSendSize"]);
+        }
+
+        [Fact]
+        public void EmailAddressesAreAddedMadePrimaryAndDeleted()
+        {
+            var token = _api.SignIn();
+            var mailbox = Mailboxes + "/" + ExchangeWorld.RoomMailbox(_api, token, out var name);
+            var added = "bookings-" + name + "@contoso.local";
+            Assert.Equal(HttpStatusCode.NoContent, _api.Send(HttpMethod.Post, mailbox + "/email-addresses", token, new { EmailAddress = added }).StatusCode);
+            Assert.Equal(HttpStatusCode.NoContent, _api.Send(HttpMethod.Put, mailbox + "/email-addresses", token, new { EmailAddress = added }).StatusCode);
+            Assert.Equal(added, (string)ApiFixture.Json(_api.Send(HttpMethod.Get, mailbox, token))["EmailAddress"]);
+            Assert.Equal(HttpStatusCode.NoContent, _api.Send(HttpMethod.Delete, mailbox + "/email-addresses?EmailAddress=" + name + "@contoso.local", token).StatusCode);
+            Assert.Equal(new[] { added }, ExchangeWorld.Tenant.Get(name).EmailAddresses);
+        }
+
+        [Fact]
+        public void AddressesThatAreUsedUnknownOrOutsideTheAcceptedDomainsAreRefused()
+        {
+            var token = _api.SignIn();
+            var addresses = Mailboxes + "/" + ExchangeWorld.RoomMailbox(_api, token, out var name) + "/email-addresses";
+            ExchangeWorld.RoomMailbox(_api, token, out var other);
+            Assert.Equal(Messages.EmailAddressAlreadyExists, ExchangeWorld.Text(_api.Send(HttpMethod.Post, addresses, token, new { EmailAddress = other + "@contoso.local" })));
+            Assert.Equal(Messages.FailedToInsertEmailAddress, ExchangeWorld.Text(_api.Send(HttpMethod.Post, addresses, token, new { EmailAddress = name + "@fabrikam.example" })));
+            Assert.Equal(Messages.EmailDoesNotExistInMailbox, ExchangeWorld.Text(_api.Send(HttpMethod.Delete, addresses + "?EmailAddress=nobody@contoso.local", token)));
+            Assert.Equal(Messages.EmailDoesNotExistInMailbox, ExchangeWorld.Text(_api.Send(HttpMethod.Delete, addresses + "?EmailAddress=" + name + "@contoso.local", token)));
+            Assert.Equal(Messages.MailboxDoesNotExistWithThisEmail, ExchangeWorld.Text(_api.Send(HttpMethod.Put, addresses, token, new { EmailAddress = "nobody@contoso.local" })));
+        }
+
+        [Fact]
+        public void SendersPermissionsForwardingStatisticsAndMembershipsAreKept()
+        {
+            var token = _api.SignIn();
+            var mailbox = Mailboxes + "/" + ExchangeWorld.RoomMailbox(_api, token, out _);
+            var alice = ExchangeWorld.UserMailbox();
+            var users = new { RecipientName = new[] { alice } };
+            foreach (var list in new[] { "send-on-behalf", "accepted-senders", "rejected-senders", "full-access-permissions", "send-as-permissions" })
+            {
+                Assert.True(_api.Send(HttpMethod.Put, mailbox + "/" + list, token, users).IsSuccessStatusCode, list);
+                Assert.Contains(alice + "@contoso.local", _api.Send(HttpMethod.Get, mailbox + "/" + list, token).Content.ReadAsStringAsync().Result);
+                Assert.True(_api.Send(HttpMethod.Delete, mailbox + "/" + list, token, users).IsSuccessStatusCode, list);
+                Assert.DoesNotContain(alice, _api.Send(HttpMethod.Get, mailbox + "/" + list, token).Content.ReadAsStringAsync().Result);
+            }
+
+            Assert.Equal(alice + "@contoso.local:" + alice + ":User " + alice + ":" + alice + ":::True", Added(mailbox + "/send-on-behalf", users)["Addresses"][0]);
+            Assert.Equal(HttpStatusCode.NoContent, _api.Send(HttpMethod.Put, mailbox + "/forwarding-address", token, new { ForwardingAddress = alice, DeliverToMailboxAndForward = true }).StatusCode);
+            Assert.Equal(alice + "@contoso.local,True", (string)ApiFixture.Json(_api.Send(HttpMethod.Get, mailbox + "/forwarding-address", token))["Addresses"][0]);
+            Assert.Equal(0, (int)ApiFixture.Json(_api.Send(HttpMethod.Get, mailbox + "/stats", token))["ItemCount"]);
+
+            var staff = ExchangeWorld.Account("staff");
+            ExchangeWorld.Tenant.NewRecipient(Stubs.Exchange.RecipientType.DistributionGroup, staff, "Staff");
+            Assert.Equal(staff, (string)Added(mailbox + "/memberships", new { RecipientName = new[] { staff } })[0]["Name"]);
+            Assert.Equal(HttpStatusCode.NoContent, _api.Send(HttpMethod.Delete, mailbox + "/memberships", token, new { RecipientName = new[] { staff } }).StatusCode);
+            Assert.Empty(ApiFixture.Json(_api.Send(HttpMethod.Get, mailbox + "/memberships", token)));
+        }
+
+        [Fact]
+        public void BookingListsAndPolicySettingsAreKept()
+        {
+            var token = _api.SignIn();
+            var mailbox = Mailboxes + "/" + ExchangeWorld.RoomMailbox(_api, token, out var name);
+            var alice = ExchangeWorld.UserMailbox();
+            var bob = ExchangeWorld.UserMailbox();
+            foreach (var list in new[] { "delegates", "book-in-policy-users", "request-in-policy-users", "request-out-policy-users" })
+            {
+                Assert.Equal(alice, (string)Added(mailbox + "/" + list, new { RecipientName = new[] { alice } })[0]["Name"]);
+                Assert.Equal(HttpStatusCode.NoContent, _api.Send(HttpMethod.Delete, mailbox + "/" + list, token, new { RecipientName = new[] { alice } }).StatusCode);
+                Assert.Empty(ApiFixture.Json(_api.Send(HttpMethod.Get, mailbox + "/" + list, token)));
+            }
+
+            Added(mailbox + "/delegates", new { RecipientName = new[] { alice } });
+            Assert.Equal(HttpStatusCode.NoContent, _api.Send(HttpMethod.Put, mailbox + "/update-delegates", token, new { RecipientName = new[] { bob } }).StatusCode);
+            Assert.Equal(new[] { bob }, ExchangeWorld.Tenant.GetList(name, "ResourceDelegates").ConvertAll(r => r.Alias));
+            Assert.Equal(HttpStatusCode.NoContent, _api.Send(HttpMethod.Put, mailbox + "/resource-mailbox-policy-settings", token, new { AutomateProcessing = "AutoAccept", BookingWindowInDays = 90 }).StatusCode);
+            var policy = ApiFixture.Json(_api.Send(HttpMethod.Get, mailbox + "/resource-mailbox-policy-settings", token));
+            Assert.Equal("AutoAccept", (string)policy["AutomateProcessing"]);
+            Assert.Equal(90, (int)policy["BookingWindowInDays"]);
+        }
+
+        [Fact]
+        public void ListChangesAreRefusedForUnknownUsersAndForUsersAlreadyInOrNotInTheList()
+        {
+            var token = _api.SignIn();
+            var mailbox = Mailboxes + "/" + ExchangeWorld.RoomMailbox(_api, token, out _);
+            var users = new { RecipientName = new[] { ExchangeWorld.UserMailbox() } };
+            Assert.Equal(Messages.ExchangeMailboxUserAccountNotFound, ExchangeWorld.Text(_api.Send(HttpMethod.Put, mailbox + "/full-access-permissions", token, new { RecipientName = new[] { "nobody" } })));
+            Added(mailbox + "/full-access-permissions", users);
+            Assert.Equal(Messages.UserAlreadyExistsInUserFullPermission, ExchangeWorld.Text(_api.Send(HttpMethod.Put, mailbox + "/full-access-permissions", token, users)));
+            Added(mailbox + "/book-in-policy-users", users);
+            Assert.Equal(Messages.BookInPolicyUserAddedAlreadyExist, ExchangeWorld.Text(_api.Send(HttpMethod.Put, mailbox + "/book-in-policy-users", token, users)));
+            var notInList = new[]
+            {
+                new[] { "send-on-behalf", Messages.UserNotExistInSendOnBehalf }, new[] { "accepted-senders", Messages.UserNotExistInAcceptedSendersList },
+                new[] { "send-as-permissions", Messages.UserDoesnotExistsInUserSendAs },
+                new[] { "delegates", Messages.DelegatesForResourceMailboxDoesnotExists }, new[] { "request-in-policy-users", Messages.RequestInPolicyUserDoesnotExist },
+                new[] { "request-out-policy-users", Messages.OutOfPolicyRequestUserDoesnotExists }
+            };
+            foreach (var list in notInList)
+            {
+                Assert.Equal(list[1], ExchangeWorld.Text(_api.Send(HttpMethod.Delete, mailbox + "/" + list[0], token, users)));
+            }
+        }
+
+        /// <summary>
+        /// Puts the recipients on the list and reads it back.
+        /// </summary>
+        private Newtonsoft.Json.Linq.JToken Added(string list, object recipients)
+        {
+            var token = _api.SignIn();
+            Assert.True(_api.Send(HttpMethod.Put, list, token, recipients).IsSuccessStatusCode, list);
+            return ApiFixture.Json(_api.Send(HttpMethod.Get, list, token));
+        }
+
         /// <summary>
         /// A new organisation with an Exchange server role and, when given, a licence (edition, limit, expiry).
         /// </summary>
