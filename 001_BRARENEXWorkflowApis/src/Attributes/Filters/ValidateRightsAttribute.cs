@@ -4,6 +4,7 @@ namespace BRARENEX.Workflow.Apis.Attributes.Filters
     using System.Linq;
     using System.Net;
     using System.Net.Http;
+    using System.Threading;
     using System.Web.Http;
     using System.Web.Http.Controllers;
     using System.Web.Http.Filters;
@@ -14,7 +15,7 @@ namespace BRARENEX.Workflow.Apis.Attributes.Filters
     /// <summary>
     /// Runs before every action: reads the caller's bearer token, refuses a request without a valid one
     /// (unless the action allows anonymous callers), refuses a defaulter (unless the action allows defaulters),
-    /// and fills the caller context of the controller and the route value "apiuserid".
+    /// and fills the caller context of the controller, the thread's principal and the route value "apiuserid".
     /// </summary>
     [AttributeUsage(AttributeTargets.Class | AttributeTargets.Method, AllowMultiple = false)]
     public class ValidateRightsAttribute : AuthorizationFilterAttribute
@@ -52,7 +53,7 @@ namespace BRARENEX.Workflow.Apis.Attributes.Filters
                 controller.UserDetail = user;
             }
 
-            actionContext.RequestContext.Principal = new ApiUserPrincipal(user);
+            actionContext.RequestContext.Principal = Thread.CurrentPrincipal = new ApiUserPrincipal(user);
             actionContext.ControllerContext.RouteData.Values[ApiUserIdKey] = user.UserId;
             var requestRouteData = actionContext.Request.GetRouteData();
             if (requestRouteData != null)
