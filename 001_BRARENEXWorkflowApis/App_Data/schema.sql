@@ -275,14 +275,15 @@ create table exchange_server_roles (
 
 alter table servers
     add column if not exists server_flags integer not null default 0,
-    add column exchange_server_role_id integer references exchange_server_roles (server_role_id) on delete cascade,
-    add column prior_server_name text,
-    add column ip_address text,
-    add column public_ip text,
-    add column server_type_id integer not null default 1,
-    add column server_status_id integer not null default 1,
-    add column is_published boolean not null default true,
-    add column is_modified boolean not null default false;
+    add column if not exists prior_server_name text,
+    add column if not exists actual_server_name text,
+    add column if not exists ip text,
+    add column if not exists exchange_server_role_id integer references exchange_server_roles (server_role_id) on delete cascade,
+    add column if not exists public_ip text,
+    add column if not exists server_type_id integer not null default 1,
+    add column if not exists server_status_id integer not null default 1,
+    add column if not exists is_published boolean not null default true,
+    add column if not exists is_modified boolean not null default false;
 
 create table exchange_licenses (
     organization_id integer primary key references organizations (organization_id) on delete cascade,

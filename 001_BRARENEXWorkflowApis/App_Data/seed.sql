@@ -49,7 +49,7 @@ insert into tiers (tier_id, tier_name, is_default) values
 update users set load_balancer_id = 1, time_zone_id = 1;
 insert into user_roles (user_id, role_id) select user_id, role_id from users;
 
--- Exchange (issue 9): the organisation Contoso (its lead user signs in as contoso / Contoso@123) with an Exchange
+-- Exchange (issue 9): the organisation Contoso (its lead user, hybrid-managed, signs in as contoso / Contoso@123) with an Exchange
 -- server role on the stand-in's servers (App_Data/exchange-standin.json), an Exchange licence and the accepted domain
 -- contoso.local with its administrator; the role of hybrid-managed users. Passwords are stored encrypted under the
 -- PasswordSharedKey of Web.config.
@@ -60,20 +60,20 @@ select setval(pg_get_serial_sequence('organizations', 'organization_id'), (selec
 
 insert into users (user_name, email, password_hash, first_name, last_name, role_id, org_id, owner_id, load_balancer_id, time_zone_id) values
     ('contoso', 'admin@contoso.local', '8daccb61cc86ff93d99e3397c2dc58f0b1a5a22316f68cb0cb250084d88aada4', 'Contoso', 'Lead', 4, 1001, 1, 1, 1);
-insert into user_roles (user_id, role_id) select user_id, role_id from users where user_name = 'contoso';
+insert into user_roles (user_id, role_id) select user_id, r from users, (values (4), (90)) as x (r) where user_name = 'contoso';
 insert into organization_users (organization_id, user_id, created_by) select 1001, user_id, 1 from users where user_name = 'contoso';
 update organizations set lead_user_id = (select user_id from users where user_name = 'contoso') where organization_id = 1001;
 
 insert into exchange_server_roles (organization_id, server_name, user_name, password, prior_server_name, mailbox_database, exchange_site_code, is_default) values
     (1001, 'exmbx01.exchange.local', 'EXCHANGE\Administrator', 'WU49YJBXDCE+OZ6NReU1fxdl47UbBa132kHso06qVdA=', 'EXMBX01', 'MDB01', 1, true);
 
--- The role's servers, given to the organisation's lead user.
-insert into servers (server_name, platform_id, user_id, server_flags, exchange_server_role_id, prior_server_name, ip_address, public_ip)
-    select s.server_name, 1, o.lead_user_id, s.server_flags, r.server_role_id, s.prior_server_name, s.ip_address, s.public_ip
+-- The role's servers (ServerRole flags: 8 Mailbox, 2 ClientAccess), given to the organisation's lead user.
+insert into servers (server_name, actual_server_name, platform_id, user_id, server_flags, exchange_server_role_id, prior_server_name, ip, public_ip)
+    select s.server_name, s.server_name, 1, o.lead_user_id, s.server_flags, r.server_role_id, s.prior_server_name, s.ip, s.public_ip
     from exchange_server_roles r join organizations o on o.organization_id = r.organization_id cross join (values
-        ('exmbx01.exchange.local', 1, 'EXMBX01', '10.0.0.11', '192.0.2.11'),
+        ('exmbx01.exchange.local', 8, 'EXMBX01', '10.0.0.11', '192.0.2.11'),
         ('excas01.exchange.local', 2, 'EXCAS01', '10.0.0.12', '192.0.2.12'),
-        ('dc01.exchange.local', 0, 'DC01', '10.0.0.10', null)) as s (server_name, server_flags, prior_server_name, ip_address, public_ip)
+        ('dc01.exchange.local', 0, 'DC01', '10.0.0.10', null)) as s (server_name, server_flags, prior_server_name, ip, public_ip)
     where r.organization_id = 1001;
 
 insert into exchange_licenses (organization_id, edition_name, mailbox_limit, expiry_date) values (1001, 'Enterprise', 50, now() + interval '1 year');

@@ -3,15 +3,15 @@ namespace BRARENEX.Workflow.Apis
     using System;
 
     /// <summary>
-    /// The roles and versions of an Exchange server (ServerFlags).
+    /// The roles and versions of an Exchange server, as the flags of its ServerFlags.
     /// </summary>
     [Flags]
     public enum ServerRole
     {
-        Mailbox = 1,
+        Bridgehead = 1,
         ClientAccess = 2,
         UnifiedMessaging = 4,
-        Bridgehead = 8,
+        Mailbox = 8,
         Ex2010 = 16,
         Ex2013 = 32
     }

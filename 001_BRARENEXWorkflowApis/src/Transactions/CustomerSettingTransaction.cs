@@ -45,7 +45,6 @@ namespace BRARENEX.Workflow.Apis.Transactions
         {
             return Db.QueryFirstOrDefault<LoadBalancerSettingDto>("select user_id from customer_load_balancer_settings where user_id = @userId", new { userId });
         }
-    
 
         /// <inheritdoc />
         public CustomerSettingDto GetCustomerSettingByOwnerIdAndKey(int ownerId, string key)

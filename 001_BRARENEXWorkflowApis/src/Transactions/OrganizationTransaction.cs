@@ -24,14 +24,13 @@ namespace BRARENEX.Workflow.Apis.Transactions
                 new { organizationUser.OrganizationId, organizationUser.Comment, apiUserId, userId });
             return organizationUser.OrganizationId == null ? null : organizationUser;
         }
-    
 
         #region Exchange
 
         /// <inheritdoc />
         public OrganizationDto GetOrganization(int organizationId)
         {
-            return Db.QueryFirstOrDefault<OrganizationDto>("select organization_id, organization_name, state_id from organizations where organization_id = @organizationId", new { organizationId });
+            return Db.QueryFirstOrDefault<OrganizationDto>("select organization_id as id, organization_name, state_id from organizations where organization_id = @organizationId", new { organizationId });
         }
 
         /// <inheritdoc />

@@ -25,7 +25,6 @@ namespace BRARENEX.Workflow.Apis.Transactions
         {
             return Db.QueryFirstOrDefault<PlatformServerDto>("select server_id, server_name, platform_id, user_id from servers where server_id = @serverId", new { serverId });
         }
-    
 
         #region Exchange
 
@@ -34,7 +33,7 @@ namespace BRARENEX.Workflow.Apis.Transactions
         {
             return Db.Query<ServerSqlToGetMaxSpaceUsedDtoFromDbOut>(
                 "select case when s.server_flags = 0 then @dc else @exchange end as role, s.server_type_id, s.server_status_id, s.is_published, s.is_modified, r.exchange_site_code, " +
-                "coalesce(s.user_id, 0) as user_id, s.server_id as vm_id, s.public_ip, s.ip_address as vm_ip_address, s.ip_address as server_ip_address " +
+                "coalesce(s.user_id, 0) as user_id, s.server_id as vm_id, s.public_ip, s.ip as vm_ip_address, s.ip as server_ip_address " +
                 "from servers s join exchange_server_roles r on r.server_role_id = s.exchange_server_role_id where r.organization_id = @organizationId order by s.server_id",
                 new { organizationId, dc = (int)ProductTypeEnum.DC, exchange = (int)ProductTypeEnum.Exchange });
         }
@@ -64,7 +63,7 @@ namespace BRARENEX.Workflow.Apis.Transactions
         public List<ServerDto> GetExchangeServers(int serverRoleId)
         {
             return Db.Query<ServerDto>(
-                "select server_name as actual_server_name, prior_server_name, server_flags from servers where exchange_server_role_id = @serverRoleId order by server_id", new { serverRoleId });
+                "select actual_server_name, prior_server_name, server_flags from servers where exchange_server_role_id = @serverRoleId order by server_id", new { serverRoleId });
         }
 
         /// <inheritdoc />

@@ -16,7 +16,6 @@ namespace BRARENEX.Workflow.Apis.Transactions
                 "update users set role_id = @roleId, modified_by = @ApiUserId, modified_date = now() where user_id = @UserId",
                 new { roleId = int.Parse(selectedUserType.SelectedUserType), selectedUserType.ApiUserId, selectedUserType.UserId });
         }
-    
 
         /// <inheritdoc />
         public int GetUserOrganizationIdByRole(int roleId)

@@ -3,6 +3,7 @@ namespace BRARENEX.Tests.Exchange
     using System.Linq;
     using System.Net;
     using System.Net.Http;
+    using BRARENEX.Workflow.Apis;
     using BRARENEX.Workflow.Apis.Helpers;
     using Xunit;
 
@@ -38,9 +39,14 @@ namespace BRARENEX.Tests.Exchange
             var role = _api.Db.ExecuteScalar<int>(
                 "with r as (insert into exchange_server_roles (organization_id, server_name, user_name, password, prior_server_name, mailbox_database) " +
                 "values (1001, 'exmbx01.exchange.local', @user, @password, 'EXMBX01', 'MDB02') returning server_role_id) " +
-                "insert into servers (server_name, platform_id, server_flags, exchange_server_role_id, prior_server_name) " +
-                "select n || server_role_id, 1, f, server_role_id, p from r, (values ('stored-mbx-', 1, 'EXMBX01'), ('stored-cas-', 2, 'EXCAS01')) as s (n, f, p) returning exchange_server_role_id",
-                new { user = ExchangeWorld.Administrator, password = ProvisioningEncryption.EncryptStringToBase64String(ExchangeWorld.Password, ProvisioningEncryption.PasswordSharedKey) });
+                "insert into servers (server_name, actual_server_name, platform_id, server_flags, exchange_server_role_id, prior_server_name) " +
+                "select n || server_role_id, n || server_role_id, 1, f, server_role_id, p from r, (values ('stored-mbx-', @mailbox, 'EXMBX01'), ('stored-cas-', @cas, 'EXCAS01')) as s (n, f, p) " +
+                "returning exchange_server_role_id",
+                new
+                {
+                    user = ExchangeWorld.Administrator, mailbox = (int)ServerRole.Mailbox, cas = (int)ServerRole.ClientAccess,
+                    password = ProvisioningEncryption.EncryptStringToBase64String(ExchangeWorld.Password, ProvisioningEncryption.PasswordSharedKey)
+                });
             var stored = ApiFixture.Json(_api.Send(HttpMethod.Get, "exchange-server/" + role + "/servers", token));
             Assert.Equal(new[] { "stored-mbx-" + role, "stored-cas-" + role }, stored.Select(s => (string)s["ActualServerName"]));
 

@@ -7,7 +7,7 @@ namespace BRARENEX.Workflow.Apis.Models.Organization
     /// </summary>
     public class OrganizationDto
     {
-        public int OrganizationId { get; set; }
+        public int Id { get; set; }
 
         public string OrganizationName { get; set; }
 
