@@ -105,5 +105,11 @@ namespace BRARENEX.Workflow.Apis.Transactions
         }
 
         #endregion
+
+        /// <inheritdoc />
+        public CustomerSettingDto GetCustomerSettingByOwnerIdAndKey(int ownerId, string key)
+        {
+            return Db.QueryFirstOrDefault<CustomerSettingDto>("select owner_id, setting_key, value from customer_settings where owner_id = @ownerId and setting_key = @key", new { ownerId, key });
+        }
     }
 }

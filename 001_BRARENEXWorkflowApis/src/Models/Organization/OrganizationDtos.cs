@@ -1,5 +1,7 @@
 namespace BRARENEX.Workflow.Apis.Models.Organization
 {
+    using System.Collections.Generic;
+
     /// <summary>
     /// An organisation.
     /// </summary>
@@ -8,6 +10,24 @@ namespace BRARENEX.Workflow.Apis.Models.Organization
         public int Id { get; set; }
 
         public string OrganizationName { get; set; }
+
+        /// <summary>
+        /// The state (Enums.OrganizationStates).
+        /// </summary>
+        public int StateId { get; set; }
+
+        /// <summary>
+        /// The users of the organisation, the first one first.
+        /// </summary>
+        public List<AppApiUserDto> AppApiUserId { get; set; } = new List<AppApiUserDto>();
+    }
+
+    /// <summary>
+    /// A user of an organisation.
+    /// </summary>
+    public class AppApiUserDto
+    {
+        public int ApiUserId { get; set; }
     }
 
     /// <summary>

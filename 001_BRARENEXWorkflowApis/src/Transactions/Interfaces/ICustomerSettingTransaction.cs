@@ -79,5 +79,10 @@ namespace BRARENEX.Workflow.Apis.Transactions.Interfaces
         PackageAllocationSetting GetPackageAllocationSetting(int serverId, int platformTypeId);
 
         #endregion
+
+        /// <summary>
+        /// The customer's setting of the key, or null.
+        /// </summary>
+        CustomerSettingDto GetCustomerSettingByOwnerIdAndKey(int ownerId, string key);
     }
 }

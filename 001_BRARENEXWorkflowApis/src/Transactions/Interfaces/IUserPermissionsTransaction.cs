@@ -34,5 +34,9 @@ namespace BRARENEX.Workflow.Apis.Transactions.Interfaces
         /// The caller's Skype organisations and their servers' roles, those matching the filter when given.
         /// </summary>
         IList<UserOrganizationServerRolesDto> GetUserSkypeOrganization(Func<UserOrganizationServerRolesDto, bool> filter = null);
+        /// <summary>
+        /// The caller's organisation when the caller holds the role; 0 otherwise.
+        /// </summary>
+        int GetUserOrganizationIdByRole(int roleId);
     }
 }
