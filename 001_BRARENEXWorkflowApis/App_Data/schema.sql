@@ -247,3 +247,202 @@ create table user_devices (
     created_date timestamptz not null default now(),
     unique (user_id, device_id)
 );
+
+-- Office 365 (issue 10): Office 365 organisations with their users, subscriptions and add-ons, the offers owners carry
+-- and their renewal plans, queued provisioning jobs, the settings of server roles, the roles' permissions and
+-- the owners' notification settings.
+
+alter table organizations
+    add column owner_id integer,
+    add column system_name text unique,
+    add column domain_name text unique,
+    add column is_office365 boolean not null default false,
+    add column tenant_id text,
+    add column default_target_address text,
+    add column subscription_type integer not null default 1,
+    add column currency_code text not null default 'USD';
+
+alter table servers
+    add column if not exists server_role_id integer not null default 0,
+    add column if not exists organization_id integer,
+    add column is_black_listed boolean not null default false;
+
+create table server_role_settings (
+    server_role_id integer not null,
+    setting_name text not null,
+    setting_value text,
+    primary key (server_role_id, setting_name)
+);
+
+create table role_mappings (
+    role_id integer not null references roles (role_id) on delete cascade,
+    module_name text not null,
+    feature_name text not null,
+    permission_name text not null,
+    primary key (role_id, module_name, feature_name, permission_name)
+);
+
+create table o365_users (
+    o365_user_id serial primary key,
+    organization_id integer not null references organizations (organization_id) on delete cascade,
+    display_name text,
+    first_name text,
+    last_name text,
+    primary_email_address text not null,
+    password text,
+    status text not null default 'Pending',
+    is_admin boolean not null default false,
+    assigned_license text[],
+    licensing_plans text[],
+    picture text,
+    created_by integer,
+    created_date timestamptz not null default now()
+);
+
+create table o365_activesync_policies (
+    policy_id serial primary key,
+    organization_id integer not null references organizations (organization_id) on delete cascade,
+    policy_name text not null,
+    is_default boolean not null default false
+);
+
+create table o365_public_folder_mailboxes (
+    organization_id integer not null references organizations (organization_id) on delete cascade,
+    mailbox_name text not null,
+    primary key (organization_id, mailbox_name)
+);
+
+create table o365_sharepoint_web_templates (
+    template_name text not null,
+    title text not null,
+    lcid integer not null default 1033,
+    organization_id integer references organizations (organization_id) on delete cascade
+);
+
+create table o365_cloud_agreements (
+    organization_id integer primary key references organizations (organization_id) on delete cascade,
+    first_name text,
+    last_name text,
+    email text,
+    phone_number text,
+    date_agreed timestamptz,
+    template_id text,
+    created_by integer
+);
+
+create table o365_subscriptions (
+    o365_subscription_id serial primary key,
+    organization_id integer not null references organizations (organization_id) on delete cascade,
+    subscription_type integer not null default 1,
+    subscription_id text,
+    offer_id text,
+    offer_name text,
+    quantity integer not null default 1,
+    unit_price numeric not null default 0,
+    activation_status integer not null default 0,
+    status_reason_id integer,
+    is_included boolean not null default true,
+    start_date timestamptz,
+    end_date timestamptz,
+    license_mails text,
+    subscription_offer_build_no text,
+    created_by integer,
+    created_date timestamptz not null default now()
+);
+
+create table o365_addons (
+    addon_id serial primary key,
+    addon_name text not null,
+    offer_id text,
+    unit_price numeric not null default 0
+);
+
+create table o365_subscription_addons (
+    subscription_addon_id serial primary key,
+    o365_subscription_id integer not null references o365_subscriptions (o365_subscription_id) on delete cascade,
+    addon_id integer not null references o365_addons (addon_id),
+    quantity integer not null default 1,
+    created_by integer,
+    created_date timestamptz not null default now(),
+    unique (o365_subscription_id, addon_id)
+);
+
+create table o365_subscription_addon_licenses (
+    license_id serial primary key,
+    subscription_addon_id integer not null references o365_subscription_addons (subscription_addon_id) on delete cascade,
+    quantity integer not null,
+    created_date timestamptz not null default now()
+);
+
+create table o365_offers (
+    owner_id integer not null,
+    offer_id text not null,
+    offer_name text,
+    region text,
+    snap_in_time timestamptz,
+    primary key (owner_id, offer_id)
+);
+
+create table o365_offer_orders (
+    owner_id integer not null,
+    offer_id text not null,
+    payment_frequency_type_id integer not null,
+    quantity integer not null,
+    cost numeric not null default 0,
+    cost_text text,
+    primary key (owner_id, offer_id, payment_frequency_type_id, quantity),
+    foreign key (owner_id, offer_id) references o365_offers (owner_id, offer_id) on delete cascade
+);
+
+create table renewal_plans (
+    renewal_plan_id serial primary key,
+    license_type text not null,
+    owner_id integer not null default 0,
+    offer_id text not null,
+    payment_frequency_type_id integer not null,
+    quantity_lower_bound integer,
+    quantity_upper_bound integer,
+    renew_price numeric not null,
+    version integer not null default 1
+);
+
+create table background_jobs (
+    job_id serial primary key,
+    owner_id integer not null,
+    api_user_id integer not null,
+    created_by integer not null,
+    job_type text not null,
+    provisioning_server integer not null,
+    provisioning_server_type integer not null,
+    execution_order integer not null,
+    customer_detail_id integer not null,
+    description text,
+    depends_on_job_id integer not null default 0,
+    is_enabled boolean not null default true,
+    component_id integer not null,
+    config text not null,
+    status text not null default 'Queued',
+    created_date timestamptz not null default now()
+);
+
+create table configuration_items (
+    configuration_item_id serial primary key,
+    section_id integer not null,
+    group_id integer not null,
+    item_name text not null,
+    description text,
+    item_value text,
+    is_enabled boolean not null default true,
+    is_required boolean not null default false,
+    display_order integer not null default 0
+);
+
+create table configuration_item_values (
+    owner_id integer not null,
+    configuration_item_id integer not null references configuration_items (configuration_item_id) on delete cascade,
+    item_value text,
+    is_enabled boolean not null,
+    is_required boolean not null,
+    display_order integer not null,
+    primary key (owner_id, configuration_item_id)
+);

@@ -8,7 +8,6 @@ using System.Web.Http;
 using Autofac;
 using BRARENEX.Common.Constants;
 using BRARENEX.Common.Helpers;
-using BRARENEX.Common.Logging;
 using BRARENEX.Common.Provisioning.Dtos;
 using BRARENEX.DAL.Organizations;
 using BRARENEX.Provisioning.Endpoints.Office365;
@@ -47,6 +46,7 @@ namespace BRARENEX.Workflow.Apis.Controllers
         private readonly IOffice365SkypeUserTransaction _skypeUserTransaction;
         private readonly IMicrosoftAzureTransaction _azureTransaction;
         private readonly IResourceTransaction _resourceTransaction;
+        private readonly ICustomerTransaction _customerTransaction;
 
         /// <summary>
         /// Class constructor injected with organization(Customer) transaction
@@ -64,11 +64,13 @@ namespace BRARENEX.Workflow.Apis.Controllers
         /// <param name="skypeUserTransaction"></param>
         /// <param name="azureTransaction"></param>
         /// <param name="resourceTransaction"></param>
+        /// <param name="customerTransaction"></param>
         public O365OrganizationsController(IOrganizationTransaction organizationTransaction, IUserPermissionsTransaction userTransaction,
             IO365SubscriptionTransaction subscriptionsTransaction, IServersTransaction serversTransaction, ICustomerSettingTransaction customerSettingTransaction,
             IO365UserTransaction o365UserTransaction, IOffice365SharePointSiteTransaction o365SharepointSiteTransaction, IUserTransaction panelUserTransaction,
             IServerResourcesReportTransaction serverResourceTransaction, IMicrosoftAzureTransaction azureTransaction, IResourceTransaction resourceTransaction,
-            IOffice365SkypeOrganizationTransaction skypeOrganizationTransaction, IOffice365SkypeUserTransaction skypeUserTransaction)
+            IOffice365SkypeOrganizationTransaction skypeOrganizationTransaction, IOffice365SkypeUserTransaction skypeUserTransaction,
+            ICustomerTransaction customerTransaction)
         {
             _organizationTransaction = organizationTransaction;
             _userTransaction = userTransaction;
@@ -83,6 +85,7 @@ namespace BRARENEX.Workflow.Apis.Controllers
             _skypeUserTransaction = skypeUserTransaction;
             _azureTransaction = azureTransaction;
             _resourceTransaction = resourceTransaction;
+            _customerTransaction = customerTransaction;
         }
 
         #endregion Constructors
@@ -376,7 +379,7 @@ namespace BRARENEX.Workflow.Apis.Controllers
 			    OwnerOrDefualt(), apiUserId, organizationId, input));
 	    }
 
-		[HttpPut]
+		[HttpDelete]
 		[Route("organizations/{organizationId:int:min(1)}/skype-federation/allowed-domains")]
 		[Audit("O365Organizations", "RemoveAllowedFederatedDomain", "organizationId", "")]
         [ValidateModel]
@@ -391,7 +394,7 @@ namespace BRARENEX.Workflow.Apis.Controllers
 			    OwnerOrDefualt(), apiUserId, organizationId, input));
 	    }
 
-		[HttpPut]
+		[HttpDelete]
 		[Route("organizations/{organizationId:int:min(1)}/skype-federation/blocked-domains")]
 		[Audit("O365Organizations", "RemoveBlockedFederatedDomain", "organizationId", "")]
         [ValidateModel]
@@ -619,7 +622,7 @@ namespace BRARENEX.Workflow.Apis.Controllers
 						{userId.ToString(CultureInfo.InvariantCulture)}
 				}
 			};
-			return PerformDeleteActionTransaction(CommonMessages.DeletedSuccessMessage, (transaction, apiUserId) =>
+			return PerformDeleteActionTransaction(String.Format(CommonMessages.DeletedSuccessMessage, "User"), (transaction, apiUserId) =>
 			{
 				_organizationTransaction.UpdateO365UserStatus(OwnerOrDefualt(), apiUserId, organizationId, userId);
 				_organizationTransaction.SaveBackGroundJobs(OwnerOrDefualt(), apiUserId,
@@ -746,7 +749,7 @@ namespace BRARENEX.Workflow.Apis.Controllers
 	    [Route("{organizationId:int:min(1)}/users/{o365UserId:int:min(1)}/audio-video-status")]
         [ValidateModel]
         public HttpResponseMessage GetUserAudioVideoStatus(int organizationId, int o365UserId,
-		    SkypeOnlineUserAudioVideoSettingsDto userAudioVideoSettingsDto)
+		    [FromUri]SkypeOnlineUserAudioVideoSettingsDto userAudioVideoSettingsDto)
 		{
 			if (
 				!CheckRoleMappings(
@@ -1063,7 +1066,7 @@ namespace BRARENEX.Workflow.Apis.Controllers
 		[ValidateModel]
 		[HttpPut]
         [Route("subscriptions/{subscriptionId:int:min(1)}/resume")]
-		[Audit("O365Organizations", "ResumeO365SubscriptionActivationStatus", "input.O365SubscriptionId", "")]
+		[Audit("O365Organizations", "ResumeO365SubscriptionActivationStatus", "subscriptionId", "")]
         public HttpResponseMessage ResumeO365SubscriptionActivationStatus(int subscriptionId)
 		{
 			if (
@@ -1105,7 +1108,7 @@ namespace BRARENEX.Workflow.Apis.Controllers
 		[ValidateModel]
         [Route("subscriptions/{subscriptionId:int:min(1)}/suspend")]
 		[HttpPut]
-		[Audit("O365Organizations", "SuspendO365SubscriptionActivationStatus", "input.O365SubscriptionId", "")]
+		[Audit("O365Organizations", "SuspendO365SubscriptionActivationStatus", "subscriptionId", "")]
         public HttpResponseMessage SuspendO365SubscriptionActivationStatus(int subscriptionId)
 		{
 		    if (
@@ -1167,12 +1170,12 @@ namespace BRARENEX.Workflow.Apis.Controllers
 					    foreach (AddOnDto addOnDto in onAddOns.AddOns)
 					    {
 					        addOnDto.Cost = LanguageHelper.LocalizeMoneyDtoItem(_customerTransaction.GetAddOnCurrency(OwnerOrDefualt(), apiUserId,
-					            _providerUserIdHeaderKey, onAddOns.CustomerNumber, (int) TransferSubscriptionType.O365Type,
+					            _providerUserIdHeaderKey, onAddOns.CustomerDetailId, (int) TransferSubscriptionType.O365Type,
 					            onAddOns.ObjectId));
 					        foreach (var addOnLicense in addOnDto.AddOnLicense)
 					        {
 					            addOnLicense.Cost = LanguageHelper.LocalizeMoneyDtoItem(_customerTransaction.GetAddOnLicenseCurrency(OwnerOrDefualt(), apiUserId,
-					                _providerUserIdHeaderKey, onAddOns.CustomerNumber,
+					                _providerUserIdHeaderKey, onAddOns.CustomerDetailId,
 					                (int) TransferSubscriptionType.O365Type,
 					                onAddOns.ObjectId, addOnDto.ObjectId));
 					        }
@@ -1451,7 +1454,7 @@ namespace BRARENEX.Workflow.Apis.Controllers
 			var plans = RenewPlanVersionsHelper.GetRenewalPlans(ProtocolConstants.LicenseType.Office365, OwnerOrDefualt());
 
 			var offers = _subscriptionsTransaction.GetOffice365Offers();
-		    foreach (var offerDto in offers.Offers)
+		    foreach (var offerDto in offers.Offers ?? new List<Office365OfferDto>())
 		    {
 			    foreach (var offerOrder in offerDto.Orders)
 			    {
@@ -1585,6 +1588,13 @@ namespace BRARENEX.Workflow.Apis.Controllers
 					offerId));
 		}
 
+		private IEnumerable<Office365OfferShowDto> filterOffers(IEnumerable<Office365OfferDto> offers, int owner)
+		{
+			var carried = new HashSet<string>(_subscriptionsTransaction.GetOwnerOffice365Offers(owner).Offers.Select(o => o.OfferId));
+			return (offers ?? new List<Office365OfferDto>()).Where(o => carried.Contains(o.OfferId))
+				.Select(o => new Office365OfferShowDto { OfferId = o.OfferId, Name = o.Name, Orders = o.Orders }).ToList();
+		}
+
 		#endregion Office365Offer Setup
 
 		#region Office365 Customer Import
@@ -1611,7 +1621,7 @@ namespace BRARENEX.Workflow.Apis.Controllers
 
 		[Route("customers")]
 		[ValidateModel]
-        [Audit("O365Organizations", "ImportOffice365Customer", "", "input.CompanyName")]
+        [Audit("O365Organizations", "ImportOffice365Customer", "", "customerDto.CompanyName")]
 		[HttpPut]
 		public HttpResponseMessage ImportOffice365Customer(O365CustomerDto customerDto)
 		{

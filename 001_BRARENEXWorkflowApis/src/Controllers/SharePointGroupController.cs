@@ -1,5 +1,4 @@
 using BRARENEX.Workflow.Apis.Attributes.Filters;
-using BRARENEX.Common.Logging;
 using System.Net.Http;
 using System.Web.Http;
 using System.Web.Http.Description;

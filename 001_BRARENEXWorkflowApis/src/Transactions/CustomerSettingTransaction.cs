@@ -6,7 +6,7 @@ namespace BRARENEX.Workflow.Apis.Transactions
     /// <summary>
     /// The customer setting transaction over the panel database.
     /// </summary>
-    public class CustomerSettingTransaction : ServicesBaseTransaction, ICustomerSettingTransaction
+    public partial class CustomerSettingTransaction : ServicesBaseTransaction, ICustomerSettingTransaction
     {
         private const string DedicatedServerSetting = "select user_id, reference, server_id from customer_dedicated_server_settings where ";
 

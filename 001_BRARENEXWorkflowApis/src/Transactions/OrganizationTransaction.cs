@@ -6,7 +6,7 @@ namespace BRARENEX.Workflow.Apis.Transactions
     /// <summary>
     /// The organization transaction over the panel database.
     /// </summary>
-    public class OrganizationTransaction : ServicesBaseTransaction, IOrganizationTransaction
+    public partial class OrganizationTransaction : ServicesBaseTransaction, IOrganizationTransaction
     {
         /// <inheritdoc />
         public OrganizationUserDto AddClientOrganization(OrganizationUserDto organizationUser, int apiUserId, int userId)

@@ -6,7 +6,7 @@ namespace BRARENEX.Workflow.Apis.Transactions
     /// <summary>
     /// The servers transaction over the panel database.
     /// </summary>
-    public class ServersTransaction : ServicesBaseTransaction, IServersTransaction
+    public partial class ServersTransaction : ServicesBaseTransaction, IServersTransaction
     {
         /// <inheritdoc />
         public int GetRandomUnAssignedServer()

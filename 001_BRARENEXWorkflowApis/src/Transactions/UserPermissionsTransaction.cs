@@ -6,7 +6,7 @@ namespace BRARENEX.Workflow.Apis.Transactions
     /// <summary>
     /// The user permissions transaction over the panel database.
     /// </summary>
-    public class UserPermissionsTransaction : ServicesBaseTransaction, IUserPermissionsTransaction
+    public partial class UserPermissionsTransaction : ServicesBaseTransaction, IUserPermissionsTransaction
     {
         /// <inheritdoc />
         public void UpdateUserTypeSelected(UserTypeSelectedDto selectedUserType)

@@ -15,7 +15,7 @@ namespace BRARENEX.Workflow.Apis.Transactions
     /// <summary>
     /// The panel users over the users table and its companions (user_roles, user_onboarding, user_devices).
     /// </summary>
-    public class UserTransaction : ServicesBaseTransaction, IUserTransaction
+    public partial class UserTransaction : ServicesBaseTransaction, IUserTransaction
     {
         private const string DetailColumns = "user_id, user_name, email, role_id, org_id, status_id, is_defaulter, is_microsoft_user";
 

@@ -1,6 +1,13 @@
 namespace BRARENEX.Workflow.Apis.Models.SharePoint
 {
     /// <summary>
+    /// A SharePoint site group.
+    /// </summary>
+    public class SharePointGroupDto
+    {
+    }
+
+    /// <summary>
     /// The roles of a SharePoint group.
     /// </summary>
     public class SharePointRoleListDto

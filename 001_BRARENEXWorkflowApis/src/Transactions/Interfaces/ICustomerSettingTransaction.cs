@@ -5,7 +5,7 @@ namespace BRARENEX.Workflow.Apis.Transactions.Interfaces
     /// <summary>
     /// The customer setting transaction: per-customer dedicated-server and load-balancer settings.
     /// </summary>
-    public interface ICustomerSettingTransaction
+    public partial interface ICustomerSettingTransaction
     {
         /// <summary>
         /// Saves the user's dedicated-server setting (one per user) and gives the server it references to the user

@@ -5,7 +5,7 @@ namespace BRARENEX.Workflow.Apis.Transactions.Interfaces
     /// <summary>
     /// The organization transaction.
     /// </summary>
-    public interface IOrganizationTransaction
+    public partial interface IOrganizationTransaction
     {
         /// <summary>
         /// Adds the user to the organisation, or to a new organisation of its own when none is given;

@@ -5,7 +5,7 @@ namespace BRARENEX.Workflow.Apis.Transactions.Interfaces
     /// <summary>
     /// The servers transaction: the platform servers and who they are given to.
     /// </summary>
-    public interface IServersTransaction
+    public partial interface IServersTransaction
     {
         /// <summary>
         /// The id of a server, picked at random, that is given to no user; 0 when there is none.

@@ -5,7 +5,7 @@ namespace BRARENEX.Workflow.Apis.Transactions.Interfaces
     /// <summary>
     /// The user permissions transaction.
     /// </summary>
-    public interface IUserPermissionsTransaction
+    public partial interface IUserPermissionsTransaction
     {
         /// <summary>
         /// Makes the selected user type (a role id) the role the user acts as.

@@ -10,7 +10,7 @@ namespace BRARENEX.Workflow.Apis.Transactions.Interfaces
     /// <summary>
     /// The panel users: create, read, search, update, state, devices and onboarding.
     /// </summary>
-    public interface IUserTransaction
+    public partial interface IUserTransaction
     {
         /// <summary>
         /// Creates the user with its role, owned by the API user and on its load balancer.
