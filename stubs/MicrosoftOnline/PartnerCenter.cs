@@ -4,13 +4,11 @@
 // customer search and import, the reseller relationship link, the offer snapshot and upgrade paths) and the web front
 // end (003: RefreshToken(tenant) gives the tenant on which subscriptions are bought, tried and upgraded). It keeps in
 // memory what the calls write, and refuses an unknown tenant, customer or credential, a duplicate customer and an
-// unknown plan. Its first state is the embedded MicrosoftOnline.json (section "Partner"), or the JSON file of appSettings
-// "MicrosoftOnlineData" (relative to the application) when set.
+// unknown plan. Its first state is the section "Partner" of MicrosoftOnline.json (embedded).
 namespace Stubs.MicrosoftOnline
 {
     using System;
     using System.Collections.Generic;
-    using System.Configuration;
     using System.IO;
     using System.Linq;
     using Newtonsoft.Json;
@@ -45,7 +43,7 @@ namespace Stubs.MicrosoftOnline
         public List<PartnerOffer> Offers { get; set; } = new List<PartnerOffer>();
 
         /// <summary>
-        /// When the catalogue was last read from the partner side (the start of this stand-in).
+        /// When the offers (the catalogue snapshot) were read from the partner side: the start of this stand-in.
         /// </summary>
         public DateTime SnapshotTime { get; } = DateTime.UtcNow;
 
@@ -103,14 +101,6 @@ namespace Stubs.MicrosoftOnline
             }
 
             return string.Format(InvitationUrlFormat, PartnerId);
-        }
-
-        /// <summary>
-        /// The catalogue as of the snapshot time.
-        /// </summary>
-        public PartnerOfferSnapshot GetOfferSnapshot()
-        {
-            return new PartnerOfferSnapshot { SnapshotTime = SnapshotTime, Offers = Offers };
         }
 
         /// <summary>
@@ -203,16 +193,6 @@ namespace Stubs.MicrosoftOnline
         public string TargetOfferId { get; set; }
 
         public int UpgradePlan { get; set; }
-    }
-
-    /// <summary>
-    /// The catalogue and when it was read.
-    /// </summary>
-    public class PartnerOfferSnapshot
-    {
-        public DateTime SnapshotTime { get; set; }
-
-        public List<PartnerOffer> Offers { get; set; }
     }
 
     /// <summary>
@@ -372,12 +352,6 @@ namespace Stubs.MicrosoftOnline
 
         private static JObject Load()
         {
-            var path = ConfigurationManager.AppSettings["MicrosoftOnlineData"];
-            if (!string.IsNullOrEmpty(path))
-            {
-                return JObject.Parse(File.ReadAllText(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, path)));
-            }
-
             using (var reader = new StreamReader(typeof(MicrosoftOnlineData).Assembly.GetManifestResourceStream("Stubs.MicrosoftOnline.MicrosoftOnline.json")))
             {
                 return JObject.Parse(reader.ReadToEnd());

@@ -26,14 +26,14 @@ namespace BRARENEX.Workflow.Apis.Transactions
             var ids = subscriptions.Subscriptions.Select(s => Db.QueryFirstOrDefault<int?>(
                 "insert into o365_subscriptions (organization_id, subscription_type, subscription_id, offer_id, offer_name, quantity, unit_price, activation_status, " +
                 "is_included, start_date, end_date, license_mails, subscription_offer_build_no, created_by) select o.organization_id, @type, @SubscriptionId, @OfferId, " +
-                "coalesce(@OfferName, @OfferId), @Quantity, coalesce(nullif(@UnitPrice, 0), (select p.renew_price from renewal_plans p where p.license_type = @licenseType " +
+                "@OfferName, @Quantity, coalesce(nullif(@UnitPrice, 0), (select p.renew_price from renewal_plans p where p.license_type = @licenseType " +
                 "and p.owner_id in (@owner, 0) and p.offer_id = @OfferId and p.payment_frequency_type_id = 1 and (p.quantity_lower_bound is null or @Quantity >= p.quantity_lower_bound) " +
                 "and (p.quantity_upper_bound is null or @Quantity <= p.quantity_upper_bound) order by p.owner_id = @owner desc, p.version desc limit 1), 0), @status, @isIncluded, " +
                 "coalesce(@StartDate, now()), @EndDate, @LicenseMails, @SubscriptionOfferBuildNo, @apiUserId from organizations o " +
                 "where o.organization_id = @CustomerDetailId and o.owner_id = @owner returning o365_subscription_id",
                 new
                 {
-                    type = (int)s.SubscriptionType, s.SubscriptionId, s.OfferId, s.OfferName, s.Quantity, s.UnitPrice, licenseType = ProtocolConstants.LicenseType.Office365, owner,
+                    type = (int)s.SubscriptionType, s.SubscriptionId, s.OfferId, OfferName = s.OfferName ?? PartnerCenter.Instance.GetOffer(s.OfferId)?.Name ?? s.OfferId, s.Quantity, s.UnitPrice, licenseType = ProtocolConstants.LicenseType.Office365, owner,
                     status = (int)(isPendingActivation ? ActivationStatus.PendingActivation : ActivationStatus.Active), isIncluded, s.StartDate, s.EndDate, s.LicenseMails,
                     s.SubscriptionOfferBuildNo, apiUserId, s.CustomerDetailId
                 }) ?? throw new KeyNotFoundException("The Office 365 organization " + s.CustomerDetailId + " does not exist.")).ToList();
@@ -158,15 +158,15 @@ namespace BRARENEX.Workflow.Apis.Transactions
         /// <inheritdoc />
         public Office365OffersDto GetOffice365Offers()
         {
-            var snapshot = PartnerCenter.Instance.GetOfferSnapshot();
+            var partner = PartnerCenter.Instance;
             return new Office365OffersDto
             {
                 Region = LanguageHelper.GetRegion().ToString(),
-                Offers = snapshot.Offers.Select(o => new Office365OfferDto
+                Offers = partner.Offers.Select(o => new Office365OfferDto
                 {
                     OfferId = o.OfferId,
                     Name = o.Name,
-                    SnapInTime = snapshot.SnapshotTime,
+                    SnapInTime = partner.SnapshotTime,
                     Orders = o.Orders.Select(r => new Office365OfferOrderDto { PaymentFrequencyTypeId = r.PaymentFrequencyTypeId, Quantity = r.Quantity, Cost = r.ListPrice }).ToList()
                 }).ToList()
             };

@@ -45,51 +45,32 @@ namespace BRARENEX.Workflow.Apis.Transactions
         }
 
         /// <inheritdoc />
-        public void AssignVoicePolicyToUser(int owner, int apiUserId, int organizationId, int userId, SkypeOnlineUserPolicyDto policy)
-        {
-            User(owner, organizationId, userId, out _).GrantPolicy("voice", policy.PolicyName);
-        }
+        public void AssignVoicePolicyToUser(int owner, int apiUserId, int organizationId, int userId, SkypeOnlineUserPolicyDto policy) => Grant(owner, organizationId, userId, "voice", policy);
 
         /// <inheritdoc />
-        public void AssignDialPlanPolicyToUser(int owner, int apiUserId, int organizationId, int userId, SkypeOnlineUserPolicyDto policy)
-        {
-            User(owner, organizationId, userId, out _).GrantPolicy("dialplan", policy.PolicyName);
-        }
+        public void AssignDialPlanPolicyToUser(int owner, int apiUserId, int organizationId, int userId, SkypeOnlineUserPolicyDto policy) => Grant(owner, organizationId, userId, "dialplan", policy);
 
         /// <inheritdoc />
-        public void AssignConferencingPolicyToUser(int owner, int apiUserId, int organizationId, int userId, SkypeOnlineUserPolicyDto policy)
-        {
-            User(owner, organizationId, userId, out _).GrantPolicy("conferencing", policy.PolicyName);
-        }
+        public void AssignConferencingPolicyToUser(int owner, int apiUserId, int organizationId, int userId, SkypeOnlineUserPolicyDto policy) => Grant(owner, organizationId, userId, "conferencing", policy);
 
         /// <inheritdoc />
-        public void AssignExternalAccessPolicyToUser(int owner, int apiUserId, int organizationId, int userId, SkypeOnlineUserPolicyDto policy)
-        {
-            User(owner, organizationId, userId, out _).GrantPolicy("externalaccess", policy.PolicyName);
-        }
+        public void AssignExternalAccessPolicyToUser(int owner, int apiUserId, int organizationId, int userId, SkypeOnlineUserPolicyDto policy) => Grant(owner, organizationId, userId, "externalaccess", policy);
 
         /// <inheritdoc />
-        public void AssignArchivingPolicyToUser(int owner, int apiUserId, int organizationId, int userId, SkypeOnlineUserPolicyDto policy)
-        {
-            User(owner, organizationId, userId, out _).GrantPolicy("archiving", policy.PolicyName);
-        }
+        public void AssignArchivingPolicyToUser(int owner, int apiUserId, int organizationId, int userId, SkypeOnlineUserPolicyDto policy) => Grant(owner, organizationId, userId, "archiving", policy);
 
         /// <inheritdoc />
-        public void AssignLocationPolicyToUser(int owner, int apiUserId, int organizationId, int userId, SkypeOnlineUserPolicyDto policy)
-        {
-            User(owner, organizationId, userId, out _).GrantPolicy("location", policy.PolicyName);
-        }
+        public void AssignLocationPolicyToUser(int owner, int apiUserId, int organizationId, int userId, SkypeOnlineUserPolicyDto policy) => Grant(owner, organizationId, userId, "location", policy);
 
         /// <inheritdoc />
-        public void AssignClientPolicyToUser(int owner, int apiUserId, int organizationId, int userId, SkypeOnlineUserPolicyDto policy)
-        {
-            User(owner, organizationId, userId, out _).GrantPolicy("client", policy.PolicyName);
-        }
+        public void AssignClientPolicyToUser(int owner, int apiUserId, int organizationId, int userId, SkypeOnlineUserPolicyDto policy) => Grant(owner, organizationId, userId, "client", policy);
 
         /// <inheritdoc />
-        public void AssignMobilityPolicyToUser(int owner, int apiUserId, int organizationId, int userId, SkypeOnlineUserPolicyDto policy)
+        public void AssignMobilityPolicyToUser(int owner, int apiUserId, int organizationId, int userId, SkypeOnlineUserPolicyDto policy) => Grant(owner, organizationId, userId, "mobility", policy);
+
+        private void Grant(int owner, int organizationId, int userId, string policyType, SkypeOnlineUserPolicyDto policy)
         {
-            User(owner, organizationId, userId, out _).GrantPolicy("mobility", policy.PolicyName);
+            User(owner, organizationId, userId, out _).GrantPolicy(policyType, policy.PolicyName);
         }
 
         private SkypeOnlineUser User(int owner, int organizationId, int userId, out string displayName)

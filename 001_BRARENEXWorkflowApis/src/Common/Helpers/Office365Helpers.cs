@@ -147,7 +147,7 @@ namespace BRARENEX.Common.Helpers
         public static void EnsureRenewalPlansFilledForCrp()
         {
             var db = new DataContext();
-            foreach (var offer in PartnerCenter.Instance.GetOfferSnapshot().Offers)
+            foreach (var offer in PartnerCenter.Instance.Offers)
             {
                 foreach (var order in offer.Orders)
                 {
@@ -176,7 +176,7 @@ namespace BRARENEX.Common.Helpers
     /// <summary>
     /// String helpers.
     /// </summary>
-    public static class StringExtensions
+    public static class StringFormatExtensions
     {
         /// <summary>
         /// string.Format on the text.

@@ -41,7 +41,7 @@ namespace BRARENEX.DAL.Organizations
         public override string Source(DynamicParameters parameters, object[] filters)
         {
             var search = Filter<string>(filters, 1);
-            parameters.Add("Search", Filter<bool>(filters, 0) ? "%" + search + "%" : search);
+            parameters.Add("Search", Filter<bool>(filters, 0) && search != null ? "%" + search + "%" : search);
             parameters.Add("SubscriptionType", (int)Filter<TransferSubscriptionType>(filters, 2));
             parameters.Add("ExpireType", (int)Filter<ExpireType>(filters, 3));
             parameters.Add("OrganizationId", Filter<int>(filters, 4));

@@ -80,7 +80,7 @@ namespace BRARENEX.Workflow.Apis.Models.UserResources
             for (var i = 0; i < names.Length; i++)
             {
                 var value = Filter<string>(filters, i + 1);
-                parameters.Add("F" + i, partial && i < 4 ? "%" + value + "%" : value);
+                parameters.Add("F" + i, partial && i < 4 && value != null ? "%" + value + "%" : value);
                 where += " and (@F" + i + "::text is null or u." + names[i] + (partial && i < 4 ? " ilike " : " = ") + "@F" + i + ")";
             }
 
