@@ -30,22 +30,13 @@ namespace BRARENEX.Workflow.Apis.Transactions
         }
 
         /// <inheritdoc />
-        public SkypeOnlinePrivacyConfigDto GetOffice365SkypeOrganizationPrivacySettings(int owner, int apiUserId, int organizationId)
-        {
-            return Tenant(owner, organizationId).GetConfiguration("Privacy").ToObject<SkypeOnlinePrivacyConfigDto>();
-        }
+        public SkypeOnlinePrivacyConfigDto GetOffice365SkypeOrganizationPrivacySettings(int owner, int apiUserId, int organizationId) => Tenant(owner, organizationId).GetConfiguration("Privacy").ToObject<SkypeOnlinePrivacyConfigDto>();
 
         /// <inheritdoc />
-        public SkypeOnlineMeetingConfigDto GetOffice365SkypeOrganizationMeetingSettings(int owner, int apiUserId, int organizationId)
-        {
-            return Tenant(owner, organizationId).GetConfiguration("Meeting").ToObject<SkypeOnlineMeetingConfigDto>();
-        }
+        public SkypeOnlineMeetingConfigDto GetOffice365SkypeOrganizationMeetingSettings(int owner, int apiUserId, int organizationId) => Tenant(owner, organizationId).GetConfiguration("Meeting").ToObject<SkypeOnlineMeetingConfigDto>();
 
         /// <inheritdoc />
-        public SkypeOnlinePushNotificationConfigDto GetOffice365SkypeOrganizationNotificationSettings(int owner, int apiUserId, int organizationId)
-        {
-            return Tenant(owner, organizationId).GetConfiguration("PushNotification").ToObject<SkypeOnlinePushNotificationConfigDto>();
-        }
+        public SkypeOnlinePushNotificationConfigDto GetOffice365SkypeOrganizationNotificationSettings(int owner, int apiUserId, int organizationId) => Tenant(owner, organizationId).GetConfiguration("PushNotification").ToObject<SkypeOnlinePushNotificationConfigDto>();
 
         /// <inheritdoc />
         public SkypeOnlineUserPolicyDto GetOffice365SUserPolicies(int owner, int apiUserId, int organizationId)
@@ -54,28 +45,16 @@ namespace BRARENEX.Workflow.Apis.Transactions
         }
 
         /// <inheritdoc />
-        public void UpdateOffice365OrganizationPrivacySettings(int owner, int apiUserId, int organizationId, SkypeOnlinePrivacyConfigDto settings)
-        {
-            Tenant(owner, organizationId).SetConfiguration("Privacy", JObject.FromObject(settings));
-        }
+        public void UpdateOffice365OrganizationPrivacySettings(int owner, int apiUserId, int organizationId, SkypeOnlinePrivacyConfigDto settings) => Tenant(owner, organizationId).SetConfiguration("Privacy", JObject.FromObject(settings));
 
         /// <inheritdoc />
-        public void UpdateOffice365OrganizationMeetingSettings(int owner, int apiUserId, int organizationId, SkypeOnlineMeetingConfigDto settings)
-        {
-            Tenant(owner, organizationId).SetConfiguration("Meeting", JObject.FromObject(settings));
-        }
+        public void UpdateOffice365OrganizationMeetingSettings(int owner, int apiUserId, int organizationId, SkypeOnlineMeetingConfigDto settings) => Tenant(owner, organizationId).SetConfiguration("Meeting", JObject.FromObject(settings));
 
         /// <inheritdoc />
-        public void UpdateOffice365OrganizationPushNotificationSettings(int owner, int apiUserId, int organizationId, SkypeOnlinePushNotificationConfigDto settings)
-        {
-            Tenant(owner, organizationId).SetConfiguration("PushNotification", JObject.FromObject(settings));
-        }
+        public void UpdateOffice365OrganizationPushNotificationSettings(int owner, int apiUserId, int organizationId, SkypeOnlinePushNotificationConfigDto settings) => Tenant(owner, organizationId).SetConfiguration("PushNotification", JObject.FromObject(settings));
 
         /// <inheritdoc />
-        public void UpdateFederationSettings(int owner, int apiUserId, int organizationId, SkypeOnlineFederationSettingsDto settings)
-        {
-            Tenant(owner, organizationId).SetConfiguration("Federation", JObject.FromObject(settings));
-        }
+        public void UpdateFederationSettings(int owner, int apiUserId, int organizationId, SkypeOnlineFederationSettingsDto settings) => Tenant(owner, organizationId).SetConfiguration("Federation", JObject.FromObject(settings));
 
         /// <inheritdoc />
         public void AddAllowedFederatedDomain(int owner, int apiUserId, int organizationId, SkypeOnlineFederatedDomainDto domain)

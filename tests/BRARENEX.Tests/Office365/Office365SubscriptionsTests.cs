@@ -39,6 +39,7 @@ namespace BRARENEX.Tests.Office365
             Assert.Equal(HttpStatusCode.OK, _api.Send(HttpMethod.Put, "office365/subscriptions/" + id + "/suspend", token).StatusCode);
             Assert.Equal(2, _api.Db.ExecuteScalar<int>("select activation_status from o365_subscriptions where o365_subscription_id = @id", new { id }));
             Assert.Equal(id, (int)O365.LastJob(_api, "SuspendSubscriptionLicense", organizationId)["O365SubscriptionId"]);
+            Assert.Equal(id.ToString(), _api.Db.ExecuteScalar<string>("select record_id from audit_logs where action = 'SuspendO365SubscriptionActivationStatus' order by audit_log_id desc limit 1"));
             Assert.Equal(HttpStatusCode.OK, _api.Send(HttpMethod.Put, "office365/subscriptions/" + id + "/resume", token).StatusCode);
             Assert.Equal("subsorg.onmicrosoft.com", (string)O365.LastJob(_api, "ReActivateSubscriptionLicense", organizationId)["DefaultDomainName"]);
 
