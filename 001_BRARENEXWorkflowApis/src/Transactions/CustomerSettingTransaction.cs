@@ -1,16 +1,18 @@
 namespace BRARENEX.Workflow.Apis.Transactions
 {
-    using BRARENEX.Workflow.Apis.Models.Shared;
+    using System;
     using System.Collections.Generic;
+    using BRARENEX.Common.Constants;
     using BRARENEX.Web.Models.CustomerSettings;
     using BRARENEX.Workflow.Apis.Models.Packages;
     using BRARENEX.Workflow.Apis.Models.User;
     using BRARENEX.Workflow.Apis.Transactions.Interfaces;
+    using BRARENEX.Workflow.Apis.Models.Shared;
 
     /// <summary>
     /// The customer setting transaction over the panel database.
     /// </summary>
-    public class CustomerSettingTransaction : ServicesBaseTransaction, ICustomerSettingTransaction
+    public partial class CustomerSettingTransaction : ServicesBaseTransaction, ICustomerSettingTransaction
     {
         private const string DedicatedServerSetting = "select user_id, reference, server_id from customer_dedicated_server_settings where ";
 
@@ -106,6 +108,12 @@ namespace BRARENEX.Workflow.Apis.Transactions
         }
 
         #endregion
+
+        /// <inheritdoc />
+        public CustomerSettingDto GetCustomerSettingByOwnerIdAndKey(int ownerId, string key)
+        {
+            return Db.QueryFirstOrDefault<CustomerSettingDto>("select owner_id, setting_key, value from customer_settings where owner_id = @ownerId and setting_key = @key", new { ownerId, key });
+        }
     
 
         #region Marketplace
@@ -113,14 +121,18 @@ namespace BRARENEX.Workflow.Apis.Transactions
         /// <inheritdoc />
         public TransactionResult<bool> CheckIfApplicationEnabled(string customerDomain)
         {
-            var enabled = Db.ExecuteScalar<bool?>("select application_enabled from users where domain_name = @customerDomain", new { customerDomain });
-            return enabled.HasValue ? TransactionResult<bool>.Ok(enabled.Value) : TransactionResult<bool>.Fail("No customer has the domain " + customerDomain + ".");
+            var ownerId = Db.ExecuteScalar<int?>("select user_id from users where domain_name = @customerDomain", new { customerDomain });
+            return ownerId.HasValue
+                ? TransactionResult<bool>.Ok(Convert.ToBoolean(GetCustomerSettingByOwnerIdAndKey(ownerId.Value, CustomerSettingKeyConstants.ApplicationEnabled)?.Value))
+                : TransactionResult<bool>.Fail("No customer has the domain " + customerDomain + ".");
         }
 
         /// <inheritdoc />
         public TransactionResult<bool> EnabledApplicationByCustomer(string customerDomain)
         {
-            return Db.Execute("update users set application_enabled = true where domain_name = @customerDomain", new { customerDomain }) > 0
+            return Db.Execute(
+                "insert into customer_settings (owner_id, setting_key, value) select user_id, @key, 'true' from users where domain_name = @customerDomain " +
+                "on conflict (owner_id, setting_key) do update set value = 'true'", new { customerDomain, key = CustomerSettingKeyConstants.ApplicationEnabled }) > 0
                 ? TransactionResult<bool>.Ok(true) : TransactionResult<bool>.Fail("No customer has the domain " + customerDomain + ".");
         }
 

@@ -4,13 +4,14 @@ namespace BRARENEX.Workflow.Apis.Transactions
     using System.Linq;
     using System;
     using BRARENEX.Workflow.Apis.Models.Shared;
+    using System.Threading;
     using BRARENEX.Workflow.Apis.Models.User;
     using BRARENEX.Workflow.Apis.Transactions.Interfaces;
 
     /// <summary>
     /// The user permissions transaction over the panel database.
     /// </summary>
-    public class UserPermissionsTransaction : ServicesBaseTransaction, IUserPermissionsTransaction
+    public partial class UserPermissionsTransaction : ServicesBaseTransaction, IUserPermissionsTransaction
     {
         /// <inheritdoc />
         public void UpdateUserTypeSelected(UserTypeSelectedDto selectedUserType)
@@ -47,6 +48,13 @@ namespace BRARENEX.Workflow.Apis.Transactions
                     "select skype_server_organisation_id, lync_user_role_id, ip_address, credential from user_organization_server_roles " +
                     "where user_id = @CallerId order by skype_server_organisation_id", new { CallerId })
                 .Where(filter ?? (r => true)).ToList();
+        }
+
+        /// <inheritdoc />
+        public int GetUserOrganizationIdByRole(int roleId)
+        {
+            return Db.ExecuteScalar<int?>(
+                "select u.org_id from users u join user_roles r on r.user_id = u.user_id and r.role_id = @roleId where u.user_id = @CallerId", new { roleId, CallerId }) ?? 0;
         }
     
 

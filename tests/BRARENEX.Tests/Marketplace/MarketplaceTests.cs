@@ -111,7 +111,7 @@ namespace BRARENEX.Tests.Marketplace
             var signup = _api.Db.QueryFirstOrDefault<dynamic>("select domain_name, available_token, website_id, server_ip from auto_signups where auto_signup_id = @id", new { id });
             Assert.Equal(("tok-" + signup.domain_name, "localhost"), ((string)signup.available_token, (string)signup.server_ip));
             Assert.NotEqual(0, (int)signup.website_id);
-            Assert.True(_api.Db.ExecuteScalar<bool>("select application_enabled from users where user_id = 1"));
+            Assert.Equal("true", _api.Db.ExecuteScalar<string>("select value from customer_settings where owner_id = 1 and setting_key = 'ApplicationEnabled'"));
 
             Assert.Contains(id, ApiFixture.Json(_api.Send(HttpMethod.Get, "marketplace?PageSize=100", _token))["Items"].Select(s => (int)s["AutoSignupId"]));
             var shown = ApiFixture.Json(_api.Send(HttpMethod.Get, "auto-signup/" + id, _token));

@@ -5,6 +5,7 @@ namespace BRARENEX.Tests.Reports
     using System.Net;
     using System.Net.Http;
     using BRARENEX.Tests.Billing;
+    using BRARENEX.Tests.Exchange;
     using BRARENEX.Tests.Websites;
     using Dapper;
     using Newtonsoft.Json.Linq;
@@ -116,12 +117,34 @@ namespace BRARENEX.Tests.Reports
         }
 
         [Fact]
-        public void CustomExchangeReportsAreSavedListedChangedAndDeleted()
+        public void ExchangeMailboxesAreReported()
         {
-            var id = (int)Send(HttpMethod.Post, "reports/exchange/custom-report", new { ReportName = "Large mailboxes", ReportCommand = "Get-Mailbox", ReportType = "mailbox" });
-            Send(HttpMethod.Put, "reports/exchange/custom-report/" + id, new { ReportName = "Large mailboxes", ReportCommand = "Get-Mailbox -ResultSize 10", ReportType = "mailbox" });
-            Assert.Equal("Get-Mailbox -ResultSize 10", (string)Get("reports/exchange/custom-report/" + id)["ReportCommand"]);
+            var alias = ExchangeWorld.UserMailbox();
+            var mailbox = ExchangeWorld.Tenant.Get(alias);
+            mailbox.ItemCount = 42;
+            mailbox.TotalItemSize = 4200;
+            var role = _api.Db.ExecuteScalar<int>("select min(server_role_id) from exchange_server_roles where organization_id = 1001");
+            var stats = Get("reports/exchange/" + role + "/mailbox")["Items"].Single();
+            Assert.True((int)stats["Mailboxes"] >= 1 && (long)stats["ItemCount"] >= 42);
+            var listed = Get("reports/exchange/" + role + "/mailbox-list?Search=" + alias + "&PageSize=100")["Items"].Single(m => (string)m["Alias"] == alias);
+            Assert.Equal((alias, 42L, 4200L), ((string)listed["Alias"], (long)listed["ItemCount"], (long)listed["TotalItemSize"]));
+        }
+
+        [Fact]
+        public void CustomExchangeReportsAreSavedListedChangedRunAndDeleted()
+        {
+            ExchangeWorld.UserMailbox();
+            var role = _api.Db.ExecuteScalar<int>("select min(server_role_id) from exchange_server_roles where organization_id = 1001").ToString();
+            var id = (int)Send(HttpMethod.Post, "reports/exchange/custom-report", new { ReportName = "Large mailboxes", ReportCommand = "Get-Recipient", ReportType = "mailbox", ReportFor = role });
+            Send(HttpMethod.Put, "reports/exchange/custom-report/" + id, new { ReportName = "Large mailboxes", ReportCommand = "Get-Mailbox -ResultSize 1", ReportType = "mailbox", ReportFor = role });
+            Assert.Equal("Get-Mailbox -ResultSize 1", (string)Get("reports/exchange/custom-report/" + id)["ReportCommand"]);
             Assert.Equal(new[] { id }, Get("reports/exchange/custom-report?ReportType=mailbox")["Items"].Select(r => (int)r["ReportId"]));
+
+            var result = _api.Send(HttpMethod.Get, "reports/exchange/custom-report/" + id + "/view-result", _token);
+            Assert.EndsWith("Mailbox", (string)ApiFixture.Json(result)["Rows"].Single()["RecipientType"]);
+            Assert.Equal(1, (int)JObject.Parse(result.Headers.GetValues("X-Pagination").Single())["TotalCount"]);
+            Assert.DoesNotContain("Rows", result.Headers.GetValues("X-Pagination").Single());
+
             Send(HttpMethod.Delete, "reports/exchange/custom-report/" + id);
             Assert.Empty(Get("reports/exchange/custom-report?ReportType=mailbox")["Items"]);
         }

@@ -1,15 +1,15 @@
 namespace BRARENEX.Workflow.Apis.Transactions.Interfaces
 {
-    using BRARENEX.Workflow.Apis.Models.Shared;
     using System.Collections.Generic;
     using BRARENEX.Web.Models.CustomerSettings;
     using BRARENEX.Workflow.Apis.Models.Packages;
     using BRARENEX.Workflow.Apis.Models.User;
+    using BRARENEX.Workflow.Apis.Models.Shared;
 
     /// <summary>
     /// The customer setting transaction: per-customer dedicated-server and load-balancer settings.
     /// </summary>
-    public interface ICustomerSettingTransaction
+    public partial interface ICustomerSettingTransaction
     {
         /// <summary>
         /// Saves the user's dedicated-server setting (one per user) and gives the server it references to the user
@@ -80,6 +80,11 @@ namespace BRARENEX.Workflow.Apis.Transactions.Interfaces
         PackageAllocationSetting GetPackageAllocationSetting(int serverId, int platformTypeId);
 
         #endregion
+
+        /// <summary>
+        /// The customer's setting of the key, or null.
+        /// </summary>
+        CustomerSettingDto GetCustomerSettingByOwnerIdAndKey(int ownerId, string key);
     
 
         #region Marketplace

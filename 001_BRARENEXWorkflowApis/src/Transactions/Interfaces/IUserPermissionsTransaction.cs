@@ -8,7 +8,7 @@ namespace BRARENEX.Workflow.Apis.Transactions.Interfaces
     /// <summary>
     /// The user permissions transaction.
     /// </summary>
-    public interface IUserPermissionsTransaction
+    public partial interface IUserPermissionsTransaction
     {
         /// <summary>
         /// Makes the selected user type (a role id) the role the user acts as.
@@ -34,6 +34,10 @@ namespace BRARENEX.Workflow.Apis.Transactions.Interfaces
         /// The caller's Skype organisations and their servers' roles, those matching the filter when given.
         /// </summary>
         IList<UserOrganizationServerRolesDto> GetUserSkypeOrganization(Func<UserOrganizationServerRolesDto, bool> filter = null);
+        /// <summary>
+        /// The caller's organisation when the caller holds the role; 0 otherwise.
+        /// </summary>
+        int GetUserOrganizationIdByRole(int roleId);
     
 
         #region Billing
