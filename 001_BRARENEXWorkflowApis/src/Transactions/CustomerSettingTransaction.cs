@@ -1,10 +1,13 @@
 namespace BRARENEX.Workflow.Apis.Transactions
 {
+    using System;
     using System.Collections.Generic;
+    using BRARENEX.Common.Constants;
     using BRARENEX.Web.Models.CustomerSettings;
     using BRARENEX.Workflow.Apis.Models.Packages;
     using BRARENEX.Workflow.Apis.Models.User;
     using BRARENEX.Workflow.Apis.Transactions.Interfaces;
+    using BRARENEX.Workflow.Apis.Models.Shared;
 
     /// <summary>
     /// The customer setting transaction over the panel database.
@@ -111,5 +114,28 @@ namespace BRARENEX.Workflow.Apis.Transactions
         {
             return Db.QueryFirstOrDefault<CustomerSettingDto>("select owner_id, setting_key, value from customer_settings where owner_id = @ownerId and setting_key = @key", new { ownerId, key });
         }
+    
+
+        #region Marketplace
+
+        /// <inheritdoc />
+        public TransactionResult<bool> CheckIfApplicationEnabled(string customerDomain)
+        {
+            var ownerId = Db.ExecuteScalar<int?>("select user_id from users where domain_name = @customerDomain", new { customerDomain });
+            return ownerId.HasValue
+                ? TransactionResult<bool>.Ok(Convert.ToBoolean(GetCustomerSettingByOwnerIdAndKey(ownerId.Value, CustomerSettingKeyConstants.ApplicationEnabled)?.Value))
+                : TransactionResult<bool>.Fail("No customer has the domain " + customerDomain + ".");
+        }
+
+        /// <inheritdoc />
+        public TransactionResult<bool> EnabledApplicationByCustomer(string customerDomain)
+        {
+            return Db.Execute(
+                "insert into customer_settings (owner_id, setting_key, value) select user_id, @key, 'true' from users where domain_name = @customerDomain " +
+                "on conflict (owner_id, setting_key) do update set value = 'true'", new { customerDomain, key = CustomerSettingKeyConstants.ApplicationEnabled }) > 0
+                ? TransactionResult<bool>.Ok(true) : TransactionResult<bool>.Fail("No customer has the domain " + customerDomain + ".");
+        }
+
+        #endregion
     }
 }

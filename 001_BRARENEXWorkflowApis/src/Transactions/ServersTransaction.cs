@@ -253,5 +253,17 @@ namespace BRARENEX.Workflow.Apis.Transactions
         }
 
         #endregion
+    
+
+        #region Marketplace
+
+        /// <inheritdoc />
+        public BRARENEX.DAL.DarwinServer GetServerById(int serverId, string customerDomain)
+        {
+            return Db.QueryFirstOrDefault<BRARENEX.DAL.DarwinServer>(
+                "select server_id, server_name, ip_address as server_ip, application_path, script_url from servers where server_id = @serverId", new { serverId });
+        }
+
+        #endregion
     }
 }

@@ -56,5 +56,24 @@ namespace BRARENEX.Workflow.Apis.Transactions
             return Db.ExecuteScalar<int?>(
                 "select u.org_id from users u join user_roles r on r.user_id = u.user_id and r.role_id = @roleId where u.user_id = @CallerId", new { roleId, CallerId }) ?? 0;
         }
+    
+
+        #region Billing
+
+        /// <inheritdoc />
+        public int GetOwnerId(int userId)
+        {
+            return Db.ExecuteScalar<int?>("select billing_owner(@userId)", new { userId }) ?? userId;
+        }
+
+        /// <inheritdoc />
+        public bool UserHasPermission(int userId, int ownerId, string permission)
+        {
+            return userId == ownerId || Db.ExecuteScalar<bool>(
+                "select exists (select 1 from user_permissions where user_id = @userId and owner_id = @ownerId and permission_name = @permission)",
+                new { userId, ownerId, permission });
+        }
+
+        #endregion
     }
 }

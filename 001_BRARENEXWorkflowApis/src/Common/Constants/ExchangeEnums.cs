@@ -33,6 +33,11 @@ namespace BRARENEX.Common.Constants
         /// Whether the customer's users see every domain of the customer (true) or only their own.
         /// </summary>
         public const string CanViewAllDomains = "CanViewAllDomains";
+
+        /// <summary>
+        /// Whether the customer may install marketplace applications ("true"); the first install switches it on.
+        /// </summary>
+        public const string ApplicationEnabled = "ApplicationEnabled";
     }
 
     /// <summary>

@@ -4,6 +4,7 @@ namespace BRARENEX.Workflow.Apis.Transactions.Interfaces
     using BRARENEX.Web.Models.CustomerSettings;
     using BRARENEX.Workflow.Apis.Models.Packages;
     using BRARENEX.Workflow.Apis.Models.User;
+    using BRARENEX.Workflow.Apis.Models.Shared;
 
     /// <summary>
     /// The customer setting transaction: per-customer dedicated-server and load-balancer settings.
@@ -84,5 +85,20 @@ namespace BRARENEX.Workflow.Apis.Transactions.Interfaces
         /// The customer's setting of the key, or null.
         /// </summary>
         CustomerSettingDto GetCustomerSettingByOwnerIdAndKey(int ownerId, string key);
+    
+
+        #region Marketplace
+
+        /// <summary>
+        /// Whether the applications feature is on for the customer of the domain; a failure when no customer has it.
+        /// </summary>
+        TransactionResult<bool> CheckIfApplicationEnabled(string customerDomain);
+
+        /// <summary>
+        /// Switches the applications feature on for the customer of the domain.
+        /// </summary>
+        TransactionResult<bool> EnabledApplicationByCustomer(string customerDomain);
+
+        #endregion
     }
 }

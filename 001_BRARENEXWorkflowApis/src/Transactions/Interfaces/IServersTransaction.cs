@@ -60,7 +60,7 @@ namespace BRARENEX.Workflow.Apis.Transactions.Interfaces
         /// <summary>
         /// Recycles the application pool of the website's site.
         /// </summary>
-        void PushRecycleAppPool(int websiteId, string websiteName, int ownerRecordId, BRARENEX.Provisioning.ActionsCommon.ServerType serverType, string vDir, ref string errReason);
+        void PushRecycleAppPool(int websiteId, string websiteName, int ownerRecordId, BRARENEX.Common.Constants.ServerType serverType, string vDir, ref string errReason);
 
         /// <summary>
         /// Makes the website's site refuse every request (or answer them again).
@@ -129,6 +129,16 @@ namespace BRARENEX.Workflow.Apis.Transactions.Interfaces
         /// The mailbox database of the Exchange server role, or null.
         /// </summary>
         MailboxDatabaseSettingDto GetServerMailboxDatabaseSetting(int serverRoleId);
+
+        #endregion
+    
+
+        #region Marketplace
+
+        /// <summary>
+        /// The server as a host of marketplace applications, or null.
+        /// </summary>
+        BRARENEX.DAL.DarwinServer GetServerById(int serverId, string customerDomain);
 
         #endregion
     }
