@@ -666,3 +666,19 @@ create table customer_settings (
     value text,
     primary key (owner_id, setting_key)
 );
+
+-- Office 365 resource mailboxes (issue 10): the mailboxes are rows of exchange_recipients (room and equipment mailboxes
+-- without an Exchange server) in the organisation's Exchange Online; their addresses under codes, and the organisations'
+-- organisational units that a mailbox can be moved to.
+create table o365_mailbox_email_addresses (
+    email_address_code serial primary key,
+    recipient_id integer not null references exchange_recipients (recipient_id) on delete cascade,
+    email_address text not null,
+    is_primary boolean not null default false
+);
+
+create table organizational_units (
+    organizational_unit_id serial primary key,
+    organization_id integer not null references organizations (organization_id) on delete cascade,
+    ou_path text not null
+);

@@ -138,3 +138,9 @@ insert into exchange_mail_domains (organization_id, mail_domain, created_by) val
 insert into provisioned_applications (application_type_id, reference_id, organization_id, application_node, first_name, last_name, location_code, user_principal_name, password, site_status)
     select 1, exchange_mail_domain_id, 1001, mail_domain, 'Contoso', 'Administrator', 'EU', 'administrator@contoso.local', 'yCTGDZnbREdc606wIjQAVq0nZcDYM8PZX1Bhqp1vQus=', 'Active'
     from exchange_mail_domains where mail_domain = 'contoso.local';
+
+-- Office 365 resource mailboxes (issue 10): the Office 365 organisation Fabrikam (1101), whose Exchange Online accepts
+-- fabrikam.onmicrosoft.com (App_Data/exchange-standin.json), with an organisational unit for its resources.
+insert into organizations (organization_id, organization_name, created_by) values (1101, 'Fabrikam', 1);
+select setval(pg_get_serial_sequence('organizations', 'organization_id'), (select max(organization_id) from organizations));
+insert into organizational_units (organization_id, ou_path) values (1101, 'OU=Resources,OU=Fabrikam,DC=fabrikam,DC=onmicrosoft,DC=com');

@@ -213,7 +213,7 @@ namespace BRARENEX.Workflow.Apis.Controllers
         /// <param name="input">The input.</param>
         /// <returns></returns>
         [HttpPut, Route("{mailboxId:int:min(1)}/general-properties"), ValidateModel,
-            Audit("Office365ResourceMailbox", "UpdateExchangeResourceMailboxGeneralProperties", "exgMailboxId", "")]
+            Audit("Office365ResourceMailbox", "UpdateExchangeResourceMailboxGeneralProperties", "mailboxId", "")]
         public HttpResponseMessage UpdateExchangeResourceMailboxGeneralProperties(int mailboxId,
             UpdateUserGeneralPropertiesDto input)
         {
@@ -233,8 +233,8 @@ namespace BRARENEX.Workflow.Apis.Controllers
             if (optionOut == null)
                 return Request.CreateErrorResponse(HttpStatusCode.NotFound, "The requested Office 365 resource mailbox was not found.");
             // The lookup above only decides between 404 and going ahead. The update itself is
-            // driven by input2, the entity mapped from the body, and the route id is not copied
-            // into it here.
+            // driven by input2, the entity mapped from the body, with the route id stamped on it.
+            input2.MailboxId = mailboxId;
             var userDetails = _o365ResourceMailboxTransaction.UpdateExchResourceMailboxGeneralProperties(input2);
 
             // Global settings are written only after the property update reports success, so a
@@ -300,6 +300,7 @@ namespace BRARENEX.Workflow.Apis.Controllers
             UserMailboxAdvancedPropertiesDto input)
         {
             var advProperties = Mapper.Map<ExchangeUserMailboxAdvancedPropertiesDto>(input);
+            advProperties.MailboxId = mailboxId;
 
             // The organizational unit path is looked up from the id in the body, not from the
             // route mailbox, and it is passed to the mailbox update as it is.
@@ -374,7 +375,7 @@ namespace BRARENEX.Workflow.Apis.Controllers
 
             return _officeMailboxTransaction.DeleteUserMailboxEmailAddresses(mailboxId, mbxDet.EmailAddressCode)
                 ? Request.CreateResponse(HttpStatusCode.OK, true)
-                : Request.CreateResponse(HttpStatusCode.OK, true);
+                : Request.CreateResponse(HttpStatusCode.BadRequest, false);
         }
 
         /// <summary>
@@ -936,13 +937,15 @@ namespace BRARENEX.Workflow.Apis.Controllers
         /// <param name="input">The input.</param>
         /// <returns></returns>
         [HttpPut, Route("{mailboxId:int:min(1)}/resource-mailbox-policy-settings"), ValidateModel,
-            Audit("Office365ResourceMailbox", "UpdateResourceMaiboxPolicySettings", "exgMailboxId", "")]
+            Audit("Office365ResourceMailbox", "UpdateResourceMaiboxPolicySettings", "mailboxId", "")]
         public HttpResponseMessage UpdateResourceMaiboxPolicySettings(int mailboxId
             , ResourceMailboxPropertiesDto input)
         {
-            // The settings entity is built only from the body. Its result is returned with 200.
+            // The settings entity is built from the body and the route id. Its result is returned with 200.
+            var policy = Mapper.Map<ResourceMailboxGlobalPolicySettingsEntity>(input);
+            policy.MailboxId = mailboxId;
             var o365ResourceMailboxTransaction =
-                _o365ResourceMailboxTransaction.UpdateOffice365ResourceMaiboxPolicySettings(Mapper.Map<ResourceMailboxGlobalPolicySettingsEntity>(input));
+                _o365ResourceMailboxTransaction.UpdateOffice365ResourceMaiboxPolicySettings(policy);
             return Request.CreateResponse(HttpStatusCode.OK, o365ResourceMailboxTransaction);
         }
 

@@ -4,7 +4,9 @@ namespace BRARENEX.Workflow.Apis.Mappings
     using BRARENEX.Common.Provisioning.Dtos.User;
     using BRARENEX.Workflow.Apis.Models.Exchange;
     using BRARENEX.Workflow.Apis.Models.ExchangeServer;
+    using BRARENEX.Workflow.Apis.Models.Office365;
     using BRARENEX.Workflow.Apis.Models.Servers;
+    using BRARENEX.Workflow.Apis.Repositories.Interfaces;
     using Stubs.Exchange;
     using Provisioning = BRARENEX.Common.Provisioning.Dtos.Exchange;
 
@@ -34,6 +36,15 @@ namespace BRARENEX.Workflow.Apis.Mappings
                 .ForMember(d => d.FirstName, o => o.MapFrom(s => s.Properties.ContainsKey("FirstName") ? s.Properties["FirstName"] : null))
                 .ForMember(d => d.LastName, o => o.MapFrom(s => s.Properties.ContainsKey("LastName") ? s.Properties["LastName"] : null))
                 .ForMember(d => d.IsMailboxEnabled, o => o.MapFrom(s => s.IsMailbox && s.Enabled));
+
+            // Office 365 resource mailboxes (a type mapped to itself or to a base type needs no map).
+            CreateMap<O365ResourceMailboxSearchDto, O365ResourceMailboxSearchEntity>();
+            CreateMap<UpdateUserGeneralPropertiesDto, ExchangeUserEntity>();
+            CreateMap<UpdateUserGeneralPropertiesDto, MailboxDto>();
+            CreateMap<UserMailboxAdvancedPropertiesDto, ExchangeUserMailboxAdvancedPropertiesDto>();
+            CreateMap<ExchangeRecipientDto, ExchangeRecipientEntity>();
+            CreateMap<ExchangeMailboxForwardingDto, ExchangeUserEntity>();
+            CreateMap<ResourceMailboxPropertiesDto, ResourceMailboxGlobalPolicySettingsEntity>();
         }
     }
 }

@@ -25,7 +25,7 @@ namespace BRARENEX.Workflow.Apis.Transactions
         /// </summary>
         internal const string MailboxColumns = "recipient_id as mailbox_id, organization_id, exg_server_id, sam_account_name, display_name, email_address, recipient_type, is_disabled";
 
-        private const string Resources = " from exchange_recipients r where recipient_type in ('RoomMailbox', 'EquipmentMailbox')";
+        internal const string Resources = " from exchange_recipients r where recipient_type in ('RoomMailbox', 'EquipmentMailbox')";
         private const int Failed = (int)Status.FailToUpdateAssociatedEmailAddress;
         private static readonly char[] InvalidAccountCharacters = "\"/\\[]:;|=,+*?<>@".ToCharArray();
 
@@ -405,7 +405,7 @@ namespace BRARENEX.Workflow.Apis.Transactions
         /// else the refusal as a negated code (an unknown recipient: UserNotFound; already on a list: AlreadyExist;
         /// outside the accepted domains: 35; not on a list, a duplicate, another refusal: the codes given).
         /// </summary>
-        private int OnMailbox(int mailboxId, Action<ExchangeTenant, string> call, int notInList = Failed, int duplicate = Failed, int failure = Failed)
+        internal int OnMailbox(int mailboxId, Action<ExchangeTenant, string> call, int notInList = Failed, int duplicate = Failed, int failure = Failed)
         {
             var mailbox = GetExchangResourceMailbox(mailboxId);
             if (mailbox == null)
@@ -435,7 +435,7 @@ namespace BRARENEX.Workflow.Apis.Transactions
         /// <summary>
         /// The read of the mailbox in its organisation's Exchange; null when the mailbox is unknown.
         /// </summary>
-        private T Read<T>(int mailboxId, Func<ExchangeTenant, string, T> read) where T : class
+        internal T Read<T>(int mailboxId, Func<ExchangeTenant, string, T> read) where T : class
         {
             var mailbox = GetExchangResourceMailbox(mailboxId);
             try

@@ -70,5 +70,16 @@ namespace BRARENEX.Workflow.Apis.Transactions
         }
 
         #endregion
+
+        #region Office 365 resource mailboxes
+
+        /// <inheritdoc />
+        public bool ValidateOrganization(int organizationId)
+        {
+            return Db.ExecuteScalar<bool>("select exists (select 1 from organizations where organization_id = @organizationId and state_id = @active)",
+                new { organizationId, active = (int)BRARENEX.Common.Constants.Enums.OrganizationStates.Active });
+        }
+
+        #endregion
     }
 }

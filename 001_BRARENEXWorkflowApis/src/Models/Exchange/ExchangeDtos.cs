@@ -9,6 +9,11 @@ namespace BRARENEX.Workflow.Apis.Models.Exchange
     public class ExchangeRecipientListDto
     {
         public List<string> RecipientName { get; set; }
+
+        /// <summary>
+        /// The recipients as the Office 365 calls take them.
+        /// </summary>
+        public List<ExchangeRecipientDto> Members { get; set; }
     }
 
     /// <summary>
@@ -191,6 +196,8 @@ namespace BRARENEX.Workflow.Apis.Models.Exchange
     /// </summary>
     public class CreateArchiveMailboxDto
     {
+        public int MailboxId { get; set; }
+
         public string ArchiveName { get; set; }
 
         /// <summary>
@@ -213,6 +220,11 @@ namespace BRARENEX.Workflow.Apis.Models.Exchange
     {
         public int ExchangeMailboxId { get; set; }
 
+        /// <summary>
+        /// The ExchangeMailboxId under the name the Office 365 calls use.
+        /// </summary>
+        public int MailboxId { get => ExchangeMailboxId; set => ExchangeMailboxId = value; }
+
         public bool IsDisabledArchiveMailbox { get; set; }
     }
 
@@ -221,6 +233,8 @@ namespace BRARENEX.Workflow.Apis.Models.Exchange
     /// </summary>
     public class UpdateUserGeneralPropertiesDto
     {
+        public int MailboxId { get; set; }
+
         public int? ExgServerId { get; set; }
 
         public string DisplayName { get; set; }
@@ -230,6 +244,28 @@ namespace BRARENEX.Workflow.Apis.Models.Exchange
         public string Office { get; set; }
 
         public string Notes { get; set; }
+
+        /// <summary>
+        /// The protocols the mailbox may be reached by (OWA, ActiveSync, MAPI, POP, IMAP), written when GlobalSettings.UpdateActiveSyncMailbox is set.
+        /// </summary>
+        public List<string> MailboxPermissions { get; set; }
+
+        public ExchangeGlobalSettingsDto GlobalSettings { get; set; } = new ExchangeGlobalSettingsDto();
+    }
+
+    /// <summary>
+    /// The client-access settings of a mailbox.
+    /// </summary>
+    public class ExchangeGlobalSettingsDto
+    {
+        public int ExchangeMailboxId { get; set; }
+
+        /// <summary>
+        /// Whether the mailbox's permissions (protocols) are to be written.
+        /// </summary>
+        public bool UpdateActiveSyncMailbox { get; set; }
+
+        public string ActiveSyncMailboxPolicy { get; set; }
     }
 
     /// <summary>
@@ -240,23 +276,29 @@ namespace BRARENEX.Workflow.Apis.Models.Exchange
     }
 
     /// <summary>
-    /// An e-mail address to add to a mailbox.
+    /// An e-mail address (Exchange) or addresses (Office 365) to add to a mailbox.
     /// </summary>
-    public class AddUserMailboxEmailAddressDto : AddRecipientEmailAddressDto
+    public class AddUserMailboxEmailAddressDto
     {
+        public string EmailAddress { get; set; }
+
+        public List<string> EmailAddresses { get; set; }
     }
 
     /// <summary>
-    /// An e-mail address to remove from a mailbox.
+    /// An e-mail address to remove from a mailbox: the address (Exchange) or its code (Office 365).
     /// </summary>
-    public class DeleteUserMailboxEmailAddressDto : AddRecipientEmailAddressDto
+    public class DeleteUserMailboxEmailAddressDto
     {
+        public string EmailAddress { get; set; }
+
+        public int EmailAddressCode { get; set; }
     }
 
     /// <summary>
-    /// The primary e-mail address to set on a mailbox.
+    /// The primary e-mail address to set on a mailbox: the address (Exchange) or its code (Office 365).
     /// </summary>
-    public class SetPrimaryEmailAddressDto : AddRecipientEmailAddressDto
+    public class SetPrimaryEmailAddressDto : DeleteUserMailboxEmailAddressDto
     {
     }
 
@@ -278,6 +320,16 @@ namespace BRARENEX.Workflow.Apis.Models.Exchange
         /// The quota at which sending stops, in MB.
         /// </summary>
         public int? ProhibitSendQuota { get; set; }
+
+        /// <summary>
+        /// The organisational unit to move the mailbox to (Office 365).
+        /// </summary>
+        public int OrganizationalUnitId { get; set; }
+
+        /// <summary>
+        /// The database of the mailbox's archive (Office 365).
+        /// </summary>
+        public string ArchiveDatabase { get; set; }
     }
 
     /// <summary>

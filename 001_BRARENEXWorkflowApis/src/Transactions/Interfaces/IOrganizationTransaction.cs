@@ -48,5 +48,14 @@ namespace BRARENEX.Workflow.Apis.Transactions.Interfaces
         bool IsUserAuthorized(int userId, int organizationId);
 
         #endregion
+
+        #region Office 365 resource mailboxes
+
+        /// <summary>
+        /// Whether the organisation exists and is active.
+        /// </summary>
+        bool ValidateOrganization(int organizationId);
+
+        #endregion
     }
 }

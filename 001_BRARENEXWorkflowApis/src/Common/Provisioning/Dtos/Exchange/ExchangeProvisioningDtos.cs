@@ -29,6 +29,5 @@ namespace BRARENEX.Common.Provisioning.Dtos.Exchange
     /// </summary>
     public class MailboxArchiveDto : CreateArchiveMailboxDto
     {
-        public int MailboxId { get; set; }
     }
 }
