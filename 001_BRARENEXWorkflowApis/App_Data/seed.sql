@@ -265,3 +265,9 @@ insert into dynamic_report_columns (report_id, column_name, display_name, data_t
         ('marketplace-applications', 'company_name', 'Customer', 'text', 3), ('marketplace-applications', 'server_name', 'Server', 'text', 4),
         ('marketplace-applications', 'created_date', 'Installed', 'date', 5)
     ) as c (report_name, column_name, display_name, data_type, sort_order) on c.report_name = r.report_name;
+
+-- Office 365 resource mailboxes (issue 10): the Office 365 organisation Fabrikam (1101), whose Exchange Online accepts
+-- fabrikam.onmicrosoft.com (App_Data/exchange-standin.json), with an organisational unit for its resources.
+insert into organizations (organization_id, organization_name, created_by) values (1101, 'Fabrikam', 1);
+select setval(pg_get_serial_sequence('organizations', 'organization_id'), (select max(organization_id) from organizations));
+insert into organizational_units (organization_id, ou_path) values (1101, 'OU=Resources,OU=Fabrikam,DC=fabrikam,DC=onmicrosoft,DC=com');
