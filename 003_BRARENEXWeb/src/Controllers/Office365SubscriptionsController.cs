@@ -6,7 +6,6 @@ using BRARENEX.Web.Models;
 using BRARENEX.Web.Models.Azure;
 using BRARENEX.Web.Models.Common;
 using BRARENEX.Web.Models.Office365;
-using BRARENEX.Web.Models.Popup;
 using BRARENEX.Web.Models.Users;
 using BRARENEX.Web.Utilities;
 using System;
@@ -58,12 +57,11 @@ namespace BRARENEX.Web.Controllers
 
         public PartialViewResult ListSubscriptions(Office365SubscriptionSearchModel searchModel)
         {
-            if (searchModel.ExtraData != null)
+            if (searchModel.ExtraData != null && searchModel.ExtraData.TryGetValue("subscriptionType", out var extraFilterValue))
             {
-                var extraFilterValue = searchModel.ExtraData["subscriptionType"];
-                if (extraFilterValue is Office365SubscriptionsType)
+                if (Enum.TryParse(extraFilterValue, out Office365SubscriptionsType subscriptionsType))
                 {
-                    searchModel.SubscriptionsType = (Office365SubscriptionsType)extraFilterValue;
+                    searchModel.SubscriptionsType = subscriptionsType;
                 }
             }
             Office365SubscriptionsListResultModel office365Subscriptions = this._office365SubscriptionsServiceClient.GetOffice365Subscriptions(searchModel);
@@ -250,6 +248,11 @@ namespace BRARENEX.Web.Controllers
                     }).Organization.PurchaseSubscriptionForCustomer(subscriptionId, DateTime.Now, organization.Office365Subscriptions.EndDate, item.PlanId, model.Quantity);
                 }
 
+                if (!purchaseResponse.Success)
+                {
+                    return PartialView("_POOrder", model);
+                }
+
                 this._office365SubscriptionsServiceClient.AddAddOnSubscription(new Office365AddOnSubscriptionsModel()
                 {
                     PlanId = item.PlanId,
@@ -282,8 +285,7 @@ namespace BRARENEX.Web.Controllers
         public ActionResult UpgradeSubscription(int subscriptionId)
         {
             //get organization data
-            UserModel user = Session["UserModel"] as UserModel;
-            var organization = this._office365OrganizationsServiceClient.GetUserOrganizations(new Office365OrganizatioinSearchModel() { UserId = user.Id }).Items.LastOrDefault();
+            var organization = this._office365OrganizationsServiceClient.GetOrganizationData(this._office365SubscriptionsServiceClient.GetSubscription(subscriptionId, false).Model.Office365OrganizationId);
             SubscriptionUpgradeResultModel upgradeResult = this._microsoftAzureServiceClient.RefreshToken(new RefreshTokenInputModel()
             {
                 Tenant = organization.DefaultDomain

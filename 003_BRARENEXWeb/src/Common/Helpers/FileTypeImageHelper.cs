@@ -274,7 +274,7 @@ namespace BRARENEX.Web.Common.Helpers
             {"asx",new FilesInfoModel{Image=ReadFiles.ASX}},
             {"dss",new FilesInfoModel{Image=ReadFiles.DSS}},
             {"fla2",new FilesInfoModel{Image=ReadFiles.FLA}},
-            {"fla3",new FilesInfoModel{Image=ReadFiles.FLAC}},
+            {"flac",new FilesInfoModel{Image=ReadFiles.FLAC}},
             {"cda",new FilesInfoModel{Image=ReadFiles.CDA}},
             {"avchd",new FilesInfoModel{Image=ReadFiles.AVCHD}},
             {"avs",new FilesInfoModel{Image=ReadFiles.AVS}},
