@@ -11,18 +11,23 @@ namespace BRARENEX.Web.Common.ServiceClients
     using Newtonsoft.Json.Linq;
 
     /// <summary>
-    /// Calls the API (001) over HTTP at the address of appSettings ApiBaseUrl, with the token of the user in Session["UserModel"].
+    /// Calls the API (001) over HTTP at its address (ApiBaseUrl), with the token of the user in Session["UserModel"].
     /// </summary>
     public abstract class ServiceClientBase
     {
         private static readonly HttpClient Http = new HttpClient();
 
         /// <summary>
+        /// The API's address: appSettings ApiBaseUrl.
+        /// </summary>
+        public static string ApiBaseUrl { get; set; } = ConfigurationManager.AppSettings["ApiBaseUrl"];
+
+        /// <summary>
         /// Sends the request (the body as JSON) and returns the answer.
         /// </summary>
         protected HttpResponseMessage Send(HttpMethod method, string path, object body = null)
         {
-            var request = new HttpRequestMessage(method, new Uri(new Uri(ConfigurationManager.AppSettings["ApiBaseUrl"]), path));
+            var request = new HttpRequestMessage(method, new Uri(new Uri(ApiBaseUrl), path));
             if (HttpContext.Current?.Session?["UserModel"] is UserModel user)
             {
                 request.Headers.Authorization = new AuthenticationHeaderValue("Bearer", user.Token);
