@@ -172,6 +172,7 @@ namespace BRARENEX.Web.Controllers
 
         #region Activate / Deactivate Subscription
 
+        [HttpPost]
         public ActionResult ChangeActivationStatus(int subscriptionId, bool activate, bool isAddOn = false)
         {
             bool result = this._office365SubscriptionsServiceClient.ChangeActivationStatus(subscriptionId, activate, isAddOn);

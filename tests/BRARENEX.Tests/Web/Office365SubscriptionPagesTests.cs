@@ -72,6 +72,8 @@ namespace BRARENEX.Tests.Web
         public void ASubscriptionIsSuspendedAndResumed()
         {
             var id = Buy("O365_BUSINESS_ESSENTIALS");
+            Assert.Null(_web.Run("ChangeActivationStatus", "subscriptionId=" + id + "&activate=false"));
+            Assert.Equal(0, _api.Db.ExecuteScalar<int>("select activation_status from o365_subscriptions where o365_subscription_id = @id", new { id }));
             Ok(_web.Run("ChangeActivationStatus", "", "subscriptionId=" + id + "&activate=false"));
             Assert.Equal(2, _api.Db.ExecuteScalar<int>("select activation_status from o365_subscriptions where o365_subscription_id = @id", new { id }));
             Ok(_web.Run("ChangeActivationStatus", "", "subscriptionId=" + id + "&activate=true"));

@@ -16,7 +16,6 @@ namespace BRARENEX.Tests.Web
     using System.Web.SessionState;
     using BRARENEX.Web.Common.ServiceClients;
     using BRARENEX.Web.Controllers;
-    using Xunit;
 
     /// <summary>
     /// The web front end's Office 365 subscription pages as MVC runs an action (selection, binding, validation, filters), over
@@ -42,7 +41,7 @@ namespace BRARENEX.Tests.Web
         }
 
         /// <summary>
-        /// Runs the action with the query (GET) or the form (POST): the result the action returns.
+        /// Runs the action with the query (GET) or the form (POST): the result the action returns, or null when no action takes the request.
         /// </summary>
         public ActionResult Run(string action, string query, string form = null)
         {
@@ -60,8 +59,7 @@ namespace BRARENEX.Tests.Web
             var controller = new Office365SubscriptionsController();
             controller.ControllerContext = new ControllerContext(new HttpContextWrapper(context), routeData, controller);
             var invoker = new Invoker();
-            Assert.True(invoker.InvokeAction(controller.ControllerContext, action));
-            return invoker.Result;
+            return invoker.InvokeAction(controller.ControllerContext, action) ? invoker.Result : null;
         }
 
         public void Dispose()
