@@ -1,6 +1,7 @@
 #!/usr/bin/env bash
 # Starts PostgreSQL if it is down, creates the role and database "brarenex" if missing,
-# and loads App_Data/schema.sql then seed.sql into a new database.
+# and loads App_Data/schema.sql then seed.sql into a new database. With --fresh (scripts/start.sh)
+# the database is dropped first, so that it starts from the seed as the stand-ins start from their first state.
 set -euo pipefail
 cd "$(dirname "$0")/.."
 APP_DATA=001_BRARENEXWorkflowApis/App_Data
@@ -18,6 +19,9 @@ psql_admin() { su postgres -c "psql -v ON_ERROR_STOP=1 -qtA $*"; }
 
 if [ -z "$(psql_admin "-c \"select 1 from pg_roles where rolname = 'brarenex'\"")" ]; then
     psql_admin "-c \"create role brarenex login createdb password '$PASSWORD'\""
+fi
+if [ "${1:-}" = --fresh ]; then
+    psql_admin "-c \"drop database if exists brarenex with (force)\""
 fi
 if [ -z "$(psql_admin "-c \"select 1 from pg_database where datname = 'brarenex'\"")" ]; then
     psql_admin "-c \"create database brarenex owner brarenex\""

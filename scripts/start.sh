@@ -1,6 +1,7 @@
 #!/usr/bin/env bash
-# Builds, starts the database, then serves the API (001) on http://127.0.0.1:8080/ and the web
-# front end (003) on http://127.0.0.1:8081/: nginx in front of fastcgi-mono-server4, one per part.
+# Builds, loads the database afresh from the seed (the stand-ins start from their first state too), then serves
+# the API (001) on http://127.0.0.1:8080/ and the web front end (003) on http://127.0.0.1:8081/: nginx in front
+# of fastcgi-mono-server4, one per part.
 # scripts/stop.sh ends what this started.
 set -euo pipefail
 cd "$(dirname "$0")/.."
@@ -10,7 +11,7 @@ mkdir -p "$RUN/nginx"
 export MONO_IOMAP=all
 
 dotnet build BRARENEX.sln -v q -nologo
-scripts/db.sh
+scripts/db.sh --fresh
 
 serve() { # part folder, fastcgi port
     nohup fastcgi-mono-server4 "/applications=/:$ROOT/$1" "/socket=tcp:127.0.0.1:$2" > "$RUN/$1.log" 2>&1 &

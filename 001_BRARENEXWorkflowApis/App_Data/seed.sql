@@ -175,7 +175,7 @@ insert into o365_public_folder_mailboxes (organization_id, mailbox_name)
     select organization_id, 'PublicFolders01' from organizations where system_name = 'contoso';
 
 insert into o365_subscriptions (organization_id, subscription_id, offer_id, offer_name, quantity, unit_price, activation_status, start_date, end_date, created_by)
-    select organization_id, 'contoso-0001', 'O365_BUSINESS_PREMIUM', 'Office 365 Business Premium', 10, 12.50, 1, now(), now() + interval '1 year', 1
+    select organization_id, '1', 'O365_BUSINESS_PREMIUM', 'Office 365 Business Premium', 10, 12.50, 1, now(), now() + interval '1 year', 1
     from organizations where system_name = 'contoso';
 
 insert into o365_addons (addon_name, offer_id, unit_price) values

@@ -730,7 +730,8 @@ namespace Stubs.Exchange
         /// <summary>
         /// A deployment with the state of the JSON file: {"Administrator":{"UserName","Password"}, "Servers",
         /// "DomainControllers", "PublicFolderServers": [ExchangeServerInfo], "Organizations": [{"OrganizationId",
-        /// "AcceptedDomains": [domain], "Accounts": [{"SamAccountName","DisplayName"}]}]}; empty without a file.
+        /// "AcceptedDomains": [domain], "Accounts", "Groups" (distribution groups at the first domain): [{"SamAccountName","DisplayName"}]}]};
+        /// empty without a file.
         /// </summary>
         public static ExchangeStandIn Load(string path)
         {
@@ -749,6 +750,7 @@ namespace Stubs.Exchange
             {
                 organization.AcceptedDomains?.ForEach(exchange.Tenant(organization.OrganizationId).AddAcceptedDomain);
                 organization.Accounts?.ForEach(a => exchange.AddAccount(organization.OrganizationId, a.SamAccountName, a.DisplayName));
+                organization.Groups?.ForEach(g => exchange.Tenant(organization.OrganizationId).NewRecipient(RecipientType.DistributionGroup, g.SamAccountName, g.DisplayName));
             }
 
             return exchange;
@@ -781,6 +783,8 @@ namespace Stubs.Exchange
             public List<string> AcceptedDomains { get; set; }
 
             public List<DirectoryAccount> Accounts { get; set; }
+
+            public List<DirectoryAccount> Groups { get; set; }
         }
     }
 }

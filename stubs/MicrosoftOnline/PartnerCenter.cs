@@ -4,14 +4,15 @@
 // customer search and import, the reseller relationship link, the offer snapshot and upgrade paths) and the web front
 // end (003: RefreshToken(tenant) gives the tenant on which subscriptions are bought, tried and upgraded). It keeps in
 // memory what the calls write, and refuses an unknown tenant, customer or credential, a duplicate customer and an
-// unknown plan. Its first state is the section "Partner" of MicrosoftOnline.json (embedded).
+// unknown plan. Its first state is the section "Partner" of MicrosoftOnline.json (embedded), with the subscriptions
+// that seed.sql records under their order ids.
 namespace Stubs.MicrosoftOnline
 {
     using System;
     using System.Collections.Generic;
     using System.IO;
     using System.Linq;
-    using Newtonsoft.Json;
+    using System.Runtime.Serialization;
     using Newtonsoft.Json.Linq;
 
     /// <summary>
@@ -126,6 +127,13 @@ namespace Stubs.MicrosoftOnline
             }
         }
 
+        [OnDeserialized]
+        private void Loaded(StreamingContext context)
+        {
+            // New order ids follow those of the first state's subscriptions.
+            _lastSubscriptionId = Customers.SelectMany(c => c.Subscriptions).Select(s => s.SubscriptionId).DefaultIfEmpty().Max();
+        }
+
         internal int NextSubscriptionId()
         {
             lock (_sync)
@@ -153,7 +161,6 @@ namespace Stubs.MicrosoftOnline
 
         public string UserName { get; set; }
 
-        [JsonIgnore]
         public List<PartnerSubscription> Subscriptions { get; } = new List<PartnerSubscription>();
     }
 

@@ -1,12 +1,15 @@
 // Stand-in for the web servers (IIS in the original, with their FTP service and task scheduler), which are not on these
 // machines: one in-memory machine per address, holding sites with bindings, system users, application pools, FTP users
 // and cron entries, and refusing what a web server refuses (unknown names, duplicates, a wrong account, a bad schedule).
+// Its first state is read from the JSON file named by appSettings "WebServerStandInData" (see Load).
 namespace WebServerStandIn
 {
     using System;
     using System.Collections.Concurrent;
     using System.Collections.Generic;
+    using System.Configuration;
     using System.Data;
+    using System.IO;
     using System.Linq;
     using Microsoft.Web.Administration;
     using Newtonsoft.Json;
@@ -21,7 +24,7 @@ namespace WebServerStandIn
         /// </summary>
         public const string LocalAddress = "localhost";
 
-        private static readonly ConcurrentDictionary<string, WebServer> Machines = new ConcurrentDictionary<string, WebServer>(StringComparer.OrdinalIgnoreCase);
+        private static readonly ConcurrentDictionary<string, WebServer> Machines = Load(ConfigurationManager.AppSettings["WebServerStandInData"]);
 
         private string _account;
         private string _accountPassword;
@@ -59,6 +62,24 @@ namespace WebServerStandIn
             }
 
             return machine;
+        }
+
+        /// <summary>
+        /// The machines with the sites of the JSON file named (relative to the application), none without one:
+        /// {"address": [{"Name","SystemUser","Password","IPAddress"}]}, each site bound to its name and running as its own system user.
+        /// </summary>
+        private static ConcurrentDictionary<string, WebServer> Load(string path)
+        {
+            var machines = new ConcurrentDictionary<string, WebServer>(StringComparer.OrdinalIgnoreCase);
+            var data = string.IsNullOrEmpty(path) ? new Dictionary<string, List<FirstSite>>()
+                : JsonConvert.DeserializeObject<Dictionary<string, List<FirstSite>>>(File.ReadAllText(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, path)));
+            foreach (var machine in data)
+            {
+                var server = machines[machine.Key] = new WebServer();
+                machine.Value.ForEach(site => server.AddSite(site.Name, server.AddUser(site.SystemUser, site.Password).Name, site.IPAddress, site.Name));
+            }
+
+            return machines;
         }
 
         /// <summary>
@@ -225,6 +246,20 @@ namespace WebServerStandIn
                 throw new DuplicateNameException(message);
             }
         }
+    }
+
+    /// <summary>
+    /// A site of a machine's first state.
+    /// </summary>
+    internal class FirstSite
+    {
+        public string Name { get; set; }
+
+        public string SystemUser { get; set; }
+
+        public string Password { get; set; }
+
+        public string IPAddress { get; set; }
     }
 
     /// <summary>

@@ -6,6 +6,7 @@ namespace BRARENEX.Workflow.Apis
     using Autofac;
     using Autofac.Integration.WebApi;
     using Dapper;
+    using Newtonsoft.Json.Serialization;
 
     /// <summary>
     /// Web API configuration: attribute routes, the Autofac container and the dependency resolver.
@@ -19,6 +20,9 @@ namespace BRARENEX.Workflow.Apis
         public static void Register(HttpConfiguration config)
         {
             config.MapHttpAttributeRoutes();
+
+            // Answers are written by their properties, [Serializable] ones too (FluentValidation's ValidationFailure).
+            ((DefaultContractResolver)config.Formatters.JsonFormatter.SerializerSettings.ContractResolver).IgnoreSerializableAttribute = true;
 
             DefaultTypeMap.MatchNamesWithUnderscores = true;
 

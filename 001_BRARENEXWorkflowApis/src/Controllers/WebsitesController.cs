@@ -1109,7 +1109,7 @@ namespace BRARENEX.Workflow.Apis.Controllers
 
             var transferResult = _websitesTransaction.TransferWebsite(input.OwnerId, website);
 
-            return Request.CreateResponse(HttpStatusCode.BadRequest, transferResult);
+            return Request.CreateResponse(transferResult.CRUDResult == ServerCRUDResult.Ok ? HttpStatusCode.OK : HttpStatusCode.BadRequest, transferResult);
         }
 
 

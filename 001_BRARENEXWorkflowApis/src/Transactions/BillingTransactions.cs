@@ -115,7 +115,7 @@ namespace BRARENEX.Workflow.Apis.Transactions
         /// <summary>
         /// The figures of the invoices of a query (alias i) that selects no other column.
         /// </summary>
-        internal const string Stats = "count(*) as invoice_count, coalesce(sum(i.amount), 0) as total_amount, " +
+        internal const string Stats = "count(i.invoice_id) as invoice_count, coalesce(sum(i.amount), 0) as total_amount, " +
             "coalesce(sum(i.amount) filter (where i.status = 'paid'), 0) as paid_amount, coalesce(sum(i.amount) filter (where i.status <> 'paid'), 0) as unpaid_amount, " +
             "coalesce(sum(i.amount) filter (where i.status <> 'paid' and i.due_date < current_date), 0) as overdue_amount, coalesce(sum(i.tax_amount), 0) as tax_amount ";
 

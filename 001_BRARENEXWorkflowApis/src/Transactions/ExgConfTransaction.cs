@@ -1,5 +1,8 @@
 namespace BRARENEX.Workflow.Apis.Transactions
 {
+    using System.Net;
+    using System.Net.Http;
+    using System.Web.Http;
     using BRARENEX.Workflow.Apis.Models.ExchangeServer;
     using BRARENEX.Workflow.Apis.Transactions.Interfaces;
 
@@ -18,7 +21,12 @@ namespace BRARENEX.Workflow.Apis.Transactions
         /// <inheritdoc />
         public bool ValidateExchangeServer(int exgServerId)
         {
-            return Db.ExecuteScalar<bool>("select exists (select 1 from exchange_server_roles where server_role_id = @exgServerId)", new { exgServerId });
+            if (!Db.ExecuteScalar<bool>("select exists (select 1 from exchange_server_roles where server_role_id = @exgServerId)", new { exgServerId }))
+            {
+                throw new HttpResponseException(new HttpResponseMessage(HttpStatusCode.BadRequest) { Content = new StringContent(BRARENEX.Common.Resources.Messages.OrgExchangeServerNotFound) });
+            }
+
+            return true;
         }
     }
 }

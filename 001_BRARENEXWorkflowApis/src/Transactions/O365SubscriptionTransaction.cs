@@ -20,15 +20,20 @@ namespace BRARENEX.Workflow.Apis.Transactions
         private const string OwnedSubscription = " from o365_subscriptions s join organizations o on o.organization_id = s.organization_id " +
             "where s.o365_subscription_id = @subscriptionId and o.owner_id = @owner";
 
+        /// <summary>
+        /// The owner's monthly renewal price of the offer for the quantity (@licenseType, @owner, @OfferId, @Quantity).
+        /// </summary>
+        private const string RenewalPrice = "(select p.renew_price from renewal_plans p where p.license_type = @licenseType " +
+            "and p.owner_id in (@owner, 0) and p.offer_id = @OfferId and p.payment_frequency_type_id = 1 and (p.quantity_lower_bound is null or @Quantity >= p.quantity_lower_bound) " +
+            "and (p.quantity_upper_bound is null or @Quantity <= p.quantity_upper_bound) order by p.owner_id = @owner desc, p.version desc limit 1)";
+
         /// <inheritdoc />
         public int SaveO365Subscription(int owner, int apiUserId, SubscriptionListDto subscriptions, bool isIncluded, bool isPendingActivation)
         {
             var ids = subscriptions.Subscriptions.Select(s => Db.QueryFirstOrDefault<int?>(
                 "insert into o365_subscriptions (organization_id, subscription_type, subscription_id, offer_id, offer_name, quantity, unit_price, activation_status, " +
                 "is_included, start_date, end_date, license_mails, subscription_offer_build_no, created_by) select o.organization_id, @type, @SubscriptionId, @OfferId, " +
-                "@OfferName, @Quantity, coalesce(nullif(@UnitPrice, 0), (select p.renew_price from renewal_plans p where p.license_type = @licenseType " +
-                "and p.owner_id in (@owner, 0) and p.offer_id = @OfferId and p.payment_frequency_type_id = 1 and (p.quantity_lower_bound is null or @Quantity >= p.quantity_lower_bound) " +
-                "and (p.quantity_upper_bound is null or @Quantity <= p.quantity_upper_bound) order by p.owner_id = @owner desc, p.version desc limit 1), 0), @status, @isIncluded, " +
+                "@OfferName, @Quantity, coalesce(nullif(@UnitPrice, 0), " + RenewalPrice + ", 0), @status, @isIncluded, " +
                 "coalesce(@StartDate, now()), @EndDate, @LicenseMails, @SubscriptionOfferBuildNo, @apiUserId from organizations o " +
                 "where o.organization_id = @CustomerDetailId and o.owner_id = @owner returning o365_subscription_id",
                 new
@@ -140,14 +145,15 @@ namespace BRARENEX.Workflow.Apis.Transactions
         /// <inheritdoc />
         public IEnumerable<Office365SubscriptionUpgradeDto> UpdateSubscriptionUpgrade(int owner, int apiUserId, int subscriptionId, int[] upgradePlans)
         {
-            var offerId = GetO365Subscription(owner, apiUserId, O365SubscriptionSearchType.BySubscriptionId, subscriptionId).OfferId;
+            var subscription = GetO365Subscription(owner, apiUserId, O365SubscriptionSearchType.BySubscriptionId, subscriptionId);
+            var offerId = subscription.OfferId;
             var upgrades = new List<Office365SubscriptionUpgradeDto>();
             foreach (var plan in upgradePlans)
             {
                 var path = PartnerCenter.Instance.GetOffer(offerId)?.Upgrades.FirstOrDefault(u => u.UpgradePlan == plan)
                     ?? throw new ArgumentException("The offer " + offerId + " has no upgrade plan " + plan + ".");
-                Db.Execute("update o365_subscriptions set offer_id = @TargetOfferId, offer_name = @name where o365_subscription_id = @subscriptionId",
-                    new { path.TargetOfferId, name = PartnerCenter.Instance.GetOffer(path.TargetOfferId)?.Name ?? path.TargetOfferId, subscriptionId });
+                Db.Execute("update o365_subscriptions set offer_id = @OfferId, offer_name = @name, unit_price = coalesce(" + RenewalPrice + ", 0) where o365_subscription_id = @subscriptionId",
+                    new { OfferId = path.TargetOfferId, name = PartnerCenter.Instance.GetOffer(path.TargetOfferId)?.Name ?? path.TargetOfferId, subscription.Quantity, licenseType = ProtocolConstants.LicenseType.Office365, owner, subscriptionId });
                 upgrades.Add(new Office365SubscriptionUpgradeDto { O365SubscriptionId = subscriptionId, FromOfferId = offerId, ToOfferId = path.TargetOfferId, UpgradePlan = plan });
                 offerId = path.TargetOfferId;
             }

@@ -195,7 +195,7 @@ namespace BRARENEX.Workflow.Apis.Transactions
         {
             return JsonFormatter.JsonDeserialize(usersJson).Select(row => Db.QueryFirstOrDefault<SkypeBulkUsersResultDto>(
                 "insert into skype_users (organization_id, username, puid, registrar_pool, line_uri, pool_fqdn, error_code) " +
-                "select @organizationId, @SAMAccount, @Puid, @RegistrarPool, @LineUri, @frontEndFqdn, case when exists (select 1 from skype_users " +
+                "select @organizationId, @SAMAccount, @Puid, coalesce(nullif(@RegistrarPool, ''), @frontEndFqdn), @LineUri, @frontEndFqdn, case when exists (select 1 from skype_users " +
                 "where organization_id = @organizationId and lower(username) = lower(@SAMAccount)) then @duplicate end returning id, username, error_code",
                 new { organizationId, row.SAMAccount, row.Puid, row.RegistrarPool, row.LineUri, frontEndFqdn, duplicate = CommonConstants.BULK_USER_DUPLICATE_USER })).ToList();
         }

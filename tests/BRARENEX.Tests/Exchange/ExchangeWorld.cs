@@ -8,8 +8,8 @@ namespace BRARENEX.Tests.Exchange
     using Stubs.Exchange;
 
     /// <summary>
-    /// The Exchange stand-in as the tests find it: the seed organisation Contoso (1001) with its accepted domain, the
-    /// administrator and topology; accounts with names of their own for each test.
+    /// The Exchange stand-in as the tests find it, from the service's App_Data/exchange-standin.json: the seed organisation
+    /// Contoso (1001) with its accepted domain and group, the administrator and topology; accounts with names of their own for each test.
     /// </summary>
     internal static class ExchangeWorld
     {
@@ -17,17 +17,6 @@ namespace BRARENEX.Tests.Exchange
         public const string Administrator = "EXCHANGE\\Administrator";
         public const string Password = "Exch@nge123";
         private static int _next;
-
-        static ExchangeWorld()
-        {
-            var exchange = ExchangeStandIn.Instance;
-            exchange.SetAdministrator(Administrator, Password);
-            exchange.Servers.Add(new ExchangeServerInfo { Name = "EXMBX01", Fqdn = "exmbx01.exchange.local", ServerFlags = (int)ServerRole.Mailbox });
-            exchange.Servers.Add(new ExchangeServerInfo { Name = "EXCAS01", Fqdn = "excas01.exchange.local", ServerFlags = (int)ServerRole.ClientAccess });
-            exchange.DomainControllers.Add(new ExchangeServerInfo { Name = "DC01", Fqdn = "dc01.exchange.local" });
-            exchange.PublicFolderServers.Add(new ExchangeServerInfo { Name = "EXMBX01", Fqdn = "exmbx01.exchange.local", ServerFlags = (int)ServerRole.Mailbox });
-            exchange.Tenant(Contoso).AddAcceptedDomain("contoso.local");
-        }
 
         public static ExchangeTenant Tenant => ExchangeStandIn.Instance.Tenant(Contoso);
 

@@ -92,6 +92,7 @@ namespace BRARENEX.Tests.Exchange
             var token = _api.SignIn();
             var mailbox = Mailboxes + "/" + ExchangeWorld.RoomMailbox(_api, token, out var name);
             Assert.Equal(HttpStatusCode.NoContent, _api.Send(HttpMethod.Put, mailbox + "/general-properties", token, new { DisplayName = "Board room", Department = "Facilities" }).StatusCode);
+            Assert.Equal(Messages.OrgExchangeServerNotFound, ExchangeWorld.Text(_api.Send(HttpMethod.Put, mailbox + "/general-properties", token, new { DisplayName = "Nowhere", ExgServerId = 9999 })));
             var general = ApiFixture.Json(_api.Send(HttpMethod.Get, mailbox + "/general-properties", token));
             Assert.Equal(new[] { "Board room", "Facilities", name + "@contoso.local" }, new[] { (string)general["DisplayName"], (string)general["Department"], (string)general["PrimarySmtpAddress"] });
             Assert.Equal("Board room", (string)ApiFixture.Json(_api.Send(HttpMethod.Get, mailbox, token))["DisplayName"]);
@@ -148,8 +149,7 @@ namespace BRARENEX.Tests.Exchange
             Assert.Equal(alice + "@contoso.local,True", (string)ApiFixture.Json(_api.Send(HttpMethod.Get, mailbox + "/forwarding-address", token))["Addresses"][0]);
             Assert.Equal(0, (int)ApiFixture.Json(_api.Send(HttpMethod.Get, mailbox + "/stats", token))["ItemCount"]);
 
-            var staff = ExchangeWorld.Account("staff");
-            ExchangeWorld.Tenant.NewRecipient(Stubs.Exchange.RecipientType.DistributionGroup, staff, "Staff");
+            const string staff = "staff";
             Assert.Equal(staff, (string)Added(mailbox + "/memberships", new { RecipientName = new[] { staff } })[0]["Name"]);
             Assert.Equal(HttpStatusCode.NoContent, _api.Send(HttpMethod.Delete, mailbox + "/memberships", token, new { RecipientName = new[] { staff } }).StatusCode);
             Assert.Empty(ApiFixture.Json(_api.Send(HttpMethod.Get, mailbox + "/memberships", token)));

@@ -14,16 +14,11 @@ namespace BRARENEX.Tests.Office365
         private const string Mailboxes = "office365/resource-mailboxes";
         private const int Fabrikam = 1101;
         private const string Domain = "@fabrikam.onmicrosoft.com";
-        private static readonly ExchangeTenant Tenant;
+
+        // The seed organisation's Exchange Online, as App_Data/exchange-standin.json gives it to the service.
+        private static readonly ExchangeTenant Tenant = ExchangeStandIn.Instance.Tenant(Fabrikam);
         private readonly ApiFixture _api;
         private readonly string _token;
-
-        static ResourceMailboxTests()
-        {
-            // The seed organisation's Exchange Online, as App_Data/exchange-standin.json gives it to the service.
-            Tenant = ExchangeStandIn.Instance.Tenant(Fabrikam);
-            Tenant.AddAcceptedDomain(Domain.Substring(1));
-        }
 
         public ResourceMailboxTests(ApiFixture api)
         {
@@ -97,8 +92,7 @@ namespace BRARENEX.Tests.Office365
                 Assert.Empty(Json(HttpMethod.Get, mailbox + "/" + list));
             }
 
-            var group = ExchangeWorld.Name("staff");
-            Tenant.NewRecipient(RecipientType.DistributionGroup, group, "Staff");
+            const string group = "all-staff";
             Assert.True((bool)Json(HttpMethod.Put, mailbox + "/memberships", new { Members = new[] { new { Name = group } } }));
             Assert.Equal(group, (string)Json(HttpMethod.Get, mailbox + "/memberships")[0]["Name"]);
             Assert.True((bool)Json(HttpMethod.Delete, mailbox + "/memberships", new { Members = new[] { new { Name = group } } }));

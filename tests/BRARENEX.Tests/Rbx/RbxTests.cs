@@ -54,8 +54,7 @@ namespace BRARENEX.Tests.Rbx
             var url = "RbxSettings/" + ServerId("win-dedicated-01");
             var refused = _api.Send(HttpMethod.Post, url, _token, new { ServerId = ServerId("win-dedicated-01"), BackupPath = "backup", UseSameAsBackupPath = true, RestorePath = @"E:\R", LogExt = "l.g" });
             Assert.Equal(HttpStatusCode.BadRequest, refused.StatusCode);
-            Assert.Equal(3, ApiFixture.Json(refused).Count());
-            Assert.All(new[] { "ServerId", "BackupPath", "LogExt" }, name => Assert.Contains("\"" + name + "\"", refused.Content.ReadAsStringAsync().Result));
+            Assert.Equal(new[] { "ServerId", "BackupPath", "LogExt" }, ApiFixture.Json(refused).Select(e => (string)e["PropertyName"]));
             Assert.Equal(0, _api.Db.ExecuteScalar<int>("select count(*) from rbx_settings"));
         }
 

@@ -160,7 +160,8 @@ namespace BRARENEX.Tests.Reports
 
             var clients = Get(_api, "reports/billing/" + owner.Id + "/client-invoice-stats", owner.Token);
             Assert.Equal((2, 150m, 100m, 50m), ((int)clients["InvoiceCount"], (decimal)clients["TotalAmount"], (decimal)clients["PaidAmount"], (decimal)clients["OverdueAmount"]));
-            Assert.Equal(30m, (decimal)Get(_api, "reports/billing/0/child-stats", owner.Token).Single()["TaxAmount"]);
+            WebsitesTests.AddUser(_api, "idle", 4, owner.Id);
+            Assert.Equal(new[] { (2, 30m), (0, 0m) }, Get(_api, "reports/billing/0/child-stats", owner.Token).Select(c => ((int)c["InvoiceCount"], (decimal)c["TaxAmount"])));
             Assert.Equal(50m, (decimal)Get(_api, "reports/billing/" + customer + "/user-stats", owner.Token)["UnpaidAmount"]);
             Assert.Equal(new[] { 100m }, Get(_api, "reports/billing/incomestats/daily", owner.Token).Select(s => (decimal)s["Amount"]));
             Assert.Equal(150m, Get(_api, "reports/billing/incomestats/monthy", owner.Token).Sum(s => (decimal)s["Amount"]));

@@ -108,7 +108,7 @@ namespace BRARENEX.Tests.Skype
             CreateId("taken");
             var source = JsonConvert.SerializeObject(new[]
             {
-                new { SAMAccount = "bulk1", RegistrarPool = "pool01.skype.test", LineUri = "tel:+15550100" },
+                new { SAMAccount = "bulk1", RegistrarPool = (string)null, LineUri = "tel:+15550100" },
                 new { SAMAccount = "taken", RegistrarPool = "pool01.skype.test", LineUri = "tel:+15550101" }
             });
             var rows = ApiFixture.Json(_api.Send(HttpMethod.Put, Users + "/bulk/feasibility", _token, new { Source = source }))["SkypeUserBulks"];
@@ -117,7 +117,7 @@ namespace BRARENEX.Tests.Skype
             var imported = _api.Send(HttpMethod.Post, Users + "/bulk", _token, new { Source = rows.ToString(), ConnectorToken = "skype-connector-01" });
             Assert.Equal(HttpStatusCode.OK, imported.StatusCode);
             Assert.Equal("bulk1", (string)ApiFixture.Json(imported).Single()["Username"]);
-            Assert.Equal("tel:+15550100", Server.GetUser("bulk1")["LineUri"]);
+            Assert.Equal(("pool01.skype.test", "tel:+15550100"), (Server.GetUser("bulk1")["RegistrarPool"], Server.GetUser("bulk1")["LineUri"]));
             Assert.Equal("Success", _api.Db.ExecuteScalar<string>("select status from skype_users where username = 'bulk1'"));
             Assert.True(_api.Db.ExecuteScalar<bool>("select is_assigned from line_uris where line_uri = 'tel:+15550100'"));
         }

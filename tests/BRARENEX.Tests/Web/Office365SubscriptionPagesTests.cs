@@ -38,7 +38,7 @@ namespace BRARENEX.Tests.Web
 
             var list = (PartialViewResult)_web.Run("ListSubscriptions", "OrganizationId=" + _contoso + "&ExtraData[other]=x");
             Assert.Equal("_ListSubscriptions", list.ViewName);
-            Assert.Contains(((Office365SubscriptionsListResultModel)list.Model).Items, s => s.OrdersReferenceId == "contoso-0001" && s.PlanId == "O365_BUSINESS_PREMIUM");
+            Assert.Contains(((Office365SubscriptionsListResultModel)list.Model).Items, s => s.OrdersReferenceId == "1" && s.PlanId == "O365_BUSINESS_PREMIUM" && Tenant.Subscriptions.Any(p => p.SubscriptionId == 1 && p.PlanId == s.PlanId));
             var desktop = (PartialViewResult)_web.Run("ListSubscriptions", "OrganizationId=" + _contoso + "&ExtraData[subscriptionType]=OnlineDesktopType");
             Assert.Empty(((Office365SubscriptionsListResultModel)desktop.Model).Items);
         }
@@ -106,7 +106,7 @@ namespace BRARENEX.Tests.Web
             var upgraded = (SubscriptionUpgradeResultModel)((JsonResult)_web.Run("UpgradeSubscription", "", "subscriptionId=" + id)).Data;
             Assert.True(upgraded.Success);
             Assert.Equal(Office365SubscriptionUpgradeType.Office, upgraded.UpgradedOffer);
-            Assert.Equal("O365_BUSINESS_PREMIUM", _api.Db.ExecuteScalar<string>("select offer_id from o365_subscriptions where o365_subscription_id = @id", new { id }));
+            Assert.Equal(("O365_BUSINESS_PREMIUM", 11.90m), _api.Db.QueryFirstOrDefault<(string, decimal)>("select offer_id, unit_price from o365_subscriptions where o365_subscription_id = @id", new { id }));
         }
 
         [Fact]

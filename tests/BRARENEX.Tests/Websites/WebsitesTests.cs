@@ -106,7 +106,7 @@ namespace BRARENEX.Tests.Websites
             Assert.Equal(HttpStatusCode.BadRequest, Send(HttpMethod.Put, "websites/" + other.Id, new { Website = other.Id, Url = url }).StatusCode);
 
             var customer = AddUser(_api, "transfer", 4, 1);
-            Assert.Equal(HttpStatusCode.BadRequest, Send(HttpMethod.Put, "websites/" + id + "/transfer", new { OwnerId = customer }).StatusCode);
+            Assert.Equal(HttpStatusCode.OK, Send(HttpMethod.Put, "websites/" + id + "/transfer", new { OwnerId = customer }).StatusCode);
             Assert.Equal(customer, _api.Db.ExecuteScalar<int>("select owner_id from websites where website_id = @id", new { id }));
 
             Send(HttpMethod.Post, "websites/" + id + "/url-redirection", new { Url = "http://elsewhere.example/", StatusCode = 302 });
@@ -148,20 +148,16 @@ namespace BRARENEX.Tests.Websites
         [Fact]
         public void ServerSitesAreListedAndImported()
         {
+            // The site of web-01 that the web-server stand-in's first state (App_Data/webserver-standin.json) holds.
+            const string name = "legacy.example", ip = "10.10.0.100";
             var serverId = _api.Db.ExecuteScalar<int>("select server_id from servers where server_name = 'web-01'");
-            var name = "imported" + Guid.NewGuid().ToString("N").Substring(0, 6) + ".example";
-            var user = "imp" + name.Substring(8, 6);
-            var ip = _api.Db.ExecuteScalar<string>("select ip_address from server_ip_addresses where website_id is null order by ip_offset desc limit 1");
-            Machine.AddUser(user, "Imp@Pass1");
-            var site = Machine.AddSite(name, user, ip, name);
-
             var listed = ApiFixture.Json(Send(HttpMethod.Get, "websites/system?ServerId=" + serverId)).Single(s => (string)s["Name"] == name);
             Assert.False((bool)listed["IsImported"]);
-            Assert.Equal(name, (string)ApiFixture.Json(Send(HttpMethod.Get, "websites/system/details?SysUserName=" + user + "&ProvisioningPlatformTypeId=1")).Single()["Name"]);
+            Assert.Equal(name, (string)ApiFixture.Json(Send(HttpMethod.Get, "websites/system/details?SysUserName=ulegacy&ProvisioningPlatformTypeId=1")).Single()["Name"]);
 
             var imported = Send(HttpMethod.Post, "websites/import", new
             {
-                ServerId = serverId, WebsiteId = site.Id, DisplayName = name, ProvisioningPlatformTypeId = 1, IsSharedHosting = true, ServicePackageId = 1, IncludedDisk = 100, IncludedTraffic = 10
+                ServerId = serverId, WebsiteId = (int)listed["SiteId"], DisplayName = name, ProvisioningPlatformTypeId = 1, IsSharedHosting = true, ServicePackageId = 1, IncludedDisk = 100, IncludedTraffic = 10
             });
             Assert.Equal(HttpStatusCode.OK, imported.StatusCode);
             var id = _api.Db.ExecuteScalar<int>("select website_id from websites where website_name = @name and not is_deleted", new { name });

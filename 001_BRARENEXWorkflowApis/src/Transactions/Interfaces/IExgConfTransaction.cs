@@ -13,7 +13,7 @@ namespace BRARENEX.Workflow.Apis.Transactions.Interfaces
         int? GetCustomerDefaultExchangeServer(GetExchangeServerInputDto input);
 
         /// <summary>
-        /// Whether the Exchange server role exists.
+        /// Whether the Exchange server role exists; an unknown one is refused with a 400.
         /// </summary>
         bool ValidateExchangeServer(int exgServerId);
     }

@@ -70,7 +70,7 @@ namespace BRARENEX.Workflow.Apis.Transactions.Interfaces
         IList<LocationDto> ListLocationPolicies(Func<LocationDto, bool> filter);
 
         /// <summary>
-        /// Stages the rows of the JSON source in the organisation, on the front end; the staged rows.
+        /// Stages the rows of the JSON source in the organisation, on the front end (also the pool of a row that names none); the staged rows.
         /// </summary>
         IEnumerable<SkypeBulkUsersResultDto> InsertSkypeBulkUsers(int organizationId, string usersJson, string frontEndFqdn);
 
