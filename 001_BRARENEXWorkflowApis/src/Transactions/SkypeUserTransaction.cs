@@ -203,9 +203,10 @@ namespace BRARENEX.Workflow.Apis.Transactions
         /// <inheritdoc />
         public ServerResourceDto ReassignServer(string homeServer, string pool)
         {
+            pool = string.IsNullOrEmpty(pool) ? ServerRoleTypes.FRONTEND.ToString() : pool;
             return ServerResourcesReportTransaction.Resources(Db, "true", null)
                 .Where(r => string.Equals(r.PrimaryFQDN, pool, StringComparison.OrdinalIgnoreCase)
-                    || r.ServersList.Any(s => s.RoleList.Any(role => pool != null && role.RoleName.StartsWith(pool, StringComparison.OrdinalIgnoreCase))))
+                    || r.ServersList.Any(s => s.RoleList.Any(role => role.RoleName.StartsWith(pool, StringComparison.OrdinalIgnoreCase))))
                 .OrderByDescending(r => string.Equals(r.PrimaryFQDN, homeServer, StringComparison.OrdinalIgnoreCase))
                 .FirstOrDefault();
         }

@@ -106,6 +106,7 @@ namespace BRARENEX.Tests.Skype
         public void BulkUsersAreCheckedThenTheFeasibleOnesImported()
         {
             CreateId("taken");
+            Assert.Equal("Staged", (string)ApiFixture.Json(Create("taken"))["Status"]);
             var source = JsonConvert.SerializeObject(new[]
             {
                 new { SAMAccount = "bulk1", RegistrarPool = (string)null, LineUri = "tel:+15550100" },

@@ -75,7 +75,7 @@ namespace BRARENEX.Workflow.Apis.Transactions.Interfaces
         IEnumerable<SkypeBulkUsersResultDto> InsertSkypeBulkUsers(int organizationId, string usersJson, string frontEndFqdn);
 
         /// <summary>
-        /// The server resource that serves a pool (by its FQDN or the start of its role), the home server's first.
+        /// The server resource that serves a pool (by its FQDN or the start of its role), the home server's first; no pool means the front end.
         /// </summary>
         ServerResourceDto ReassignServer(string homeServer, string pool);
 
