@@ -155,7 +155,7 @@ namespace BRARENEX.Workflow.Apis.Controllers
 
                 int ownerId = ApiUserInfo.OwnerId;
 
-                if ((input.Fee < 1 || input.Fee > 1000000) && dcAccountInfo.IsRoot == false)
+                if ((input.Fee < 1 || input.Fee > 1000000) && dcAccountInfo?.IsRoot != true)
                 {
                     if (dcAccountInfo != null)
                     {
@@ -174,14 +174,14 @@ namespace BRARENEX.Workflow.Apis.Controllers
                     }
                 }
 
-                if ((input.Fee == 0) && dcAccountInfo.IsRoot == false)
+                if ((input.Fee == 0) && dcAccountInfo?.IsRoot != true)
                 {
                     response = Request.CreateResponse(HttpStatusCode.BadRequest, TextConstants.InvalidFee);
                     response.Headers.Add(HttpHeaderConstants.MessageCode, Convert.ToString(HttpErrorCode.InvalidFee));
                     return response;
                 }
 
-                if (input.PriceId == new Guid() && dcAccountInfo.IsRoot == false)
+                if (input.PriceId == new Guid() && dcAccountInfo?.IsRoot != true)
                 {
                     response = Request.CreateResponse(HttpStatusCode.BadRequest, TextConstants.PriceNotFound);
                     response.Headers.Add(HttpHeaderConstants.MessageCode,
@@ -214,11 +214,11 @@ namespace BRARENEX.Workflow.Apis.Controllers
                         {
                             vDir = (input.ProvisioningPlatformTypeId ==
                                     (int)Apis.Constants.DalConstants.ProvisioningPlatformType.HWC 
-                                    && (!dcAccountInfo.IsRoot || dcAccountInfo.AccountTypeId!= (byte)Apis.Constants.DalConstants.AccountType.Provider))
+                                    && (dcAccountInfo?.IsRoot != true || dcAccountInfo.AccountTypeId!= (byte)Apis.Constants.DalConstants.AccountType.Provider))
                                     ? input.VDir
                                     : null,
                             ProvisioningPlatformTypeId = input.ProvisioningPlatformTypeId,
-                            ownerId = (dcAccountInfo.AccountTypeId == (byte) Apis.Constants.DalConstants.AccountType.Provider &&
+                            ownerId = (dcAccountInfo?.AccountTypeId == (byte) Apis.Constants.DalConstants.AccountType.Provider &&
                                 dcAccountInfo.IsRoot == true)
                                 ? input.ProviderId
                                 : ownerId,
@@ -240,11 +240,11 @@ namespace BRARENEX.Workflow.Apis.Controllers
                         _serversTransaction.GetWebserverIpAddress(new WebServerSearchDto
                         {
                             vDir = (input.ProvisioningPlatformTypeId == (int)Apis.Constants.DalConstants.ProvisioningPlatformType.HWC 
-                                && (!dcAccountInfo.IsRoot || dcAccountInfo.AccountTypeId != (byte)Apis.Constants.DalConstants.AccountType.Provider))
+                                && (dcAccountInfo?.IsRoot != true || dcAccountInfo.AccountTypeId != (byte)Apis.Constants.DalConstants.AccountType.Provider))
                                 ? input.VDir
                                 : null,
                             ProvisioningPlatformTypeId = input.ProvisioningPlatformTypeId,
-                            ownerId = (dcAccountInfo.AccountTypeId == (byte)Apis.Constants.DalConstants.AccountType.Provider &&
+                            ownerId = (dcAccountInfo?.AccountTypeId == (byte)Apis.Constants.DalConstants.AccountType.Provider &&
                                 dcAccountInfo.IsRoot == true)
                                 ? input.ProviderId
                                 : ownerId,
@@ -265,11 +265,11 @@ namespace BRARENEX.Workflow.Apis.Controllers
                         {
                              vDir = (input.ProvisioningPlatformTypeId ==
                                     (int)Apis.Constants.DalConstants.ProvisioningPlatformType.HWC 
-                                    && (!dcAccountInfo.IsRoot || dcAccountInfo.AccountTypeId != (byte)Apis.Constants.DalConstants.AccountType.Provider))
+                                    && (dcAccountInfo?.IsRoot != true || dcAccountInfo.AccountTypeId != (byte)Apis.Constants.DalConstants.AccountType.Provider))
                                     ? input.VDir
                                     : null,
                             ProvisioningPlatformTypeId = input.ProvisioningPlatformTypeId,
-                            ownerId = (dcAccountInfo.AccountTypeId == (byte)Apis.Constants.DalConstants.AccountType.Provider &&
+                            ownerId = (dcAccountInfo?.AccountTypeId == (byte)Apis.Constants.DalConstants.AccountType.Provider &&
                                  dcAccountInfo.IsRoot == true)
                                  ? input.ProviderId
                                  : ownerId,
@@ -1025,7 +1025,7 @@ namespace BRARENEX.Workflow.Apis.Controllers
                     int statuscode = _provisioningTransaction.Import(input.WebsiteId, importserver, serverInfo, _customerSettingTransaction.GetApplicationUserSettings(ownerInfo.UserId, null).Login, null);
                     response = Request.CreateResponse(HttpStatusCode.OK, new
                     {
-                        IsSucceed = true
+                        IsSucceed = statuscode == (int)ServerStatus.Ok
 
                     });
                     return response;
@@ -1729,7 +1729,7 @@ namespace BRARENEX.Workflow.Apis.Controllers
                 var bIds = _serversTransaction.GetBalanceIDlist(new List<int> { website.ServerID });
 
                 var result1 = _websitesTransaction.AddWebsiteQuota(
-                    websiteId, 0, website.Name, website.ProvisioningPlatformTypeId, input.ServerId, 
+                    websiteId, 0, website.Name, website.ProvisioningPlatformTypeId, website.ServerID, 
                     -9999, 0,
                     input.Offset, website.offset, website.ServerID, serverInfo.ServerId,
                     serverInfo.UnusedIPAsInt, serverInfo.UnusedIPAsIPMask, BRARENEX.Common.Config.ResultType.Warning, -6999, 0, 0,
@@ -2460,7 +2460,7 @@ namespace BRARENEX.Workflow.Apis.Controllers
                         _serversTransaction.GetServerInformationByServerId(Convert.ToInt16(website.ServerID));
 
                     var result = _provisioningTransaction.ChangeSysUserPassword(input.UserName, input.NewPassword, website.WebsiteID,
-                    website.ServerID, website.WebServerId, ApiUserInfo.UserId, serverInfo, new ServerManager(), out statusCode);
+                    website.ServerID, website.WebServerId, ApiUserInfo.UserId, serverInfo, hServer, out statusCode);
 
 
                 }
@@ -3346,7 +3346,7 @@ namespace BRARENEX.Workflow.Apis.Controllers
                     Transactions.Interfaces.IServersTransaction serverT = new Transactions.ServersTransaction();
                     try
                     {
-                        serverT.PushBlockAllRequestToWebsite(input.websiteId, input.enableBlockForward, website.OwnerRecordId);
+                        serverT.PushBlockAllRequestToWebsite(website.WebsiteID, input.enableBlockForward, website.OwnerRecordId);
 
                         response = Request.CreateResponse(HttpStatusCode.OK,
                            new ResponsePacket<string> { Result = null, Status = ServerCRUDResult.Ok, ResponseMessage = failureMessage });
@@ -3363,7 +3363,7 @@ namespace BRARENEX.Workflow.Apis.Controllers
                     {
                         Transactions.Interfaces.IServersTransaction serverT = new Transactions.ServersTransaction();
                         string errReason = "";
-                        serverT.PushStartWebisite(input.websiteId, input.webName, input.customerDCId, input.serverId, input.platformTypeId, ref errReason);
+                        serverT.PushStartWebisite(website.WebsiteID, website.WebsiteName, website.OwnerRecordId, website.ServerID, website.ProvisioningPlatformTypeId, ref errReason);
 
                         response = Request.CreateResponse(HttpStatusCode.OK,
                            new ResponsePacket<string> { Result = null, Status = ServerCRUDResult.Ok, ResponseMessage = failureMessage });
@@ -3383,7 +3383,7 @@ namespace BRARENEX.Workflow.Apis.Controllers
                     {
                         Transactions.Interfaces.IServersTransaction serverT = new Transactions.ServersTransaction();
                         string errReason = "";
-                        serverT.PushStopWebisite(input.websiteId, input.webName, input.customerDCId, input.serverId, input.platformTypeId, ref errReason);
+                        serverT.PushStopWebisite(website.WebsiteID, website.WebsiteName, website.OwnerRecordId, website.ServerID, website.ProvisioningPlatformTypeId, ref errReason);
 
                         response = Request.CreateResponse(HttpStatusCode.OK,
                            new ResponsePacket<string> { Result = null, Status = ServerCRUDResult.Ok, ResponseMessage = failureMessage });
@@ -3403,7 +3403,7 @@ namespace BRARENEX.Workflow.Apis.Controllers
                     {
                         Transactions.Interfaces.IServersTransaction serverT = new Transactions.ServersTransaction();
                         string errReason = "";
-                        serverT.PushAppPoolStateChange(input.customerId,1, input.websiteId, input.webName,input.serverId,input.platformTypeId, ref errReason);
+                        serverT.PushAppPoolStateChange(website.OwnerId,1, website.WebsiteID, website.WebsiteName,website.ServerID,website.ProvisioningPlatformTypeId, ref errReason);
 
                         response = Request.CreateResponse(HttpStatusCode.OK,
                            new ResponsePacket<string> { Result = null, Status = ServerCRUDResult.Ok, ResponseMessage = failureMessage });
@@ -3423,7 +3423,7 @@ namespace BRARENEX.Workflow.Apis.Controllers
                     {
                         Transactions.Interfaces.IServersTransaction serverT = new Transactions.ServersTransaction();
                         string errReason = "";
-                        serverT.PushAppPoolStateChange(input.customerId,0, input.websiteId, input.webName,input.serverId,input.platformTypeId, ref errReason);
+                        serverT.PushAppPoolStateChange(website.OwnerId,0, website.WebsiteID, website.WebsiteName,website.ServerID,website.ProvisioningPlatformTypeId, ref errReason);
 
                         response = Request.CreateResponse(HttpStatusCode.OK,
                            new ResponsePacket<string> { Result = null, Status = ServerCRUDResult.Ok, ResponseMessage = failureMessage });

@@ -137,11 +137,15 @@ namespace BRARENEX.Tests.Websites
             Send(HttpMethod.Put, "websites/" + id + "/scripting/blockid1forwardscripting", new { websiteId = id, enableBlockForward = true });
             Assert.True(Machine.Site(name).BlockAllRequests);
             var serverId = _api.Db.ExecuteScalar<int>("select server_id from websites where website_id = @id", new { id });
-            Send(HttpMethod.Put, "websites/" + id + "/scripting/stopapplicationpool", new { websiteId = id, webName = name, serverId });
+            var other = Create(_api, _token, "start2");
+            var otherSite = new { websiteId = other.Id, webName = other.Name, serverId };
+            Send(HttpMethod.Put, "websites/" + id + "/scripting/stopapplicationpool", otherSite);
             Assert.Equal(ObjectState.Stopped, Machine.Pool(name).State);
-            Send(HttpMethod.Put, "websites/" + id + "/scripting/stopwebsite", new { websiteId = id, webName = name, serverId });
+            Send(HttpMethod.Put, "websites/" + id + "/scripting/stopwebsite", otherSite);
             Assert.Equal(ObjectState.Stopped, Machine.Site(name).State);
-            var refused = Send(HttpMethod.Put, "websites/" + id + "/scripting/startwebsite", new { websiteId = id, webName = "nosuch.example", serverId });
+            Assert.Equal((ObjectState.Started, ObjectState.Started), (Machine.Site(other.Name).State, Machine.Pool(other.Name).State));
+            Machine.RemoveSite(name);
+            var refused = Send(HttpMethod.Put, "websites/" + id + "/scripting/startwebsite", new { websiteId = id, webName = name, serverId });
             Assert.Equal(HttpStatusCode.BadRequest, refused.StatusCode);
         }
 
@@ -154,6 +158,15 @@ namespace BRARENEX.Tests.Websites
             var listed = ApiFixture.Json(Send(HttpMethod.Get, "websites/system?ServerId=" + serverId)).Single(s => (string)s["Name"] == name);
             Assert.False((bool)listed["IsImported"]);
             Assert.Equal(name, (string)ApiFixture.Json(Send(HttpMethod.Get, "websites/system/details?SysUserName=ulegacy&ProvisioningPlatformTypeId=1")).Single()["Name"]);
+            _api.Db.Execute("update servers set provisioning_software_id = 2 where server_id = @serverId", new { serverId });
+            try
+            {
+                Assert.Equal(name, (string)ApiFixture.Json(Send(HttpMethod.Get, "websites/system/details?SysUserName=ulegacy&ProvisioningPlatformTypeId=1&ProvisioningSoftwareId=2")).Single()["Name"]);
+            }
+            finally
+            {
+                _api.Db.Execute("update servers set provisioning_software_id = 0 where server_id = @serverId", new { serverId });
+            }
 
             var imported = Send(HttpMethod.Post, "websites/import", new
             {
@@ -164,6 +177,7 @@ namespace BRARENEX.Tests.Websites
             Assert.Equal(ip, _api.Db.ExecuteScalar<string>("select ip_address from server_ip_addresses where website_id = @id", new { id }));
             Assert.Equal(100m, _api.Db.ExecuteScalar<decimal>("select fee from website_packages where website_name = @name and bill_type_id = 1", new { name }));
             Assert.True((bool)ApiFixture.Json(Send(HttpMethod.Get, "websites/system?ServerId=" + serverId)).Single(s => (string)s["Name"] == name)["IsImported"]);
+            Assert.False((bool)ApiFixture.Json(Send(HttpMethod.Post, "websites/import", new { ServerId = serverId, WebsiteId = (int)listed["SiteId"], DisplayName = name, ProvisioningPlatformTypeId = 1 }))["IsSucceed"]);
         }
 
         [Fact]

@@ -364,7 +364,7 @@ namespace BRARENEX.Workflow.Apis.Models.Website
     }
 
     /// <summary>
-    /// What a scripting push acts on.
+    /// The body of a scripting push: the push acts on the route's website, the block switch on enableBlockForward.
     /// </summary>
     public class ScriptingInputModel
     {
