@@ -131,6 +131,7 @@ namespace BRARENEX.Tests.Web
             var subscriptions = _api.Db.ExecuteScalar<int>("select count(*) from o365_subscriptions");
             Assert.Equal("_AddSubscriptionForm", ((PartialViewResult)_web.Run("AddSubscription", "", "Office365OrganizationId=" + _contoso + "&PlanId=NO_SUCH_PLAN")).ViewName);
             Assert.Equal("_POOrder", ((PartialViewResult)_web.Run("PurchaseAddOns", "organizationId=" + _contoso + "&subscriptionId=" + id, "Subscriptions[0].PlanId=NO_SUCH_PLAN&Quantity=2")).ViewName);
+            Assert.Equal("_POOrder", ((PartialViewResult)_web.Run("PurchaseAddOns", "organizationId=" + _contoso + "&subscriptionId=" + id, "Subscriptions[0].PlanId=EXCHANGE_ARCHIVE_ADDON&Quantity=-2")).ViewName);
             Assert.Equal(subscriptions, _api.Db.ExecuteScalar<int>("select count(*) from o365_subscriptions"));
             Assert.Equal(0, _api.Db.ExecuteScalar<int>("select count(*) from o365_subscription_addons where o365_subscription_id = @id", new { id }));
         }
