@@ -537,13 +537,17 @@ namespace System.DirectoryServices.ActiveDirectory
     /// <summary>
     /// The domain of this machine: the stand-in's directory, served by Directory.Host.
     /// </summary>
-    public class Domain
+    public class Domain : IDisposable
     {
         public DomainControllerCollection DomainControllers { get; } =
             new DomainControllerCollection(new List<DomainController> { new DomainController { Name = DirectoryStore.Host } });
 
         public static Domain GetCurrentDomain() =>
             DirectoryStore.Host != null ? new Domain() : throw new InvalidOperationException("This machine is not in a domain.");
+
+        public void Dispose()
+        {
+        }
     }
 
     public class DomainControllerCollection : ReadOnlyCollection<DomainController>
@@ -553,8 +557,12 @@ namespace System.DirectoryServices.ActiveDirectory
         }
     }
 
-    public class DomainController
+    public class DomainController : IDisposable
     {
         public string Name { get; internal set; }
+
+        public void Dispose()
+        {
+        }
     }
 }

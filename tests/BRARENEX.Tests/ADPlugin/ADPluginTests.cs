@@ -82,6 +82,8 @@ namespace BRARENEX.Tests.ADPlugin
             using (var entry = new DirectoryEntry("LDAP://localhost/CN=cara@example.local," + Users, "Administrator", AdminPassword))
             {
                 Assert.Equal("Accountant", entry.Properties["title"].Value);
+                // Enabled, password required (no ADS_UF_PASSWD_NOTREQD), password never expires.
+                Assert.Equal(0x10200, entry.Properties["userAccountControl"].Value);
             }
 
             Run(user.UpdateUserPassword(Settings(), Action("cara@example.local", "Next@456"), out code), code, true, "92900561");

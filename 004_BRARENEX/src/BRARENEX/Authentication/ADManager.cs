@@ -241,6 +241,7 @@ namespace BRARENEX.Authentication
                     Error = "Could not get AD Server. " + Error; 
                     return;
             }
+            RootOUDN = GetADDomainDN();
             if (RootOUDN == null || RootOUDN == string.Empty)
                 Error = "Could not get AD Domain. " + Error; 
         }
@@ -328,8 +329,9 @@ namespace BRARENEX.Authentication
                     }
                 }
             }
-            catch 
+            catch (Exception ex)
             {
+                Error = ex.Message;
             }
             return sbGroups.ToString();
         }
@@ -384,8 +386,7 @@ namespace BRARENEX.Authentication
 
                                         user.Properties[UserAccountControl].Value = (int)(
                                                     ADS_USER_FLAG.ADS_UF_NORMAL_ACCOUNT |
-                                                    ADS_USER_FLAG.ADS_UF_DONT_EXPIRE_PASSWD | 
-                                                    ADS_USER_FLAG.ADS_UF_PASSWD_NOTREQD);
+                                                    ADS_USER_FLAG.ADS_UF_DONT_EXPIRE_PASSWD);
                                         user.CommitChanges();
                                     }
                                     catch
@@ -1100,9 +1101,11 @@ namespace BRARENEX.Authentication
             string sDomainController = string.Empty;
             try
             {
-                foreach (DomainController dc in Domain.GetCurrentDomain().DomainControllers)
+                using (Domain domain = Domain.GetCurrentDomain())
+                foreach (DomainController dc in domain.DomainControllers)
                 {
                     sDomainController=dc.Name;
+                    dc.Dispose();
                 }
             }
             catch (Exception)
