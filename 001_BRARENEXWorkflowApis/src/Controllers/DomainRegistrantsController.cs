@@ -85,6 +85,14 @@ namespace BRARENEX.Workflow.Apis.Controllers
         [Route("{registrantId:int:min(1)}", Name = "GetDomainRegistrantDetails")]
         public HttpResponseMessage GetDomainRegistrantDetails(int registrantId)
         {
+            var apiUserId = UserDetails.ApiUserId;
+
+            //Check Authorized User
+            if (!_domainRegistrantsTransaction.CheckAuthorizedUser(registrantId, apiUserId))
+            {
+                return Request.CreateResponse(HttpStatusCode.Unauthorized);
+            }
+
             var registrantDetails = _domainRegistrantsTransaction.GetDomainRegistrantDetails(registrantId);
 
             return Request.CreateResponse(HttpStatusCode.OK,
@@ -124,6 +132,14 @@ namespace BRARENEX.Workflow.Apis.Controllers
         [HttpGet]
         public HttpResponseMessage GetDomainRegistrantConfiguration(int registrantId, [FromUri] DomainRegistrantSearchDto searchDto)
         {
+            var apiUserId = UserDetails.ApiUserId;
+
+            //Check Authorized User
+            if (!_domainRegistrantsTransaction.CheckAuthorizedUser(registrantId, apiUserId))
+            {
+                return Request.CreateResponse(HttpStatusCode.Unauthorized);
+            }
+
             var listingBaseUri = string.Format("domain-registrant/configuration/" + registrantId);
             var links = new LinkFactory(Request, searchDto, listingBaseUri);
             var registrantConfigurationData =
@@ -187,6 +203,14 @@ namespace BRARENEX.Workflow.Apis.Controllers
         [ValidateModel]
         public HttpResponseMessage GetDomainRegistrantPrivacy(int registrantId, [FromUri] DomainRegistrantPrivacySearchDto searchDto)
         {
+            var apiUserId = UserDetails.ApiUserId;
+
+            //Check Authorized User
+            if (!_domainRegistrantsTransaction.CheckAuthorizedUser(registrantId, apiUserId))
+            {
+                return Request.CreateResponse(HttpStatusCode.Unauthorized);
+            }
+
             var listingBaseUri = string.Format("domain-registrant/privacy/" + registrantId);
             var links = new LinkFactory(Request, searchDto, listingBaseUri);
             var registrantPrivacyData = _domainRegistrantsTransaction.GetDomainRegistrantPrivacy(registrantId, searchDto);

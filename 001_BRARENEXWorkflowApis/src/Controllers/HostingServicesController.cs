@@ -26,6 +26,7 @@ namespace BRARENEX.Workflow.Apis.Controllers
         /// </summary>
         public HostingServicesController(IHostingServiceTransaction hostingServiceTransaction)
         {
+            _hostingServiceTransaction = hostingServiceTransaction;
         }
 
         /// <summary>

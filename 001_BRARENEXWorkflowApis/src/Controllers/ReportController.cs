@@ -403,13 +403,12 @@ namespace BRARENEX.Workflow.Apis.Controllers
         /// <summary>
         /// Method to list user's websites
         /// </summary>
-        [AllowAnonymous]
         [Route("users-websites")]
         [HttpGet]
         [MethodImpl(MethodImplOptions.NoInlining)]
         public HttpResponseMessage GetUserssWebsitesReport(int currentPage = 1, int pageSize = 100)
         {
-            PagedResultDto<UsersWebsitesReportDto> result = this._billingReportTransaction.GetAllUsersWebsites(0, currentPage, pageSize);
+            PagedResultDto<UsersWebsitesReportDto> result = this._billingReportTransaction.GetAllUsersWebsites(conditionalApiUserId, currentPage, pageSize);
             return this.Request.CreateResponse(HttpStatusCode.OK, result);
         }
         /// <summary>

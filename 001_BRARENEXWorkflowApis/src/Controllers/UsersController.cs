@@ -1121,9 +1121,7 @@ namespace BRARENEX.Workflow.Apis.Controllers
             return Request.CreateResponse(HttpStatusCode.OK, new
             {
                 ActiveDuration = Constants.SavedRecordsPasswordActiveDurationMinutes,
-                LockoutTime = Constants.EmailLockoutAttepmtsTimeLimitMinutes,
-                FirstName = user.FirstName,
-                LastName = user.LastName
+                LockoutTime = Constants.EmailLockoutAttepmtsTimeLimitMinutes
             });
         }
 

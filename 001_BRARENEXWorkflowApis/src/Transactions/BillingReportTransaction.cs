@@ -17,7 +17,7 @@ namespace BRARENEX.Workflow.Apis.Transactions
         public PagedResultDto<UsersWebsitesReportDto> GetAllUsersWebsites(int ownerId, int currentPage, int pageSize)
         {
             return Page<UsersWebsitesReportDto>("u.user_id, u.user_name, w.website_id, w.website_name, w.primary_url, w.created_date",
-                "from websites w join users u on u.user_id = w.owner_id where not w.is_deleted and (@ownerId = 0 or u.owner_id = @ownerId or u.user_id = @ownerId)",
+                "from websites w join users u on u.user_id = w.owner_id where not w.is_deleted and can_manage_user(u.user_id, @ownerId)",
                 "u.user_name, w.website_name", currentPage, pageSize, new { ownerId });
         }
 

@@ -60,6 +60,11 @@ namespace BRARENEX.Tests.Api
             Assert.Equal(HttpStatusCode.Unauthorized, _api.Send(HttpMethod.Delete, "domain-registrant/" + id, token).StatusCode);
             Assert.Equal(HttpStatusCode.Unauthorized, _api.Send(HttpMethod.Post, "domain-registrant/configuration", token, new { DomainRegistrantId = id, VariableName = "ApiKey" }).StatusCode);
             Assert.Equal(HttpStatusCode.Unauthorized, _api.Send(HttpMethod.Post, "domain-registrant/privacy", token, new { DomainRegistrantId = id, RegistrantPrivacyId = 1 }).StatusCode);
+            foreach (var url in new[] { "domain-registrant/", "domain-registrant/configuration/", "domain-registrant/privacy/" })
+            {
+                Assert.Equal(HttpStatusCode.Unauthorized, _api.Send(HttpMethod.Get, url + id + "?CurrentPage=1&PageSize=10", token).StatusCode);
+            }
+
             Assert.True(_api.Db.ExecuteScalar<bool>("select is_enabled from domain_registrants where domain_registrant_id = @id", new { id }));
         }
 

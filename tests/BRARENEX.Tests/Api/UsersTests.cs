@@ -5,6 +5,7 @@ namespace BRARENEX.Tests.Api
     using System.Net;
     using System.Net.Http;
     using System.Text.RegularExpressions;
+    using BRARENEX.Common.Constants;
     using Xunit;
 
     /// <summary>
@@ -143,6 +144,11 @@ namespace BRARENEX.Tests.Api
 
             Assert.Equal(HttpStatusCode.OK, _api.Send(HttpMethod.Delete, url, admin).StatusCode);
             Assert.Equal(HttpStatusCode.NotFound, _api.Send(HttpMethod.Get, url, admin).StatusCode);
+
+            _api.Db.Execute("alter table billing_profile_counts add constraint no_level_9 check (price_level <> 9)");
+            var uncounted = _api.Send(HttpMethod.Post, "panel-users/billing-profiles", admin, new { UserId = userId, Name = "Third", PriceLevel = 9 });
+            _api.Db.Execute("alter table billing_profile_counts drop constraint no_level_9");
+            Assert.Equal((HttpStatusCode.BadRequest, CommonConstants.ProfileCounterAdditionError), (uncounted.StatusCode, uncounted.Headers.GetValues(CommonConstants.RequestMessage).Single()));
         }
 
         [Fact]
@@ -171,7 +177,8 @@ namespace BRARENEX.Tests.Api
             var admin = _api.SignIn();
             CreateClient(_api, admin, "resetme");
 
-            Assert.Equal(HttpStatusCode.OK, _api.Send(HttpMethod.Get, "panel-users/passwords/resetme/request").StatusCode);
+            var requested = ApiFixture.Json(_api.Send(HttpMethod.Get, "panel-users/passwords/resetme/request"));
+            Assert.Equal((30, null, null), ((int)requested["ActiveDuration"], requested["FirstName"], requested["LastName"]));
             var code = Regex.Match(_api.LastMailTo("resetme@example.test"), "code ([0-9a-f]{32})").Groups[1].Value;
             Assert.Equal(HttpStatusCode.OK, _api.Send(HttpMethod.Get, "panel-users/passwords/" + code + "/confirm").StatusCode);
             Assert.NotNull(_api.SignIn("resetme", NewPasswordMailedTo("resetme@example.test")));

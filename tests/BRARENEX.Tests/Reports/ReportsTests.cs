@@ -193,13 +193,14 @@ namespace BRARENEX.Tests.Reports
         }
 
         [Fact]
-        public void AllUsersWebsitesAreListedWithoutSigningIn()
+        public void UsersWebsitesAreListedToASignedInCallerThatManagesThem()
         {
             var (id, name) = WebsitesTests.Create(_api, _token, "report");
-            var response = _api.Send(HttpMethod.Get, "reports/users-websites?pageSize=1000", null);
-            Assert.Equal(HttpStatusCode.OK, response.StatusCode);
-            var site = ApiFixture.Json(response)["Items"].Single(w => (int)w["WebsiteId"] == id);
+            Assert.Equal(HttpStatusCode.Unauthorized, _api.Send(HttpMethod.Get, "reports/users-websites?pageSize=1000", null).StatusCode);
+            var site = Get("reports/users-websites?pageSize=1000")["Items"].Single(w => (int)w["WebsiteId"] == id);
             Assert.Equal((name, "admin"), ((string)site["WebsiteName"], (string)site["UserName"]));
+            var customer = BillingTests.User(_api, 4, null, "webcustomer");
+            Assert.DoesNotContain(id, Get(_api, "reports/users-websites?pageSize=1000", customer.Token)["Items"].Select(w => (int)w["WebsiteId"]));
         }
     }
 }

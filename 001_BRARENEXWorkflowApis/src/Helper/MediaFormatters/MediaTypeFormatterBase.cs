@@ -14,9 +14,9 @@ namespace BRARENEX.Workflow.Apis.Helper.MediaFormatters
         protected const string ResolverKey = "4B4A2F65-804F-40B6-B035-15E9E7576E87";
 
         /// <summary>
-        /// Non-generic types come back as Result.Result = value. Generic types are taken to be
-        /// paged wrappers exposing ObjectList and TotalCount; both are read dynamically, so a
-        /// generic type without them fails at run time with a binder exception.
+        /// Non-generic types and plain generic collections come back as Result.Result = value.
+        /// Generic types with an ObjectList are taken to be paged wrappers exposing ObjectList and
+        /// TotalCount; both are read dynamically.
         /// </summary>
         protected object FormateResponse(Type type, object value)
         {
@@ -24,7 +24,7 @@ namespace BRARENEX.Workflow.Apis.Helper.MediaFormatters
             var response = new { Result = value };
 
             // Check response type
-            if (responseType.IsGenericType)
+            if (responseType.IsGenericType && responseType.GetProperty("ObjectList") != null)
             {
                 var responseItems = new Dictionary<string, object>();
                 Type[] genericParameterTypes = responseType.GetGenericArguments();

@@ -10,7 +10,7 @@ namespace BRARENEX.Workflow.Apis.Transactions.Interfaces
     public interface IBillingReportTransaction
     {
         /// <summary>
-        /// The websites of the owner's users (of all users for 0) with their owners, one page.
+        /// The websites of the users the caller may manage (all users for an administrator) with their owners, one page.
         /// </summary>
         PagedResultDto<UsersWebsitesReportDto> GetAllUsersWebsites(int ownerId, int currentPage, int pageSize);
 
