@@ -451,7 +451,7 @@ namespace BRARENEX.Workflow.Apis.Controllers
         /// </summary>
         [Route("{distributionListId:int:min(1)}/send-as-permissions")]
         [ValidateModel]
-        [Audit("ExchangeDistributionList", "AddListSendAsPermission", "distributionlistsId", "")]
+        [Audit("ExchangeDistributionList", "AddListSendAsPermission", "distributionListId", "")]
         [HttpPut]
         public HttpResponseMessage AddListSendAsPermission(int distributionListId, ExchangeRecipientListDto listDet
         )
@@ -465,7 +465,7 @@ namespace BRARENEX.Workflow.Apis.Controllers
         /// </summary>
         [Route("{distributionListId:int:min(1)}/send-as-permissions/delete")]
         [ValidateModel]
-        [Audit("ExchangeDistributionList", "RemoveListSendAsPermission", "distributionlistsId", "")]
+        [Audit("ExchangeDistributionList", "RemoveListSendAsPermission", "distributionListId", "")]
         [HttpDelete]
         public HttpResponseMessage RemoveListSendAsPermission(int distributionListId, ExchangeRecipientListDto listDet
         )

@@ -121,15 +121,15 @@ namespace BRARENEX.Workflow.Apis.Controllers
                     // without one are filtered out. This query is deferred, so lookups run only
                     // when FirstOrDefault below enumerates it, and they stop at the first match.
                     selectedDepartment = from c in splitDepartment
-                                         let aatapiid = _organizationTransaction.GetOrganizationById(HcConvert.ToInt(c)).AppApiUserId.FirstOrDefault()
+                                         let aatapiid = _organizationTransaction.GetOrganizationById(HcConvert.ToInt(c))?.AppApiUserId.FirstOrDefault()
                                          where aatapiid != null
                                          select aatapiid.ApiUserId;
                 }
                 else
                 {
-                    // With a single id, that organization's first AppApiUserId is used directly,
-                    // with no filtering for a missing entry.
-                    selectedDepartment = new List<int>() { _organizationTransaction.GetOrganizationById(HcConvert.ToInt(rulesDto.CompanyList)).AppApiUserId.FirstOrDefault().ApiUserId };
+                    // With a single id, that organization's first AppApiUserId is used directly;
+                    // an unknown organization or one without it yields 0, as in the branch above.
+                    selectedDepartment = new List<int>() { _organizationTransaction.GetOrganizationById(HcConvert.ToInt(rulesDto.CompanyList))?.AppApiUserId.FirstOrDefault()?.ApiUserId ?? 0 };
                 }
                 // Maps the first selected API user back to its organization id and stores it as
                 // the rule's company value. If no entry had an API user, FirstOrDefault

@@ -72,14 +72,10 @@ namespace BRARENEX.Workflow.Apis.Controllers
            return Request.CreateResponse(HttpStatusCode.Forbidden, "No Access to Exchange Hybrid in Specified Org..!");
         }
 
-        /// <summary>
-        /// The audit entry is recorded under the name CreateMigrationEndpoint and logs
-        /// input.EndpointName, as on endpoint creation.
-        /// </summary>
         [ValidateModel]
         [Route("migration-batch")]
         [HttpPost]
-        [Audit("ExchangeHybridMigration", "CreateMigrationEndpoint", "", "input.EndpointName")]
+        [Audit("ExchangeHybridMigration", "CreateMigrationBatch", "", "input.Name")]
         public HttpResponseMessage CreateMigrationBatch(NewMigrationBatchDto input)
         {
             int onPremisesorganizationId = _userPermissionsTransaction.GetUserOrganizationIdByRole(AppConstants.EXCH_HYB_MANAGED_ROLEID);
@@ -90,12 +86,9 @@ namespace BRARENEX.Workflow.Apis.Controllers
             return Request.CreateResponse(HttpStatusCode.Forbidden, "No Access to Exchange Hybrid in Specified Org..!");
         }
 
-        /// <summary>
-        /// This action has no ValidateModel filter, so a missing query string still reaches the
-        /// organisation check and input is used as bound.
-        /// </summary>
         [Route("migration-batch")]
         [HttpGet]
+        [ValidateModel]
         public HttpResponseMessage GetMigrationBatches([FromUri]MigrationBatchOpsDto input)
         {
             int onPremisesorganizationId = _userPermissionsTransaction.GetUserOrganizationIdByRole(AppConstants.EXCH_HYB_MANAGED_ROLEID);
@@ -152,11 +145,9 @@ namespace BRARENEX.Workflow.Apis.Controllers
             return Request.CreateResponse(HttpStatusCode.Forbidden, "No Access to Exchange Hybrid in Specified Org..!");
         }
 
-        /// <summary>
-        /// No ValidateModel filter here either; the model is used as bound.
-        /// </summary>
         [Route("migration-batch/users")]
         [HttpGet]
+        [ValidateModel]
         public HttpResponseMessage GetMigrationUsers([FromUri]MigrationBatchOpsDto input)
         {
             int onPremisesorganizationId = _userPermissionsTransaction.GetUserOrganizationIdByRole(AppConstants.EXCH_HYB_MANAGED_ROLEID);

@@ -489,14 +489,14 @@ namespace BRARENEX.Workflow.Apis.Controllers
                                         }
                                     }
 
-                                    // When a dedicated DC shares the VM and no dotted Exchange row
-                                    // was found there, the dotted copy of this Exchange row is
-                                    // dropped. When only an in-house DC shares it, the undotted
-                                    // copy is dropped instead. Either way a single Exchange entry
-                                    // per VM remains.
+                                    // When a dedicated DC shares the VM and an undotted Exchange
+                                    // row was found there, the dotted copy of this Exchange row is
+                                    // dropped. When only an in-house DC shares it and a dotted
+                                    // Exchange row was found, the undotted copy is dropped instead.
+                                    // Either way a single Exchange entry per VM remains.
                                     if (isDedicatedServerAvailable)
                                     {
-                                        if (isFoundExchange == false)
+                                        if (isFoundDedicatedExchange == true)
                                         {
                                             if (serverRoleDetails[i].ServerIpAddress.Contains("."))
                                             {
@@ -511,7 +511,7 @@ namespace BRARENEX.Workflow.Apis.Controllers
                                     }
                                     else if (!isDedicatedServerAvailable && isInHouseVMAvailable)
                                     {
-                                        if (isFoundExchange == false)
+                                        if (isFoundExchange == true)
                                         {
                                             if (!serverRoleDetails[i].ServerIpAddress.Contains("."))
                                             {
@@ -609,7 +609,7 @@ namespace BRARENEX.Workflow.Apis.Controllers
 
                                     if (isDedicatedServerAvailable)
                                     {
-                                        if (isFoundExchange == false)
+                                        if (isFoundDedicatedExchange == true)
                                         {
                                             if (serverRoleDetails[i].ServerIpAddress.Contains("."))
                                             {
@@ -620,7 +620,7 @@ namespace BRARENEX.Workflow.Apis.Controllers
                                     }
                                     else if (!isDedicatedServerAvailable && isInHouseVMAvailable)
                                     {
-                                        if (isFoundExchange == false)
+                                        if (isFoundExchange == true)
                                         {
                                             if (!serverRoleDetails[i].ServerIpAddress.Contains("."))
                                             {

@@ -623,7 +623,8 @@ namespace BRARENEX.Workflow.Apis.Controllers
             var mailboxDet = _mailboxTransaction.GetExchangeMailboxRecord(mailboxId);
             if (mailboxDet == null)
                 return Request.CreateErrorResponse(HttpStatusCode.BadRequest, BRARENEX.Common.Resources.Messages.NoExgMailboxRecord);
-            var sobUsers =Mapper.Map< List < ExchangeRecipientDto >>( _exgResourceMailboxTransaction.GetResourceMailboxSendOnBehalfUsers(mailboxId));
+            var users = _exgResourceMailboxTransaction.GetResourceMailboxSendOnBehalfUsers(mailboxId);
+            var sobUsers = users == null ? null : Mapper.Map< List < ExchangeRecipientDto >>(users);
             // A null list from the transaction layer is treated as a permission failure, not as an
             // empty result.
             if (sobUsers == null)
@@ -1338,7 +1339,7 @@ namespace BRARENEX.Workflow.Apis.Controllers
         }
 
         [ValidateModel]
-        [Audit("ExchangeResourceMailbox", "AddDelegatesForResourceMailbox", "mailboxId", "")]
+        [Audit("ExchangeResourceMailbox", "UpdateDelegatesForResourceMailbox", "mailboxId", "")]
         [Route("{mailboxId:int:min(1)}/update-delegates")]
         [HttpPut]
         public HttpResponseMessage UpdateDelegatesForResourceMailbox(int mailboxId, ExchangeRecipientListDto input)

@@ -240,13 +240,11 @@ namespace BRARENEX.Workflow.Apis.Controllers
         /// <param name="arcMbxDet"></param>
         /// <returns></returns>
         [Route("{mailboxId:int:min(1)}/archive-mailbox")]
-        [Audit("ExgMailbox", "AddArchiveMailbox", "mailboxId", "")]
+        [Audit("ExgMailbox", "UpdateArchiveMailbox", "mailboxId", "")]
         [ValidateModel]
         [HttpPut]
         public HttpResponseMessage UpdateArchiveMailbox(int mailboxId, [FromBody] UpdateArchiveMailboxDto arcMbxDet)
         {
-            // The audit action name here is the same string used by AddArchiveMailbox, so audit
-            // records cannot tell a create from an update by that field.
             return null;
         }
         #endregion
@@ -280,13 +278,11 @@ namespace BRARENEX.Workflow.Apis.Controllers
         /// <param name="mailboxId"></param>
         /// <param name="input"></param>
         /// <returns></returns>
-        [Audit("ExgMailbox", "UpdateExgMailboxGeneralProperties", "exgMailboxId", "")]
+        [Audit("ExgMailbox", "UpdateExgMailboxGeneralProperties", "mailboxId", "")]
         [Route("{mailboxId:int:min(1)}/general-properties")]
         [HttpPut, ValidateModel]
         public HttpResponseMessage UpdateExgMailboxGeneralProperties(int mailboxId, [FromBody] UpdateUserGeneralPropertiesDto input)
         {
-            // The audit attribute names "exgMailboxId" while the action parameter is "mailboxId".
-            // The recorded id depends on how the audit filter resolves that name.
             return null;
         }
 
@@ -313,7 +309,7 @@ namespace BRARENEX.Workflow.Apis.Controllers
         /// <param name="mailboxId"></param>
         /// <param name="input"></param>
         /// <returns></returns>
-        [Audit("ExgMailbox", "ChangeUserMailboxPassword", "exgMailboxId", "")]
+        [Audit("ExgMailbox", "ChangeUserMailboxPassword", "mailboxId", "")]
         [Route("{mailboxId:int:min(1)}/change-password")]
         [HttpPut, ValidateModel]
         public HttpResponseMessage ChangeUserMailboxPassword(int mailboxId, [FromBody] UserMailboxPasswordDto input)

@@ -294,12 +294,9 @@ namespace BRARENEX.Workflow.Apis.Controllers
         [Route("{mailDomainId:int:min(1)}/mailboxes/{mailBoxId:int:min(1)}/email-aliases")]
         [ValidateModel]
         [HttpPost]
-        [Audit("MailBoxes", "AddMailBox", "", "")]
+        [Audit("MailBoxes", "AddEmailAddress", "", "")]
         public HttpResponseMessage AddEmailAddress(int mailDomainId, int mailBoxId, MailboxAliasDto input)
         {
-
-            // The audit strings here are "MailBoxes" and "AddMailBox", so entries from this action
-            // share their labels with AddMailBox.
             return null;
         }
 
@@ -312,12 +309,11 @@ namespace BRARENEX.Workflow.Apis.Controllers
         /// <returns></returns>
         [Route("{mailDomainId:int:min(1)}/mailboxes/{mailBoxId:int:min(1)}/email-aliases/{emailAddress}")]
         [HttpDelete]
-        [Audit("MailBox", "DeleteMailBox", "mailBoxId", "")]
+        [Audit("MailBox", "DeleteEmailAddress", "mailBoxId", "")]
         public HttpResponseMessage DeleteEmailAddress(int mailDomainId, int mailBoxId, string emailAddress)
         {
 
-            // The emailAddress segment has no constraint, so any non-empty segment matches, and
-            // the audit labels match those of DeleteMailBox.
+            // The emailAddress segment has no constraint, so any non-empty segment matches.
             return null;
         }
 

@@ -25,6 +25,8 @@ namespace BRARENEX.Tests.Exchange
             Assert.False((bool)ApiFixture.Json(_api.Send(HttpMethod.Post, "exchange/dynamic-distribution-list", token, input))["Success"]);
             var list = "exchange/dynamic-distribution-list/" + (int)created["DistributionListId"];
 
+            var withoutUser = _api.Db.ExecuteScalar<int>("insert into organizations (organization_name, created_by) values ('no user', 1) returning organization_id");
+            Assert.Equal(HttpStatusCode.OK, _api.Send(HttpMethod.Put, list + "/rules", token, new { CompanyList = withoutUser.ToString() }).StatusCode);
             var rules = new { IncludedRecipients = "MailboxUsers", DepartmentList = "Sales", CompanyList = ExchangeWorld.Contoso + "," + ExchangeWorld.Organization(_api) };
             Assert.Equal(HttpStatusCode.OK, _api.Send(HttpMethod.Put, list + "/rules", token, rules).StatusCode);
             Assert.Equal(HttpStatusCode.OK, _api.Send(HttpMethod.Put, list + "/rule-remove", token, new { RuleName = "DepartmentList" }).StatusCode);
