@@ -303,12 +303,11 @@ namespace BRARENEX.Workflow.Apis.Controllers
         /// <returns></returns>
         [Route("{registrationId:int:min(1)}/bill-contact")]
         [ValidateModel]
-        [Audit("DomainRegistration", "RegistrantContact", "registrationId", "")]
+        [Audit("DomainRegistration", "BillContact", "registrationId", "")]
         [HttpPut]
         public HttpResponseMessage BillContact(int registrationId, DomainContactDto inputDto)
         {
-            // This action audits under the name "RegistrantContact" and records no domain name.
-            // Its audit rows therefore share a name with RegistrantContact's rows.
+            // This action records no domain name in its audit rows.
             var response = Request.CreateResponse(HttpStatusCode.OK);
             return response;
         }
@@ -499,7 +498,7 @@ namespace BRARENEX.Workflow.Apis.Controllers
         /// <param name="input">The input.</param>
         /// <returns></returns>
         [Route("reflex/connectivity")]
-        [Audit("DomainRegistration", "ResetAuthInfo", "registrationId", "")]
+        [Audit("DomainRegistration", "CheckConnectivity", "registrationId", "")]
         [HttpPut]
         public HttpResponseMessage CheckConnectivity(ConnectivityDto input)
         {

@@ -181,9 +181,7 @@ namespace BRARENEX.Workflow.Apis.Controllers
 
                     {
                         string message = "You can not create more than 10 NodeJs Application";
-                        // Returns 304, unlike the other validation failures, which return 200 with
-                        // a message.
-                        return Request.CreateResponse(HttpStatusCode.NotModified, message);
+                        return Request.CreateResponse(HttpStatusCode.OK, message);
                     }
                 }
                 else
@@ -469,8 +467,12 @@ namespace BRARENEX.Workflow.Apis.Controllers
                 if (!customerOrignalId.IsSuccess)
                     return Request.CreateResponse(HttpStatusCode.OK, customerOrignalId.Error.Description);
                 var originalUser = _userTransaction.GetOriginalUserById(customerOrignalId.Data);
-                // Assumes the original user lookup succeeded; a failed lookup here throws on Data.
-                customerId = _userTransaction.GetUserSuperordinateById(originalUser.Data.Id, DomainName).Data.Id;
+                if (!originalUser.IsSuccess)
+                    return Request.CreateResponse(HttpStatusCode.OK, originalUser.Error.Description);
+                var superordinate = _userTransaction.GetUserSuperordinateById(originalUser.Data.Id, DomainName);
+                if (!superordinate.IsSuccess)
+                    return Request.CreateResponse(HttpStatusCode.OK, superordinate.Error.Description);
+                customerId = superordinate.Data.Id;
             }
 
             if (!string.IsNullOrEmpty(signUpRecord.Data.DomainName))

@@ -490,10 +490,14 @@ namespace BRARENEX.Workflow.Apis.Controllers
                                 return ResponseDtoGenerator.CreateErrorResponse(ApiOutcomeCodes.BAD_REQUEST, "Organisation skype details are not specified");
                             }
 
-                            if (userDetails.PoolFqdn != null)
+                            if (userDetails.PoolFqdn != null && userStatusDto.UpdateSkypeColleagues)
                             {
                                 String result1 = LyncServiceProxy.invokeCmdsUpdateSkypeColleaguesConfiguration(userDetails.PoolFqdn,
                                     skypeDetails.LyncUserRoleId, skypeDetails.IPAddress, skypeDetails.Credential);
+                                if (result1 == null || !result1.Equals("Success", StringComparison.OrdinalIgnoreCase))
+                                {
+                                    return ResponseDtoGenerator.CreateErrorResponse(ApiOutcomeCodes.BAD_REQUEST, "Error in configuring the user colleagues");
+                                }
                             }
 
                             String lyncResult = LyncServiceProxy.invokeCmdsUpdateUserEnabledConfiguration( userDetails.Username,

@@ -94,8 +94,7 @@ namespace BRARENEX.Tests.Marketplace
             _api.Db.Execute("insert into auto_signups (owner_id, company_name, domain_name, website_type, server_id) select 1, 'panel.localhost', 'node' || n, 3, 1 from generate_series(1, 10) n");
             try
             {
-                var refused = MarketplaceTests.Install(_api, _token, new { WebsiteType = 3, DomainName = "node11", SubDomain = "N" });
-                Assert.Equal(HttpStatusCode.NotModified, refused.StatusCode);
+                Assert.Equal("You can not create more than 10 NodeJs Application", Refusal(new { WebsiteType = 3, DomainName = "node11", SubDomain = "N" }));
                 var job = ApiFixture.Json(MarketplaceTests.Install(_api, _token, new { WebsiteType = 3, DomainName = "sub.node11", SubDomain = "Y" }));
                 Assert.Equal("/home/panel.localhost/sub.node11", (string)job["BasePath"]);
             }
