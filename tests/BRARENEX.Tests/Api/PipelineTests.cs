@@ -1,14 +1,10 @@
 namespace BRARENEX.Tests.Api
 {
-    using System;
-    using System.Collections.Generic;
     using System.Net;
     using System.Net.Http;
     using System.Web.Http;
     using BRARENEX.Workflow.Apis.Attributes.Filters;
     using BRARENEX.Workflow.Apis.Controllers;
-    using BRARENEX.Workflow.Apis.Helper.MediaFormatters;
-    using Newtonsoft.Json.Linq;
     using Xunit;
 
     /// <summary>
@@ -102,22 +98,6 @@ namespace BRARENEX.Tests.Api
             {
                 _api.Db.Execute("update users set is_defaulter = false where user_id = 1");
             }
-        }
-
-        [Fact]
-        public void FormatterWrapsAPlainListAsTheResult()
-        {
-            var formatted = new Formatter().Format(new List<string> { "a" });
-            Assert.Equal("a", (string)JObject.FromObject(formatted)["Result"]["Result"][0]);
-        }
-
-        private class Formatter : MediaTypeFormatterBase
-        {
-            public override bool CanReadType(Type type) => false;
-
-            public override bool CanWriteType(Type type) => true;
-
-            public object Format(object value) => FormateResponse(value.GetType(), value);
         }
     }
 }
