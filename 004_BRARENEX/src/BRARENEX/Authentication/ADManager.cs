@@ -582,7 +582,7 @@ namespace BRARENEX.Authentication
                                 using (DirectoryEntry group = entry.Children.Add("CN=" + szGroup, "group"))
                                 {
                                     group.Properties["sAmAccountName"].Value = szGroupName;
-                                    group.Properties[GroupType].Value = (ActiveDs.ADS_GROUP_TYPE_ENUM)(ActiveDs.ADS_GROUP_TYPE_ENUM.ADS_GROUP_TYPE_UNIVERSAL_GROUP |
+                                    group.Properties[GroupType].Value = (ActiveDs.ADS_GROUP_TYPE_ENUM.ADS_GROUP_TYPE_UNIVERSAL_GROUP |
                                                                                                        ActiveDs.ADS_GROUP_TYPE_ENUM.ADS_GROUP_TYPE_SECURITY_ENABLED);
                                     group.CommitChanges();
 
