@@ -265,7 +265,7 @@ namespace BRARENEX.Authentication
 
 
                 // Every property is assigned, including those missing from the packet, which
-                // arrive as empty strings; the shown code does not filter blank fields.
+                // arrive as empty strings; SetActiveDirectoryUserProperties skips the blank ones.
                 ActiveDirectoryUserProperties activeDirectoryUserProperties = new ActiveDirectoryUserProperties();
                 activeDirectoryUserProperties.FirstName = firstName;
                 activeDirectoryUserProperties.LastName = lastName;
