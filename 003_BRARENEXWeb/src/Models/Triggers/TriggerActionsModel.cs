@@ -3,8 +3,7 @@ using System.Collections.Generic;
 namespace BRARENEX.Web.Models.Triggers
 {
     /// <summary>
-    /// Page model for one page of trigger actions; paging state comes from PaginationModel, which
-    /// is not shown here.
+    /// Page model for one page of trigger actions; paging state comes from PaginationModel.
     /// </summary>
     public class TriggerActionsModel : BRARENEX.Web.Models.Shared.PaginationModel
     {
