@@ -1,4 +1,4 @@
-// Stand-in for the web servers (IIS in the original, with their FTP service and task scheduler), which are not on these
+// Stand-in for the web servers (IIS, with their FTP service and task scheduler), which are not on these
 // machines: one in-memory machine per address, holding sites with bindings, system users, application pools, FTP users
 // and cron entries, and refusing what a web server refuses (unknown names, duplicates, a wrong account, a bad schedule).
 // Its first state is read from the JSON file named by appSettings "WebServerStandInData" (see Load).
