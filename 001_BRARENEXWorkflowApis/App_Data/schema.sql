@@ -49,7 +49,7 @@ create table audit_logs (
     created_date timestamptz not null default now()
 );
 
--- Servers, customer settings, the MAC-address pool and the domain registrar modules (issue 4: jobs 9-11).
+-- Servers, customer settings, the MAC-address pool and the domain registrar modules.
 
 create table servers (
     server_id serial primary key,
@@ -248,7 +248,7 @@ create table user_devices (
     unique (user_id, device_id)
 );
 
--- Websites (issue 8): web servers with their IP pools, services and prices, websites and their transactions, parked domains,
+-- Websites: web servers with their IP pools, services and prices, websites and their transactions, parked domains,
 -- shared SSL, hosting packages, allowances, delivery methods and the mails sent about websites.
 
 alter table servers
@@ -452,7 +452,7 @@ create table email_queue (
     created_date timestamptz not null
 );
 
--- Skype users and queues, Rbx, automated services (issue 12): SIP domains, server resources (pools) with
+-- Skype users and queues, Rbx, automated services: SIP domains, server resources (pools) with
 -- their servers' roles, the users' organisation server roles, Skype users, their delegates and team members,
 -- line URIs, location policies, response-group queues; servers' Exchange role flags and Rbx state, Rbx
 -- settings and log.
@@ -580,7 +580,7 @@ create table rbx_logs (
     created_by integer not null,
     created_date timestamptz not null default now()
 );
--- Exchange (issue 9): organisation states, the organisations' Exchange server roles and their stored servers,
+-- Exchange: organisation states, the organisations' Exchange server roles and their stored servers,
 -- Exchange licences, recipients (resource mailboxes, dynamic distribution lists), Exchange mail domains with the
 -- credentials of the administrator provisioned for them, and key/value customer settings.
 
@@ -667,7 +667,7 @@ create table customer_settings (
     primary key (owner_id, setting_key)
 );
 
--- Office 365 (issue 10): Office 365 organisations with their users, subscriptions and add-ons, the offers owners carry
+-- Office 365: Office 365 organisations with their users, subscriptions and add-ons, the offers owners carry
 -- and their renewal plans, queued provisioning jobs, the settings of server roles, the roles' permissions and
 -- the owners' notification settings.
 
@@ -863,7 +863,7 @@ create table configuration_item_values (
     primary key (owner_id, configuration_item_id)
 );
 
--- Billing, reports and the marketplace (issue 13): the users' domains and languages, the owners' billing
+-- Billing, reports and the marketplace: the users' domains and languages, the owners' billing
 -- switches, the billing permissions of sub-administrators, currencies, tax rules, billing cycles, pricing periods,
 -- invoices, usage samples, quotas, the dynamic reports with their columns and saved filters, the saved billing-report
 -- filters, custom Exchange reports, the applications' databases, and marketplace sign-ups with their jobs.
@@ -1075,7 +1075,7 @@ create table auto_install_jobs (
     created_date timestamptz not null default now()
 );
 
--- Office 365 resource mailboxes (issue 10): the mailboxes are rows of exchange_recipients (room and equipment mailboxes
+-- Office 365 resource mailboxes: the mailboxes are rows of exchange_recipients (room and equipment mailboxes
 -- without an Exchange server) in the organisation's Exchange Online; their addresses under codes, and the organisations'
 -- organisational units that a mailbox can be moved to.
 create table o365_mailbox_email_addresses (

@@ -49,7 +49,7 @@ insert into tiers (tier_id, tier_name, is_default) values
 update users set load_balancer_id = 1, time_zone_id = 1;
 insert into user_roles (user_id, role_id) select user_id, role_id from users;
 
--- Websites (issue 8): the shared-hosting service and its price, the hosted-web-core server of this machine with its pool of
+-- Websites: the shared-hosting service and its price, the hosted-web-core server of this machine with its pool of
 -- site addresses, a hosting package, what the administrator provisions, and the composite resource of the price lists.
 insert into services (service_id, service_name, provisioning_platform_type_id) values (1, 'Shared web hosting', 1);
 
@@ -76,7 +76,7 @@ insert into package_allocation_settings (server_id, provisioning_platform_type_i
 insert into organization_resources (resource_id, provision_on_admin, delete_on_admin, update_on_admin) values (1, false, false, false);
 
 insert into c_resources (resource_id, resource_name) values (5, 'Offerings plans');
--- Skype users and queues, Rbx (issue 12): a Skype organisation with its SIP domain, front-end pool, line URIs
+-- Skype users and queues, Rbx: a Skype organisation with its SIP domain, front-end pool, line URIs
 -- and the administrator's role on its server (address and credential of the server, LyncServers in
 -- Web.config); Exchange servers with their role flags (ServerRole: 1 Bridgehead, 2 ClientAccess,
 -- 8 Mailbox, 16 Ex2010, 32 Ex2013).
@@ -105,7 +105,7 @@ insert into servers (server_name, platform_id, user_id, server_flags, ip_address
     ('ex2013-01', 1, 1, 42, '127.0.0.1', 'EX2013-OLD', 'EX2013-01'),
     ('ex2010-01', 1, 1, 24, '127.0.0.1', 'EX2010-01', 'EX2010-01'),
     ('edge-01', 1, 1, 1, '127.0.0.1', 'EDGE-01', 'EDGE-01');
--- Exchange (issue 9): the organisation Contoso (its lead user, hybrid-managed, signs in as contoso / Contoso@123) with an Exchange
+-- Exchange: the organisation Contoso (its lead user, hybrid-managed, signs in as contoso / Contoso@123) with an Exchange
 -- server role on the stand-in's servers (App_Data/exchange-standin.json), an Exchange licence and the accepted domain
 -- contoso.local with its administrator; the role of hybrid-managed users. Passwords are stored encrypted under the
 -- PasswordSharedKey of Web.config.
@@ -139,7 +139,7 @@ insert into provisioned_applications (application_type_id, reference_id, organiz
     select 1, exchange_mail_domain_id, 1001, mail_domain, 'Contoso', 'Administrator', 'EU', 'administrator@contoso.local', 'yCTGDZnbREdc606wIjQAVq0nZcDYM8PZX1Bhqp1vQus=', 'Active'
     from exchange_mail_domains where mail_domain = 'contoso.local';
 
--- Office 365 (issue 10): the roles' Office 365 permissions (customers may only look), the provisioning servers, the
+-- Office 365: the roles' Office 365 permissions (customers may only look), the provisioning servers, the
 -- settings of the Azure (20) and partner (21) server roles, an organisation of the administrator with its administrator,
 -- policy, public-folder mailbox and a subscription, the add-on catalogue, the offers the administrator carries and a
 -- renewal plan for every order of the partner's offers, the SharePoint web templates and the notification settings (section 37).
@@ -212,7 +212,7 @@ insert into configuration_items (section_id, group_id, item_name, description, i
     (37, 13, 'LicenseLimitMail', 'Tell the owner when an organisation uses all its licences', 'true', 2),
     (37, 13, 'NewUserMail', 'Tell the organisation''s administrator of each new user', 'false', 3);
 
--- Billing, reports and the marketplace (issue 13): the administrator's domain, billing switches, currencies (billing in
+-- Billing, reports and the marketplace: the administrator's domain, billing switches, currencies (billing in
 -- US dollars), a tax rule and billing cycles; the folder of web-01's sites for marketplace applications; the reports.
 update users set domain_name = 'panel.localhost' where user_name = 'admin';
 
@@ -266,7 +266,7 @@ insert into dynamic_report_columns (report_id, column_name, display_name, data_t
         ('marketplace-applications', 'created_date', 'Installed', 'date', 5)
     ) as c (report_name, column_name, display_name, data_type, sort_order) on c.report_name = r.report_name;
 
--- Office 365 resource mailboxes (issue 10): the Office 365 organisation Fabrikam (1101), whose Exchange Online accepts
+-- Office 365 resource mailboxes: the Office 365 organisation Fabrikam (1101), whose Exchange Online accepts
 -- fabrikam.onmicrosoft.com (App_Data/exchange-standin.json), with an organisational unit for its resources.
 insert into organizations (organization_id, organization_name, created_by) values (1101, 'Fabrikam', 1);
 select setval(pg_get_serial_sequence('organizations', 'organization_id'), (select max(organization_id) from organizations));
