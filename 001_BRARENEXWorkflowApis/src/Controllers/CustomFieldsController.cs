@@ -17,22 +17,17 @@ namespace BRARENEX.Workflow.Apis.Controllers
     public class CustomFieldsController : BaseController
     {
         #region Private Variables
-        private readonly IUserPermissionsTransaction _userTransaction;
+        private readonly IUserPermissionsTransaction _userPermTransaction;
         private readonly ICustomFieldTransaction _customFieldTransaction;
-        private readonly IUserTransaction _userTr;
+        private readonly IUserTransaction _userTransaction;
         #endregion
 
         #region Constructor
-        /// <summary>
-        /// The user-permissions transaction is stored in _userTransaction and the user transaction
-        /// in _userTr. Keep this mapping in mind so the two fields are not swapped when they are
-        /// used.
-        /// </summary>
         public CustomFieldsController(ICustomFieldTransaction customFieldTransaction, IUserPermissionsTransaction userPermTransaction, IUserTransaction userTransaction)
         {
             _customFieldTransaction = customFieldTransaction;
-            _userTransaction = userPermTransaction;
-            _userTr = userTransaction;
+            _userPermTransaction = userPermTransaction;
+            _userTransaction = userTransaction;
         }
         #endregion
 
