@@ -121,9 +121,9 @@ namespace BRARENEX.Workflow.Apis.Controllers
                     // without one are filtered out. This query is deferred, so lookups run only
                     // when FirstOrDefault below enumerates it, and they stop at the first match.
                     selectedDepartment = from c in splitDepartment
-                                         let aatapiid = _organizationTransaction.GetOrganizationById(HcConvert.ToInt(c))?.AppApiUserId.FirstOrDefault()
-                                         where aatapiid != null
-                                         select aatapiid.ApiUserId;
+                                         let appApiUser = _organizationTransaction.GetOrganizationById(HcConvert.ToInt(c))?.AppApiUserId.FirstOrDefault()
+                                         where appApiUser != null
+                                         select appApiUser.ApiUserId;
                 }
                 else
                 {
