@@ -24,7 +24,7 @@ namespace BRARENEX.Workflow.Apis.Controllers
     {
         #region ctor
         /// <summary>
-        /// No action shown here reads this field.
+        /// No action reads this field.
         /// </summary>
         private readonly IUserPermissionsTransaction _userPermTransaction;
         private readonly IExchangeDynamicDistributionListTransaction _exchangeDynamicDistributionListTransaction;
@@ -113,7 +113,7 @@ namespace BRARENEX.Workflow.Apis.Controllers
                 if (rulesDto.CompanyList.Contains(","))
                 {
                     var splitDepartment = rulesDto.CompanyList.Split(',');
-                    // Temporarily keeps only the first entry. Line 101 overwrites it in both
+                    // Temporarily keeps only the first entry. The assignment after the if overwrites it in both
                     // branches, so this value never reaches the transaction.
                     rulesDto.CompanyList = splitDepartment.FirstOrDefault();
                     // Every entry is a candidate, in order: for "5,12,14", organizations 5, 12 and 14. Each one
