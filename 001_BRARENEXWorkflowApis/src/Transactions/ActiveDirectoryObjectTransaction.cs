@@ -7,7 +7,7 @@ namespace BRARENEX.Workflow.Apis.Transactions
     using BRARENEX.Workflow.Apis.Transactions.Interfaces;
 
     /// <summary>
-    /// The directory object transaction over the panel database. No first-commit line calls the members that
+    /// The directory object transaction over the panel database. No line calls the members that
     /// the interface declares yet, so each refuses with NotImplementedException.
     /// </summary>
     public class ActiveDirectoryObjectTransaction : ServicesBaseTransaction, IActiveDirectoryObjectTransaction

@@ -5,7 +5,7 @@ namespace BRARENEX.Workflow.Apis.Transactions
     using BRARENEX.Workflow.Apis.Transactions.Interfaces;
 
     /// <summary>
-    /// The Amazon transaction over the panel database. No first-commit line calls the members that
+    /// The Amazon transaction over the panel database. No line calls the members that
     /// the interface declares yet, so each refuses with NotImplementedException.
     /// </summary>
     public class AmazonTransaction : ServicesBaseTransaction, IAmazonTransaction

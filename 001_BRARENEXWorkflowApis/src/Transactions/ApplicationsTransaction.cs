@@ -7,7 +7,7 @@ namespace BRARENEX.Workflow.Apis.Transactions
     using BRARENEX.Workflow.Apis.Transactions.Interfaces;
 
     /// <summary>
-    /// The applications transaction over the panel database. No first-commit line calls its Sitepro and
+    /// The applications transaction over the panel database. No line calls its Sitepro and
     /// SpamExperts members yet, so each refuses with NotImplementedException.
     /// </summary>
     public class ApplicationsTransaction : ServicesBaseTransaction, IApplicationsTransaction
