@@ -44,10 +44,10 @@ namespace BRARENEX.Workflow.Apis.Transactions
         {
             if (request.WebsiteID != 0)
             {
-                var backup = DeleteWebsite(request);
-                if (!backup.IsSuccess)
+                var deleted = DeleteWebsite(request);
+                if (!deleted.IsSuccess)
                 {
-                    return backup;
+                    return deleted;
                 }
             }
 
