@@ -91,7 +91,7 @@ namespace BRARENEX.Workflow.Apis.Controllers
         public HttpResponseMessage AddWebsite(WebsiteDto input)
         {
             HttpResponseMessage response;
-            Regex regex2 = new Regex(@"[a-zA-Z0-9]");
+            Regex regex = new Regex(@"[a-zA-Z0-9]");
 
             int conditionalApiUserId = UserPermissionHelper.GetConditionalApiUserId(ApiUserInfo, 0,
                 Apis.Constants.DalConstants.Resources.Websites, Apis.Constants.PermissionSettingId.View);
@@ -115,16 +115,16 @@ namespace BRARENEX.Workflow.Apis.Controllers
             }
             else if (CharLengthOtherThanAlphaNumeric(input.Username.ToLower()) > 0)
             {
-                ResponsePacket<string> result2 = new ResponsePacket<string>();
-                result2.Result = null;
-                result2.Status = ServerCRUDResult.SysUserNotValited;
-                result2.ResponseMessage =
+                ResponsePacket<string> invalidUserResult = new ResponsePacket<string>();
+                invalidUserResult.Result = null;
+                invalidUserResult.Status = ServerCRUDResult.SysUserNotValited;
+                invalidUserResult.ResponseMessage =
                     Resources.Resources_V1.Website_SysUserName_DoesntSatisfyTheRegulation;
 
-                response = Request.CreateResponse(HttpStatusCode.BadRequest, result2);
+                response = Request.CreateResponse(HttpStatusCode.BadRequest, invalidUserResult);
                 return response;
             }
-            else if (!regex2.IsMatch(input.Username.ToLower()))
+            else if (!regex.IsMatch(input.Username.ToLower()))
             {
                 response = Request.CreateResponse(HttpStatusCode.BadRequest, TextConstants.SysUserValidCode);
 
@@ -305,9 +305,9 @@ namespace BRARENEX.Workflow.Apis.Controllers
                
 
 
-                Provisioning.Endpoints.Website.WebsiteRequestResult result1 = _websitesTransaction.AddWebsite(input, serverInfo, ownerId);
+                Provisioning.Endpoints.Website.WebsiteRequestResult websiteResult = _websitesTransaction.AddWebsite(input, serverInfo, ownerId);
 
-                if (result1 != null)
+                if (websiteResult != null)
                 {
                     if (input.ProvisioningPlatformTypeId == (int)Apis.Constants.DalConstants.ProvisioningPlatformType.HA)
                     {
@@ -341,7 +341,7 @@ namespace BRARENEX.Workflow.Apis.Controllers
                         _websitesTransaction.WebsiteQuotasSettings.MaxSubDomains = input.QuotasSettings.MaxSubDomains;
                     }
 
-                    _websitesTransaction.WebsiteId = result1.Website.WebsiteId;
+                    _websitesTransaction.WebsiteId = websiteResult.Website.WebsiteId;
                     _websitesTransaction.SysUserName = input.Username;
                     _websitesTransaction.SysUserPass = input.Password;
 
@@ -359,7 +359,7 @@ namespace BRARENEX.Workflow.Apis.Controllers
                     if (result.CRUDResult == ServerCRUDResult.Ok)
                     {
                         duUser du = new duUser();
-                        var providerDetails = ViewCustomer(result1.Website.OwnerId);
+                        var providerDetails = ViewCustomer(websiteResult.Website.OwnerId);
                         string ProviderName=null;
                         string ProviderEmail=null;
                         if (providerDetails != null)
@@ -367,8 +367,8 @@ namespace BRARENEX.Workflow.Apis.Controllers
                             ProviderName = providerDetails.FirstName + " " + providerDetails.LastName;
                             ProviderEmail = providerDetails.ContactEmail;
                         }
-                        du.DomainName = result1.Website.PrimaryUrl;
-                        du.OwnerBillingCycle = result1.Website.PaymentPeriod;
+                        du.DomainName = websiteResult.Website.PrimaryUrl;
+                        du.OwnerBillingCycle = websiteResult.Website.PaymentPeriod;
                         du.OwnerCompany = ProviderName;
                         du.OwnerEmail = ProviderEmail;
                         du.OwnerPhone = null;
@@ -379,9 +379,9 @@ namespace BRARENEX.Workflow.Apis.Controllers
                         response = Request.CreateResponse<ResponsePacket<WebsiteRequestResult>>(HttpStatusCode.OK,
                             new ResponsePacket<WebsiteRequestResult>
                             {
-                                Result = result1,
+                                Result = websiteResult,
                                 Status = ServerCRUDResult.Ok,
-                                ResponseMessage =result1.Website.PrimaryUrl
+                                ResponseMessage =websiteResult.Website.PrimaryUrl
                             });
 
 
@@ -390,9 +390,9 @@ namespace BRARENEX.Workflow.Apis.Controllers
 
                         #region DC Email Notifications     
                         string sysDomain =
-                            _websitesTransaction.GetSystemDomain(result1.Website.PrimaryUrl);
+                            _websitesTransaction.GetSystemDomain(websiteResult.Website.PrimaryUrl);
 
-                        if (input.SendWellcomeEmail && result1.Website.Status == (byte)Apis.Constants.DalConstants.WebsiteStatus.Active)
+                        if (input.SendWellcomeEmail && websiteResult.Website.Status == (byte)Apis.Constants.DalConstants.WebsiteStatus.Active)
                         {
                             if (ProviderEmail!=null)
                                 input.WellcomeEmailContent =
@@ -403,9 +403,9 @@ namespace BRARENEX.Workflow.Apis.Controllers
                                     input.WellcomeEmailContent.Replace("{your-billing-email}",
                                         "");
                                 input.WellcomeEmailContent =
-                                input.WellcomeEmailContent.Replace("{ftp-username}", result1.HWCUsername).Replace("{ftp-password}", result1.HWCPassword).Replace("{username}", result1.HWCUsername).Replace("{password}", result1.HWCPassword)
-                                .Replace("{Panel_Url}", "http://panel." + sysDomain).Replace("{nameserver1}", result1.DNSServer1)
-                                .Replace("{nameserver2}", result1.DNSServer2).Replace("{domain_name_ftp}", result1.Website.PrimaryUrl).Replace("{domain_name}", result1.Website.PrimaryUrl);
+                                input.WellcomeEmailContent.Replace("{ftp-username}", websiteResult.HWCUsername).Replace("{ftp-password}", websiteResult.HWCPassword).Replace("{username}", websiteResult.HWCUsername).Replace("{password}", websiteResult.HWCPassword)
+                                .Replace("{Panel_Url}", "http://panel." + sysDomain).Replace("{nameserver1}", websiteResult.DNSServer1)
+                                .Replace("{nameserver2}", websiteResult.DNSServer2).Replace("{domain_name_ftp}", websiteResult.Website.PrimaryUrl).Replace("{domain_name}", websiteResult.Website.PrimaryUrl);
 
 
                             Email email_obj = new Email();
@@ -416,10 +416,10 @@ namespace BRARENEX.Workflow.Apis.Controllers
                             email_obj.ByUser = this.ApiUserInfo.UserId;
                             email_obj.SmtpPort = 587;
                             email_obj.UseSSL = true;
-                            var DefaultMail = _websitesTransaction.CRM_WPDeliveryMethodDefaultGetAllForList(result1.Website.OwnerId).FirstOrDefault();
+                            var DefaultMail = _websitesTransaction.CRM_WPDeliveryMethodDefaultGetAllForList(websiteResult.Website.OwnerId).FirstOrDefault();
                             if (DefaultMail != null)
                             {
-                                var MailInfo = _websitesTransaction.CRM_WPDeliveryMethodGetForItem(result1.Website.OwnerId, DefaultMail.ItemId);
+                                var MailInfo = _websitesTransaction.CRM_WPDeliveryMethodGetForItem(websiteResult.Website.OwnerId, DefaultMail.ItemId);
                                 if (MailInfo != null)
                                 {
                                     
@@ -459,10 +459,10 @@ namespace BRARENEX.Workflow.Apis.Controllers
 
                             List<string> to = new List<string>();
 
-                            if (result1.Website.EndUserEmail == "" || result1.Website.EndUserEmail == null)
+                            if (websiteResult.Website.EndUserEmail == "" || websiteResult.Website.EndUserEmail == null)
                                 to.Add(input.ClientEmail);
                             else
-                                to.Add(result1.Website.EndUserEmail);
+                                to.Add(websiteResult.Website.EndUserEmail);
                             try
                             {
 
@@ -474,20 +474,20 @@ namespace BRARENEX.Workflow.Apis.Controllers
                                 switch (response_.Status)
                                 {
                                     case BRARENEX.Common.Constants.EmailStatus.Success:
-                                        _websitesTransaction.EmailQueueSuccess(result1.Website.PrimaryUrl,"","","","",createdOn,input.WellcomeEmailContent);
+                                        _websitesTransaction.EmailQueueSuccess(websiteResult.Website.PrimaryUrl,"","","","",createdOn,input.WellcomeEmailContent);
                                         break;
 
                                     case BRARENEX.Common.Constants.EmailStatus.Failed:
-                                        _websitesTransaction.EmailQueueFailed(result1.Website.PrimaryUrl, "", "", "", "", BRARENEX.Common.Constants.EmailStatus.Failed, "FAILED", createdOn, input.WellcomeEmailContent);
+                                        _websitesTransaction.EmailQueueFailed(websiteResult.Website.PrimaryUrl, "", "", "", "", BRARENEX.Common.Constants.EmailStatus.Failed, "FAILED", createdOn, input.WellcomeEmailContent);
                                         break;
 
                                     case BRARENEX.Common.Constants.EmailStatus.Exception:
-                                        _websitesTransaction.EmailQueueFailed(result1.Website.PrimaryUrl, "", "", "", "", BRARENEX.Common.Constants.EmailStatus.Failed, "EXCEP", createdOn, input.WellcomeEmailContent);
+                                        _websitesTransaction.EmailQueueFailed(websiteResult.Website.PrimaryUrl, "", "", "", "", BRARENEX.Common.Constants.EmailStatus.Failed, "EXCEP", createdOn, input.WellcomeEmailContent);
 
                                         break;
 
                                     case BRARENEX.Common.Constants.EmailStatus.Unreachable:
-                                        _websitesTransaction.EmailQueueFailed(result1.Website.PrimaryUrl, "", "", "", "", BRARENEX.Common.Constants.EmailStatus.Failed, "UNREACH", createdOn, input.WellcomeEmailContent);
+                                        _websitesTransaction.EmailQueueFailed(websiteResult.Website.PrimaryUrl, "", "", "", "", BRARENEX.Common.Constants.EmailStatus.Failed, "UNREACH", createdOn, input.WellcomeEmailContent);
                                         break;
                                 }
                             }
@@ -917,19 +917,19 @@ namespace BRARENEX.Workflow.Apis.Controllers
             List<int> bIds = null;
             if (input.IsSharedHosting && input.ServicePackageId > 0)
             {
-                ServicePackageInfo spinfo1 = null;
+                ServicePackageInfo servicePackage = null;
 
-                spinfo1 = _customerSettingTransaction.GetServicePackage(input.ServicePackageId);
-                var result1 =
+                servicePackage = _customerSettingTransaction.GetServicePackage(input.ServicePackageId);
+                var billingTypes =
                     _customerSettingTransaction.GetServicePackageBillingTypes(input.ServicePackageId,
                         (int)Apis.Constants.PermissionResourceId.ServicePackages);
 
 
 
-                result1.ForEach(c =>
+                billingTypes.ForEach(c =>
                 {
                     c.IncludeBilling =
-                        _customerSettingTransaction.IsBillingIncludedByProduct(spinfo1.ProvisioningPlatformTypeId,
+                        _customerSettingTransaction.IsBillingIncludedByProduct(servicePackage.ProvisioningPlatformTypeId,
                             c.Id)
                             .ToString()
                             .ToLower();
@@ -937,21 +937,21 @@ namespace BRARENEX.Workflow.Apis.Controllers
 
                 List<SharedWebsiteProperties> Pairs = new List<SharedWebsiteProperties>();
 
-                result1.ForEach(osturs =>
+                billingTypes.ForEach(billingType =>
                 {
                     Pairs.Add(new SharedWebsiteProperties
                     {
-                        Id = osturs.Id.ToString(),
-                        Val =osturs.Name,
-                        MetricsOptions = osturs.MetricsOptions,
+                        Id = billingType.Id.ToString(),
+                        Val =billingType.Name,
+                        MetricsOptions = billingType.MetricsOptions,
                         IncludeBilling = (input.IsBillingIncluded)
                                             ? input.IsBillingIncluded.ToString().ToLower()
-                                            : osturs.IncludeBilling,
-                        Fee = (osturs.Id == (int)Apis.Constants.DalConstants.BillTypes.Disk_space)
+                                            : billingType.IncludeBilling,
+                        Fee = (billingType.Id == (int)Apis.Constants.DalConstants.BillTypes.Disk_space)
                                 ? input.IncludedDisk
                                 : input.IncludedTraffic,
 
-                        Mutable = osturs.Mutable
+                        Mutable = billingType.Mutable
                     });
                 });
 
@@ -1286,9 +1286,9 @@ namespace BRARENEX.Workflow.Apis.Controllers
             if (websitesData?[0] != null)
             {
                
-                var result2 = _provisioningTransaction.AddSharedSsl(input.Ip, conditionalApiUserId, input.IpV6);
+                var result = _provisioningTransaction.AddSharedSsl(input.Ip, conditionalApiUserId, input.IpV6);
 
-                if (result2 != null)
+                if (result != null)
                 {
                     response = Request.CreateResponse(HttpStatusCode.OK);
                     response.Headers.Add(HttpHeaderConstants.MessageCode, Convert.ToString(HttpErrorCode.Success));
