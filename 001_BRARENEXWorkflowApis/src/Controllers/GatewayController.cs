@@ -3,7 +3,6 @@ using System.Web.Http;
 using BRARENEX.Workflow.Apis.Attributes.Filters;
 using BRARENEX.Workflow.Apis.Models.Gateway;
 using BRARENEX.Workflow.Apis.Transactions.Interfaces;
-using System.Runtime.CompilerServices;
 
 namespace BRARENEX.Workflow.Apis.Controllers
 {
@@ -28,7 +27,6 @@ namespace BRARENEX.Workflow.Apis.Controllers
             /// The billing config parameter name differs from the field name, so any wiring by name
             /// has to follow the parameter and not the field.
             /// </summary>
-            [MethodImpl(MethodImplOptions.NoInlining)]
         public GatewayController(IGatewayTransaction gatewayTransaction, IUserPermissionsTransaction userPermTransaction, 
             IUserTransaction userTransaction, IBillingConfigTransaction billlConfigTransaction)
         {
@@ -47,7 +45,6 @@ namespace BRARENEX.Workflow.Apis.Controllers
         [HttpGet]
         [AllowDefaulter]
         [ValidateModel]
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public HttpResponseMessage GetAllGateways([FromUri]GatewaySearchDto searchDto)
         {
             // The search criteria bind from the query string because of FromUri, so a GET with no
@@ -67,7 +64,6 @@ namespace BRARENEX.Workflow.Apis.Controllers
         [AllowDefaulter]
         [ValidateModel]
         [Route("{gatewayId:int:min(1)}")]
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public HttpResponseMessage GetGatewaySettings(int gatewayId)
         {
             // AllowDefaulter appears only on read actions in this controller, and the add, edit
@@ -86,7 +82,6 @@ namespace BRARENEX.Workflow.Apis.Controllers
         [HttpPost]        
         [Audit("Gateways", "AddGatewaySettings", "", "input.GatewayName")]
         [Route("")]
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public HttpResponseMessage AddGatewaySettings(GatewayDto input)
         {
             // The Audit attribute records "input.GatewayName", so the GatewayDto property name has
@@ -105,7 +100,6 @@ namespace BRARENEX.Workflow.Apis.Controllers
         [HttpPut]
         [Route("{gatewayId:int:min(1)}")]
         [ValidateModel]
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public HttpResponseMessage EditGatewaySettings(GatewayDto input)
         {
             // The route carries a gatewayId, but the method takes only the body, so the id used
@@ -124,7 +118,6 @@ namespace BRARENEX.Workflow.Apis.Controllers
         [Audit("Gateways", "DeleteGateway", "gatewayId", "")]
         [HttpDelete]
         [Route("{gatewayId:int:min(1)}")]
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public HttpResponseMessage DeleteGateway(int gatewayId)
         {
             // The int:min(1) constraint keeps zero and negative ids from matching this delete
@@ -142,7 +135,6 @@ namespace BRARENEX.Workflow.Apis.Controllers
         [HttpGet]
         [AllowDefaulter]
         [Route("user-gateways")]
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public HttpResponseMessage GetUserGateways([FromUri]UserGatewaySearchDto searchDto)
         {
             // The literal "user-gateways" segment does not clash with the "{gatewayId:int:min(1)}"
@@ -160,7 +152,6 @@ namespace BRARENEX.Workflow.Apis.Controllers
         [HttpGet]
         [AllowDefaulter]
         [Route("{gatewayID:int:min(1)}/gateway-config-variables")]
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public HttpResponseMessage GetGatewayConfigVariables(int gatewayId)
         {             
             // The route token is spelled "gatewayID" while the parameter is gatewayId; Web API
@@ -179,7 +170,6 @@ namespace BRARENEX.Workflow.Apis.Controllers
         [ValidateModel]
         [HttpPost]        
         [Route("{gatewayID:int:min(0)}/gateway-config-variables")]
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public HttpResponseMessage AddGatewayConfigVariables(GatewayConfigVariablesDto input)
         {
             // This route uses min(0), so a gatewayID of zero is accepted here, unlike the min(1)
@@ -193,7 +183,6 @@ namespace BRARENEX.Workflow.Apis.Controllers
         /// </summary>
         [HttpGet]
         [Route("transactions/{transactionKey}")]
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public HttpResponseMessage GetGatewayTransactionDetails(string transactionKey)
         {
             // The literal "transactions" segment keeps this route apart from the
@@ -213,7 +202,6 @@ namespace BRARENEX.Workflow.Apis.Controllers
         [Route("user-gateways/{userId:int:min(1)}")]
         [ValidateModel]
         [HttpPost]
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public HttpResponseMessage AddUserGatewayConfig(GatewayConfigVariablesDto input,int userId)
         {
             // userId comes from the route and input comes from the body, because complex types
@@ -234,7 +222,6 @@ namespace BRARENEX.Workflow.Apis.Controllers
         [Audit("Gateways", "AddUserGatewayCurrencySetting", "input.GatewayId", "")]
         [HttpPost]
         [Route("{gatewayId:int:min(1)}/user-gateways/{userId:int:min(1)}")]
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public HttpResponseMessage AddUpdateUserGatewayCurrencySetting(GatewayCurrencySettingDto input, int gatewayId, int userId)
         {
             // The Audit attribute reads "input.GatewayId" from the body and not the gatewayId
