@@ -3,7 +3,6 @@ using System.Globalization;
 using System.Linq;
 using System.Net;
 using System.Net.Http;
-using System.Runtime.CompilerServices;
 using System.Web.Http;
 using Autofac;
 using BRARENEX.Common.Constants;
@@ -34,7 +33,7 @@ namespace BRARENEX.Workflow.Apis.Controllers
 
         
         private readonly IOrganizationTransaction _organizationTransaction;
-        private readonly IUserPermissionsTransaction _userTransaction;
+        private readonly IUserPermissionsTransaction _userPermissionsTransaction;
         private readonly IO365SubscriptionTransaction _subscriptionsTransaction;
         private readonly IServersTransaction _serversTransaction;
         private readonly ICustomerSettingTransaction _customerSettingTransaction;
@@ -52,7 +51,7 @@ namespace BRARENEX.Workflow.Apis.Controllers
         /// Class constructor injected with organization(Customer) transaction
         /// </summary>
         /// <param name="organizationTransaction"></param>
-        /// <param name="userTransaction"></param>
+        /// <param name="userPermissionsTransaction"></param>
         /// <param name="subscriptionsTransaction"></param>
         /// <param name="serversTransaction"></param>
         /// <param name="customerSettingTransaction"></param>
@@ -65,7 +64,7 @@ namespace BRARENEX.Workflow.Apis.Controllers
         /// <param name="azureTransaction"></param>
         /// <param name="resourceTransaction"></param>
         /// <param name="customerTransaction"></param>
-        public O365OrganizationsController(IOrganizationTransaction organizationTransaction, IUserPermissionsTransaction userTransaction,
+        public O365OrganizationsController(IOrganizationTransaction organizationTransaction, IUserPermissionsTransaction userPermissionsTransaction,
             IO365SubscriptionTransaction subscriptionsTransaction, IServersTransaction serversTransaction, ICustomerSettingTransaction customerSettingTransaction,
             IO365UserTransaction o365UserTransaction, IOffice365SharePointSiteTransaction o365SharepointSiteTransaction, IUserTransaction panelUserTransaction,
             IServerResourcesReportTransaction serverResourceTransaction, IMicrosoftAzureTransaction azureTransaction, IResourceTransaction resourceTransaction,
@@ -73,7 +72,7 @@ namespace BRARENEX.Workflow.Apis.Controllers
             ICustomerTransaction customerTransaction)
         {
             _organizationTransaction = organizationTransaction;
-            _userTransaction = userTransaction;
+            _userPermissionsTransaction = userPermissionsTransaction;
             _subscriptionsTransaction = subscriptionsTransaction;
             _serversTransaction = serversTransaction;
             _customerSettingTransaction = customerSettingTransaction;
@@ -518,7 +517,7 @@ namespace BRARENEX.Workflow.Apis.Controllers
                     return result;
                 });
 
-            return resultData.Item1 == HttpStatusCode.OK ? RequestSuccessfulResponse((O365AssignLicenseUserResultsDto)resultData.Item3) : 
+            return resultData.Item1 == HttpStatusCode.OK ? RequestSuccessfulResponse(resultData.Item3) : 
                 BadRequestResponse(resultData.Item2);
         }
 		
@@ -1384,7 +1383,7 @@ namespace BRARENEX.Workflow.Apis.Controllers
                         (int)ServerRoles.O365ProvisioningSharePoint);
 
                     IEnumerable<Office365SubscriptionUpgradeDto> upgradedEntity = _subscriptionsTransaction.UpdateSubscriptionUpgrade(OwnerOrDefualt(), apiUserId, subscriptionId,
-						inputDto.Upgrades.Select(o => (int)o.UpgradePlan).ToArray()) ;
+						inputDto.Upgrades.Select(o => o.UpgradePlan).ToArray()) ;
 
 					var result = _organizationTransaction.SaveBackGroundJobs(OwnerOrDefualt(), apiUserId,
 						new
