@@ -519,7 +519,7 @@ namespace BRARENEX.Workflow.Apis.Controllers
             var returncode = _exgResourceMailboxTransaction.AddResourceMailboxEmailAddresses(mbxDet, mailboxId);
             switch (returncode)
             {
-                // Codes -31, -34 and -35 are raw literals with no enum name. The first two
+                // Codes -31 and -35 are raw literals with no enum name. The first two
                 // branches return plain text bodies, while the others use the Web API error
                 // format.
                 case -31:
@@ -530,7 +530,7 @@ namespace BRARENEX.Workflow.Apis.Controllers
                     HttpResponseMessage response2 = new HttpResponseMessage(HttpStatusCode.BadRequest);
                     response2.Content = new StringContent(BRARENEX.Common.Resources.Messages.ExchangeMailboxUserAccountNotFound);
                     return response2;
-                case -34:
+                case -(int)ExchangeUserMailboxProvisioningStatus.NoExgMailboxRecord:
                     return Request.CreateErrorResponse(HttpStatusCode.BadRequest, BRARENEX.Common.Resources.Messages.NoExgMailboxRecord);
                 case -35:
                     return Request.CreateErrorResponse(HttpStatusCode.BadRequest, BRARENEX.Common.Resources.Messages.FailedToInsertEmailAddress);
