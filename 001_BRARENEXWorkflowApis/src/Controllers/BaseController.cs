@@ -208,7 +208,7 @@ namespace BRARENEX.Workflow.Apis.Controllers
         /// <summary>
         /// The signed-in (provider) user's id.
         /// </summary>
-        protected int _providerUserIdHeaderKey => ConditionalApiUserId;
+        protected int ProviderUserId => ConditionalApiUserId;
 
         /// <summary>
         /// The caller's bearer token.

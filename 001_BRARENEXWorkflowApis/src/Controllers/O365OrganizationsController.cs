@@ -107,7 +107,7 @@ namespace BRARENEX.Workflow.Apis.Controllers
             return PerformGetAction(true, CommonMessages.FetchO365OrganizationSuccessMessage, (transaction, apiUserId) =>
             {
                 var owner = OwnerOrDefualt();
-                var loggedInUserId = _providerUserIdHeaderKey;
+                var loggedInUserId = ProviderUserId;
                 var orgCount = transaction.GetCount<ForGetO365Organizations>(owner, apiUserId, loggedInUserId);
                 var orgs = transaction.GetRecords<ForGetO365Organizations, O365OrganizationDto>(owner, apiUserId, loggedInUserId, "CustomerDetailId", true, orgSearch.StartNumber, orgSearch.Limit);
 
@@ -604,7 +604,7 @@ namespace BRARENEX.Workflow.Apis.Controllers
 		public HttpResponseMessage DeleteO365Users(int organizationId, int userId)
 		{
 			var customerDetail = _organizationTransaction.PopulateProvisioningModuleEnableInformation(OwnerOrDefualt(),
-				_providerUserIdHeaderKey, organizationId);
+				ProviderUserId, organizationId);
 
 			var dateCreated = DateTimeHelper.GetCustomDateTimeNow();
 
@@ -646,7 +646,7 @@ namespace BRARENEX.Workflow.Apis.Controllers
 
 		    return PerformGetAction(true, CommonMessages.FetchO365OrganizationSuccessMessage, (transaction, apiUserId) =>
 		    {
-                var loggedInUserId = _providerUserIdHeaderKey;
+                var loggedInUserId = ProviderUserId;
                 var userCount = transaction.GetCount<O365UserGetRecordDto>(OwnerOrDefualt(), apiUserId, loggedInUserId,
 						    true, searchDto.PrimaryEmailAddress, searchDto.DisplayName, searchDto.FirstName,
 						    searchDto.LastName, searchDto.UsersStatus, organizationId);
@@ -930,24 +930,24 @@ namespace BRARENEX.Workflow.Apis.Controllers
 				{
 					case TransferSubscriptionType.O365Type:
 						long subCount = transaction.GetCount<SubscriptionsView>(OwnerOrDefualt(), apiUserId,
-						_providerUserIdHeaderKey, false, null, subSearchDto.SubscriptionType, subSearchDto.ExpireType,
+						ProviderUserId, false, null, subSearchDto.SubscriptionType, subSearchDto.ExpireType,
 						organizationId);
 						IEnumerable<SubscriptionDto>  subscriptionDto =
-                            transaction.GetRecords<SubscriptionsView, SubscriptionDto>(OwnerOrDefualt(), apiUserId, _providerUserIdHeaderKey,
+                            transaction.GetRecords<SubscriptionsView, SubscriptionDto>(OwnerOrDefualt(), apiUserId, ProviderUserId,
 						    subSearchDto.OrderByFieldName, false, subSearchDto.StartNumber, subSearchDto.Limit, false,
 						    null, subSearchDto.SubscriptionType, subSearchDto.ExpireType, organizationId);
 
 					    foreach (var sub in subscriptionDto)
-						    sub.Currency = LanguageHelper.LocalizeMoneyDtoItem(_customerTransaction.GetSubscriptionCurrency(OwnerOrDefualt(), apiUserId, _providerUserIdHeaderKey, sub.CustomerDetailId, sub.O365SubscriptionId));
+						    sub.Currency = LanguageHelper.LocalizeMoneyDtoItem(_customerTransaction.GetSubscriptionCurrency(OwnerOrDefualt(), apiUserId, ProviderUserId, sub.CustomerDetailId, sub.O365SubscriptionId));
 
 						return new Tuple<long, IEnumerable<SubscriptionDto>, object>(subCount, subscriptionDto, null);
 
 					case TransferSubscriptionType.OnlineDesktopType:
                         long halfSubCount = transaction.GetCount<SubscriptionsView>(OwnerOrDefualt(), apiUserId,
-						_providerUserIdHeaderKey, false, null, subSearchDto.SubscriptionType, subSearchDto.ExpireType,
+						ProviderUserId, false, null, subSearchDto.SubscriptionType, subSearchDto.ExpireType,
 						organizationId);
 						IEnumerable<SubscriptionDto> halfSubdt =
-                            transaction.GetRecords<SubscriptionsView, SubscriptionDto>(OwnerOrDefualt(), apiUserId, _providerUserIdHeaderKey,
+                            transaction.GetRecords<SubscriptionsView, SubscriptionDto>(OwnerOrDefualt(), apiUserId, ProviderUserId,
 						    subSearchDto.OrderByFieldName, false, subSearchDto.StartNumber, subSearchDto.Limit, false,
 						    null, subSearchDto.SubscriptionType, subSearchDto.ExpireType, organizationId);
 
@@ -1056,7 +1056,7 @@ namespace BRARENEX.Workflow.Apis.Controllers
 				{
 					var subDet = _subscriptionsTransaction.GetO365Subscription(OwnerOrDefualt(), apiUserId,
 						O365SubscriptionSearchType.BySubscriptionId, subscriptionId);
-					subDet.Currency = LanguageHelper.LocalizeMoneyDtoItem(_customerTransaction.GetSubscriptionCurrency(OwnerOrDefualt(), apiUserId, _providerUserIdHeaderKey, subDet.CustomerDetailId, subDet.O365SubscriptionId));
+					subDet.Currency = LanguageHelper.LocalizeMoneyDtoItem(_customerTransaction.GetSubscriptionCurrency(OwnerOrDefualt(), apiUserId, ProviderUserId, subDet.CustomerDetailId, subDet.O365SubscriptionId));
 
 					return new Tuple<long, IEnumerable<SubscriptionDto>, object>(1, new List<SubscriptionDto> { subDet }, null);
 				});
@@ -1169,12 +1169,12 @@ namespace BRARENEX.Workflow.Apis.Controllers
 					    foreach (AddOnDto addOnDto in onAddOns.AddOns)
 					    {
 					        addOnDto.Cost = LanguageHelper.LocalizeMoneyDtoItem(_customerTransaction.GetAddOnCurrency(OwnerOrDefualt(), apiUserId,
-					            _providerUserIdHeaderKey, onAddOns.CustomerDetailId, (int) TransferSubscriptionType.O365Type,
+					            ProviderUserId, onAddOns.CustomerDetailId, (int) TransferSubscriptionType.O365Type,
 					            onAddOns.ObjectId));
 					        foreach (var addOnLicense in addOnDto.AddOnLicense)
 					        {
 					            addOnLicense.Cost = LanguageHelper.LocalizeMoneyDtoItem(_customerTransaction.GetAddOnLicenseCurrency(OwnerOrDefualt(), apiUserId,
-					                _providerUserIdHeaderKey, onAddOns.CustomerDetailId,
+					                ProviderUserId, onAddOns.CustomerDetailId,
 					                (int) TransferSubscriptionType.O365Type,
 					                onAddOns.ObjectId, addOnDto.ObjectId));
 					        }
@@ -1209,12 +1209,12 @@ namespace BRARENEX.Workflow.Apis.Controllers
 						foreach (var o365AddOnDto in o365AddOns.AddOns)
 						{
                             o365AddOnDto.Cost = LanguageHelper.LocalizeMoneyDtoItem(_customerTransaction.GetAddOnCurrency(OwnerOrDefualt(), apiUserId,
-                                _providerUserIdHeaderKey, input.CustomerDetailId, (int)TransferSubscriptionType.O365Type,
+                                ProviderUserId, input.CustomerDetailId, (int)TransferSubscriptionType.O365Type,
                                 input.ObjectId));
                             foreach (var addOnLicense in o365AddOnDto.AddOnLicense)
                             {
                                 addOnLicense.Cost = LanguageHelper.LocalizeMoneyDtoItem(_customerTransaction.GetAddOnLicenseCurrency(OwnerOrDefualt(), apiUserId,
-                                    _providerUserIdHeaderKey, input.CustomerDetailId,
+                                    ProviderUserId, input.CustomerDetailId,
                                     (int)TransferSubscriptionType.O365Type,
                                     input.ObjectId, o365AddOnDto.ObjectId));
                             }
