@@ -64,13 +64,7 @@ namespace BRARENEX.Workflow.Apis.Controllers
         [HttpGet]
         public HttpResponseMessage DiskUsageUsersList([FromUri]UsersUsageSearchDto searchDto)
         {
-            string intrinsic1 = this.GetSortExpression(searchDto);
-            int intrinsic = conditionalApiUserId;
-            int? nullable = searchDto.ServerId;
-            int? nullable1 = searchDto.ClusterId;
-            DateTime? nullable2 = searchDto.StartDate;
-            DateTime? nullable3 = searchDto.EndDate;
-            PagedResultDto<DiskUsageList> pagedResultDto = this._DiskUsageTransaction.GetDiskUsageList(new DiskUsageGetDto { UserId = base.conditionalApiUserId, OwnerId = intrinsic, Search = searchDto.Search, PageSize = searchDto.PageSize, SortExpression = intrinsic1, CurrentPage = searchDto.CurrentPage, ServerId = nullable, ClusterId = nullable1, StartDate = nullable2, EndDate = nullable3 });
+            PagedResultDto<DiskUsageList> pagedResultDto = this._DiskUsageTransaction.GetDiskUsageList(new DiskUsageGetDto { UserId = base.conditionalApiUserId, OwnerId = conditionalApiUserId, Search = searchDto.Search, PageSize = searchDto.PageSize, SortExpression = this.GetSortExpression(searchDto), CurrentPage = searchDto.CurrentPage, ServerId = searchDto.ServerId, ClusterId = searchDto.ClusterId, StartDate = searchDto.StartDate, EndDate = searchDto.EndDate });
             return base.Request.CreateResponse<PagedResultDto<DiskUsageList>>(HttpStatusCode.OK, pagedResultDto);
         }
         #endregion
@@ -96,13 +90,7 @@ namespace BRARENEX.Workflow.Apis.Controllers
         [HttpGet]
         public HttpResponseMessage BandwidthUsageUsersList([FromUri]UsersUsageSearchDto searchDto)
         {
-            string intrinsic1 = this.GetSortExpression(searchDto);
-            int intrinsic2 = conditionalApiUserId;
-            int? nullable = searchDto.ServerId;
-            int? nullable1 = searchDto.ClusterId;
-            DateTime? nullable2 = searchDto.StartDate;
-            DateTime? nullable3 = searchDto.EndDate;
-            PagedResultDto<BandwidthUsageList> bandwidthUsageReport = this._bandWidthUsageTransaction.GetBandwidthUsageReport(new BandwidthUsageGetDto { UserId = base.conditionalApiUserId, OwnerId = intrinsic2, Search = searchDto.Search, PageSize = searchDto.PageSize, SortExpression = intrinsic1, CurrentPage = searchDto.CurrentPage, ServerId = nullable, ClusterId = nullable1, StartDate = nullable2, EndDate = nullable3 });
+            PagedResultDto<BandwidthUsageList> bandwidthUsageReport = this._bandWidthUsageTransaction.GetBandwidthUsageReport(new BandwidthUsageGetDto { UserId = base.conditionalApiUserId, OwnerId = conditionalApiUserId, Search = searchDto.Search, PageSize = searchDto.PageSize, SortExpression = this.GetSortExpression(searchDto), CurrentPage = searchDto.CurrentPage, ServerId = searchDto.ServerId, ClusterId = searchDto.ClusterId, StartDate = searchDto.StartDate, EndDate = searchDto.EndDate });
             return base.Request.CreateResponse<PagedResultDto<BandwidthUsageList>>(HttpStatusCode.OK, bandwidthUsageReport);
         }
 
