@@ -13,7 +13,6 @@ using System.Collections.Generic;
 using System.IO;
 using System.Net;
 using System.Net.Http;
-using System.Runtime.CompilerServices;
 using System.Web.Http;
 namespace BRARENEX.Workflow.Apis.Controllers
 {
@@ -30,7 +29,6 @@ namespace BRARENEX.Workflow.Apis.Controllers
         private readonly IUserTransaction _UserTransaction;
         private readonly IInvoiceTransaction _invoiceTransaction;
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public ReportController(IDiskUsageTransaction diskUsageTransaction, IBandWidthUsageTransaction bandWidthUsageTransaction, IQuotaReportTransaction quotaReportTransaction, IUserPermissionsTransaction userPermTransaction, IBillingReportTransaction billingReportTransaction, IUserTransaction userTransaction, IExchangeServerReportTransaction exchangeServerReportTransaction, IInvoiceTransaction invoiceTransaction)
         {
             _exchangeServerReportTransaction = exchangeServerReportTransaction;
@@ -47,7 +45,6 @@ namespace BRARENEX.Workflow.Apis.Controllers
         /// <summary>
         /// Disk Usage report API
         /// </summary>
-        [MethodImpl(MethodImplOptions.NoInlining)]
         [Route("disk-usage-report/{flag}")]
         [HttpGet]
         public HttpResponseMessage DiskUsageReport(string flag, [FromUri]UsageSearchDto searchDto)
@@ -59,7 +56,6 @@ namespace BRARENEX.Workflow.Apis.Controllers
         /// <summary>
         /// Disk Usage report API
         /// </summary>
-        [MethodImpl(MethodImplOptions.NoInlining)]
         [Route("disk-usage-users-report")]
         [HttpGet]
         public HttpResponseMessage DiskUsageUsersList([FromUri]UsersUsageSearchDto searchDto)
@@ -73,7 +69,6 @@ namespace BRARENEX.Workflow.Apis.Controllers
         /// <summary>
         /// Bandwidth Usage report API
         /// </summary>
-        [MethodImpl(MethodImplOptions.NoInlining)]
         [HttpGet]
         [Route("bandwidth-usage-report/{flag}")]
         public HttpResponseMessage BandwidthUsageReport(string flag, [FromUri]UsageSearchDto searchDto)
@@ -85,7 +80,6 @@ namespace BRARENEX.Workflow.Apis.Controllers
         /// <summary>
         /// Bandwidth Usage report API
         /// </summary>
-        [MethodImpl(MethodImplOptions.NoInlining)]
         [Route("bandwidth-usage-users-report")]
         [HttpGet]
         public HttpResponseMessage BandwidthUsageUsersList([FromUri]UsersUsageSearchDto searchDto)
@@ -98,7 +92,6 @@ namespace BRARENEX.Workflow.Apis.Controllers
 
         #endregion
         #region quota Reports
-        [MethodImpl(MethodImplOptions.NoInlining)]
         [Route("quota")]
         [HttpGet]
         public HttpResponseMessage GetUserQuotaReport([FromUri]QuotaReportSearchDto searchParams)
@@ -107,7 +100,6 @@ namespace BRARENEX.Workflow.Apis.Controllers
             return base.Request.CreateResponse<PagedResultDto<UserQuotaDto>>(HttpStatusCode.OK, pagedResultDto);
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         [HttpGet]
         [Route("quota/allocated-resource-report")]
         [Route("quota/{userId:int:min(1)}/allocated-resource-report")]
@@ -117,7 +109,6 @@ namespace BRARENEX.Workflow.Apis.Controllers
             return Request.CreateResponse(HttpStatusCode.OK, result);
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         [Route("dynamic-reports")]
         [HttpGet]
         [ValidateModel]
@@ -133,7 +124,6 @@ namespace BRARENEX.Workflow.Apis.Controllers
         [Route("dynamic-reports/{reportId:int:min(1)}")]
         [HttpGet]
         [ValidateModel]
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public HttpResponseMessage GetDynamicReportDetail(int reportId)
         {
             DynamicReportsDto result = _quotaReportTransaction.GetDynamicReportDetails(reportId, conditionalApiUserId,apiContext.PrefferedLanguage);
@@ -142,7 +132,6 @@ namespace BRARENEX.Workflow.Apis.Controllers
 
         [HttpPost]
         [ValidateModel]
-        [MethodImpl(MethodImplOptions.NoInlining)]
         [Route("dynamic-reports/{reportId:int:min(1)}/filters")]
         [Audit("Report", "AddDynamicReportFilter", "ReportId", "input.DisplayName")]
         public HttpResponseMessage AddDynamicReportFilter(int reportId, DynamicReportFilterDto input)
@@ -156,7 +145,6 @@ namespace BRARENEX.Workflow.Apis.Controllers
         [Route("dynamic-reports/{reportId:int:min(1)}/filters/{filterId:int:min(1)}")]
         [HttpPut]
         [ValidateModel]
-        [MethodImpl(MethodImplOptions.NoInlining)]
         [Audit("Report", "UpdateDynamicReportFilter", "filterId", "input.DisplayName")]
         public HttpResponseMessage UpdateDynamicReportFilter(int reportId, int filterId, DynamicReportFilterDto input)
         {
@@ -169,7 +157,6 @@ namespace BRARENEX.Workflow.Apis.Controllers
 
         [HttpDelete]
         [Route("dynamic-reports/{reportId:int:min(1)}/filters/{filterId:int:min(1)}")]
-        [MethodImpl(MethodImplOptions.NoInlining)]
         [Audit("Report", "DeleteDynamicReportFilter", "filterId", "")]
         public HttpResponseMessage DeleteDynamicReportFilter(int reportId, int filterId)
         {
@@ -180,7 +167,6 @@ namespace BRARENEX.Workflow.Apis.Controllers
         [HttpGet]
         [Route("dynamic-reports/{reportId:int:min(1)}/filters")]
         [ValidateModel]
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public HttpResponseMessage GetDynamicReportFilters(int reportId)
         {
             var listOfDynamicFilters = _quotaReportTransaction.GetReportFilters(reportId, conditionalApiUserId);
@@ -190,7 +176,6 @@ namespace BRARENEX.Workflow.Apis.Controllers
         [HttpGet]
         [Route("dynamic-reports/{reportId:int:min(1)}/filters/{filterId:int:min(1)}")]
         [ValidateModel]
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public HttpResponseMessage GetDynamicReportFilterOperations(int reportId, int filterId)
         {
             var listOfDynamicFilters = _quotaReportTransaction.GetDynamicReportFilterOperations(filterId, conditionalApiUserId);
@@ -201,7 +186,6 @@ namespace BRARENEX.Workflow.Apis.Controllers
         [Route("dynamic-reports/{reportId:int:min(1)}/columns")]
         [ValidateModel]
         [HttpGet]
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public HttpResponseMessage GetReprtColumns(int reportId)
         {
             var listOfDynamicFilters = _quotaReportTransaction.GetQuotaReportColumns(reportId, conditionalApiUserId);
@@ -210,7 +194,6 @@ namespace BRARENEX.Workflow.Apis.Controllers
 
         [Route("{reportName}")]
         [HttpGet]
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public HttpResponseMessage GetDynamicReport(string reportName, [FromUri] DynamicReportResultSearchDto searchDto)
         {
             searchDto.ReportName = reportName;
@@ -240,7 +223,6 @@ namespace BRARENEX.Workflow.Apis.Controllers
 
         #endregion
         #region EXCHANGE SERVER REPORT
-        [MethodImpl(MethodImplOptions.NoInlining)]
         [Route("exchange/{serverRoleId:int:min(0)}/mailbox")]
         [HttpGet]
         public HttpResponseMessage GetExchangeServerMailboxStatsReport(int serverRoleId)
@@ -249,7 +231,6 @@ namespace BRARENEX.Workflow.Apis.Controllers
             return base.Request.CreateResponse<PagedResultDto<object>>(HttpStatusCode.OK, statsReport);
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         [HttpGet]
         [Route("exchange/{serverRoleId:int:min(0)}/mailbox-list")]
         public HttpResponseMessage GetExchangeServerMailboxListReport(int serverRoleId, [FromUri]MailboxReportSearchDto search)
@@ -268,7 +249,6 @@ namespace BRARENEX.Workflow.Apis.Controllers
 
         [HttpPost]
         [ValidateModel]
-        [MethodImpl(MethodImplOptions.NoInlining)]
         [Audit("Report", "SaveExchangeCustomReport", "", "input.ReportCommand")]
         [Route("exchange/custom-report")]
         public HttpResponseMessage SaveExchangeCustomReport(ExchangeCustomReportDto input)
@@ -283,7 +263,6 @@ namespace BRARENEX.Workflow.Apis.Controllers
         [Route("exchange/custom-report")]
         [ValidateModel]
         [HttpGet]
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public HttpResponseMessage GetAllExchangeCustomReports([FromUri] ExchangeCustomReportSearchDto exchangeCustomReport)
         {
             var result = new ExchangeCustomReportSearchDto();
@@ -304,7 +283,6 @@ namespace BRARENEX.Workflow.Apis.Controllers
         [Route("exchange/custom-report/{reportId:int:min(1)}",
                Name = "GetExchangeCustomReportDetails")]
         [HttpGet]
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public HttpResponseMessage GetExchangeCustomReportDetails(int reportId)
         {
             var result = _exchangeServerReportTransaction.GetCustomReportDetails(reportId, conditionalApiUserId,apiContext.PrefferedLanguage);
@@ -317,7 +295,6 @@ namespace BRARENEX.Workflow.Apis.Controllers
         [Route("exchange/custom-report/{reportId:int:min(1)}/view-result",
                Name = "GetExchangeCustomReportResult")]
         [HttpGet]
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public HttpResponseMessage GetExchangeCustomReportResult(int reportId)
         {
             var theResult = _exchangeServerReportTransaction.GetCustomReportResult(reportId, conditionalApiUserId);
@@ -331,7 +308,6 @@ namespace BRARENEX.Workflow.Apis.Controllers
         /// </summary>
         [Route("exchange/custom-report/{reportId:int:min(1)}")]
         [HttpDelete]
-        [MethodImpl(MethodImplOptions.NoInlining)]
         [Audit("Report", "DeleteCustomReport", "ReportId", "")]
         public HttpResponseMessage DeleteCustomReport(int reportId)
         {
@@ -342,7 +318,6 @@ namespace BRARENEX.Workflow.Apis.Controllers
         [Route("exchange/custom-report/{reportId:int:min(1)}")]
         [ValidateModel]
         [HttpPut]
-        [MethodImpl(MethodImplOptions.NoInlining)]
         [Audit("Report", "UpdateExgCustomReport", "ReportId", "")]
         public HttpResponseMessage UpdateExgCustomReport(int reportId, ExchangeCustomReportDto input)
         {
@@ -352,7 +327,6 @@ namespace BRARENEX.Workflow.Apis.Controllers
         }
         #endregion
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         [Route("quota/consumed")]
         [HttpGet]
         public HttpResponseMessage GetConsumedResources()
@@ -363,7 +337,6 @@ namespace BRARENEX.Workflow.Apis.Controllers
 
         [Route("quota/daily-consumed")]
         [HttpGet]
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public HttpResponseMessage GetDailyResourcesUsage()
         {
             var resultData = _quotaReportTransaction.GetDailyResourcesUsage(conditionalApiUserId);
@@ -372,13 +345,11 @@ namespace BRARENEX.Workflow.Apis.Controllers
 
         [Route("quota/monthly-consumed")]
         [HttpGet]
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public HttpResponseMessage GetMonthlyResourcesUsage([FromUri]int userId = 0)
         {
             var resultData = _quotaReportTransaction.GetMonthlyResourcesUsage(conditionalApiUserId, userId);
             return Request.CreateResponse(HttpStatusCode.OK, resultData);
         }
-        [MethodImpl(MethodImplOptions.NoInlining)]
         [Route("panel-summary")]
         [HttpGet]
         public HttpResponseMessage GetPanelStats()
@@ -393,7 +364,6 @@ namespace BRARENEX.Workflow.Apis.Controllers
         /// </summary>
         [Route("users-websites")]
         [HttpGet]
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public HttpResponseMessage GetUserssWebsitesReport(int currentPage = 1, int pageSize = 100)
         {
             PagedResultDto<UsersWebsitesReportDto> result = this._billingReportTransaction.GetAllUsersWebsites(conditionalApiUserId, currentPage, pageSize);
@@ -404,7 +374,6 @@ namespace BRARENEX.Workflow.Apis.Controllers
         /// </summary>
         [Route("billing/{userId:int:min(0)}/client-invoice-stats")]
         [HttpGet]
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public HttpResponseMessage GetUserInvoiceStats(int userId)
         {
             var stats = _billingReportTransaction.GetUsersBillingStats(userId, conditionalApiUserId);
@@ -416,7 +385,6 @@ namespace BRARENEX.Workflow.Apis.Controllers
         /// </summary>
         [Route("billing/{userId:int:min(0)}/child-stats")]
         [HttpGet]
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public HttpResponseMessage GetChildbillingStats(int userId)
         {
             var invoiceStats = _invoiceTransaction.GetChildBillingStats(conditionalApiUserId, userId);
@@ -428,7 +396,6 @@ namespace BRARENEX.Workflow.Apis.Controllers
         /// </summary>
         [Route("billing/{userId:int:min(0)}/user-stats")]
         [HttpGet]
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public HttpResponseMessage GetUserbillingStats(int userId)
         {
             var invoiceStats = _invoiceTransaction.GetUserBillingStats(conditionalApiUserId, userId);
@@ -440,7 +407,6 @@ namespace BRARENEX.Workflow.Apis.Controllers
         /// </summary>
         [Route("billing/customer-report")]
         [HttpGet]
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public HttpResponseMessage GetBillingReport([FromUri]BillingReportSearchDto searchParams)
         {
             var userAmountReport = _billingReportTransaction.GetBillingReport(searchParams, conditionalApiUserId, IsBillableUser);
@@ -451,7 +417,6 @@ namespace BRARENEX.Workflow.Apis.Controllers
         /// </summary>
         [Route("billing/user-tax-reports")]
         [HttpGet]
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public HttpResponseMessage GetUserTaxReports([FromUri]UserTaxReportSearchDto searchParams)
         {
             var userAmountReport = _invoiceTransaction.GetMonthlyTaxUsersReport(new GetUserTaxReportDto { UserId = conditionalApiUserId, PageNumber = searchParams.CurrentPage, PageSize = searchParams.PageSize, StartDate = searchParams.StartDate, EndDate = searchParams.EndDate, SortExpression = GetSortExpression(searchParams), UserTypes = !string.IsNullOrWhiteSpace(searchParams.UserTypes) ? searchParams.UserTypes.Split(',') : new string[] { } });
@@ -463,7 +428,6 @@ namespace BRARENEX.Workflow.Apis.Controllers
         /// </summary>
         [Route("billing/incomestats/daily")]
         [HttpGet]
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public HttpResponseMessage GetDailyIncomeStats()
         {
             var outputs = _billingReportTransaction.GetDailyIncomeStats(conditionalApiUserId);
@@ -475,7 +439,6 @@ namespace BRARENEX.Workflow.Apis.Controllers
         /// </summary>
         [Route("billing/incomestats/monthy")]
         [HttpGet]
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public HttpResponseMessage GetMonthlyIncomeStats()
         {
             var outputs = _billingReportTransaction.GetMonthlyIncomeStats(conditionalApiUserId);
@@ -488,7 +451,6 @@ namespace BRARENEX.Workflow.Apis.Controllers
         /// </summary>
         [Route("billing/incomestats/weekly")]
         [HttpGet]
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public HttpResponseMessage GetWeeklyIncomeStats()
         {
             var outputs = _billingReportTransaction.GetWeeklyIncomeStats(conditionalApiUserId);
@@ -501,7 +463,6 @@ namespace BRARENEX.Workflow.Apis.Controllers
         /// </summary>
         [Route("billing/cashflow/daily")]
         [HttpGet]
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public HttpResponseMessage GetDailyCashFlowStats()
         {
             var outputs = _billingReportTransaction.GetDailyCashFlowStats(conditionalApiUserId);
@@ -513,7 +474,6 @@ namespace BRARENEX.Workflow.Apis.Controllers
         /// </summary>
         [Route("billing/cashflow/monthy")]
         [HttpGet]
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public HttpResponseMessage GetMonthlyCashFlowStats()
         {
             var outputs = _billingReportTransaction.GetMonthlyCashFlowStats(conditionalApiUserId);
@@ -526,7 +486,6 @@ namespace BRARENEX.Workflow.Apis.Controllers
         /// </summary>
         [Route("billing/cashflow/weekly")]
         [HttpGet]
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public HttpResponseMessage GetWeeklyCashFlowStats()
         {
             var outputs = _billingReportTransaction.GetWeeklyCashFlowStats(conditionalApiUserId);
@@ -536,7 +495,6 @@ namespace BRARENEX.Workflow.Apis.Controllers
         [ValidateModel]
         [Route("billing/filters")]
         [HttpGet]
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public HttpResponseMessage GetAllFilterBillingReports([FromUri] BillingFilterReportSearchDto searchDto)
         {
             var allFilterReports = _billingReportTransaction.GetAllFilterBillingReports(new BillingFilterReportGetDto
@@ -555,7 +513,6 @@ namespace BRARENEX.Workflow.Apis.Controllers
 
         [ValidateModel]
         [HttpPost]
-        [MethodImpl(MethodImplOptions.NoInlining)]
         [Route("billing/filters")]
         [Audit("Report", "AddBillingReportsFilter", "input.BillingReportGroupId", "")]
         public HttpResponseMessage AddBillingReportsFilter(BillingFilterReportDto input)
@@ -567,7 +524,6 @@ namespace BRARENEX.Workflow.Apis.Controllers
         [Route("billing/filters/{filterId:int:min(1)}")]
         [HttpPut]
         [ValidateModel]
-        [MethodImpl(MethodImplOptions.NoInlining)]
         [Audit("Report", "UpdateBillingReportFilter", "filterId", "")]
         public HttpResponseMessage UpdateBillingReportFilter(int filterId, BillingFilterReportDto input)
         {
@@ -580,7 +536,6 @@ namespace BRARENEX.Workflow.Apis.Controllers
         [ValidateModel]
         [Route("billing/filters/{reportId:int:min(1)}")]
         [HttpGet]
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public HttpResponseMessage GetBillingReportFilterDetail(int reportId)
         {
             BillingFilterReportDto result = _billingReportTransaction.GetBillingFilterReportDetails(reportId, conditionalApiUserId,apiContext.PrefferedLanguage);
