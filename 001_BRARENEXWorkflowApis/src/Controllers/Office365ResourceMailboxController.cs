@@ -103,11 +103,11 @@ namespace BRARENEX.Workflow.Apis.Controllers
         {
             // Paging and filter values arrive on the query string and are mapped to the search
             // entity before the query runs.
-            var mailboxCollection = Mapper.Map<O365ResourceMailboxSearchEntity>(searchDto);
+            var searchEntity = Mapper.Map<O365ResourceMailboxSearchEntity>(searchDto);
 
             // cnt is the total the transaction reports through the out parameter. It is returned
             // beside the records so the caller can page.
-            var records = _o365ResourceMailboxTransaction.GetAllOfficeResourceMailboxes(mailboxCollection, out int cnt);
+            var records = _o365ResourceMailboxTransaction.GetAllOfficeResourceMailboxes(searchEntity, out int cnt);
             // Select is lazy, so the mapping runs when the response is serialized, not on this
             // line.
             var collections = records.Select(Mapper.Map<O365ResourceMailboxDto>);
@@ -217,8 +217,8 @@ namespace BRARENEX.Workflow.Apis.Controllers
         public HttpResponseMessage UpdateExchangeResourceMailboxGeneralProperties(int mailboxId,
             UpdateUserGeneralPropertiesDto input)
         {
-            var input2 = Mapper.Map<ExchangeUserEntity>(input);
-            var optionOut = _o365ResourceMailboxTransaction.GetOffice365ReourceMailboxById(mailboxId);
+            var userEntity = Mapper.Map<ExchangeUserEntity>(input);
+            var existingMailbox = _o365ResourceMailboxTransaction.GetOffice365ReourceMailboxById(mailboxId);
             var glbSettings = Mapper.Map<ExchangeGlobalSettingsDto>(input.GlobalSettings);
             var mailbox = Mapper.Map<MailboxDto>(input);
 
@@ -226,28 +226,28 @@ namespace BRARENEX.Workflow.Apis.Controllers
             // permissions and UpdateActiveSyncMailbox set is rejected with this message even when
             // the mailbox id does not exist. The flag is read from the entity mapped from the
             // input, not from glbSettings.
-            if (mailbox.MailboxPermissions.Count == 0 && input2.GlobalSettings.UpdateActiveSyncMailbox)
+            if (mailbox.MailboxPermissions.Count == 0 && userEntity.GlobalSettings.UpdateActiveSyncMailbox)
             {
                 return new ExceptionResult("Please provide atleast one mailbox permission.", Request);
             }
-            if (optionOut == null)
+            if (existingMailbox == null)
                 return Request.CreateErrorResponse(HttpStatusCode.NotFound, "The requested Office 365 resource mailbox was not found.");
             // The lookup above only decides between 404 and going ahead. The update itself is
-            // driven by input2, the entity mapped from the body, with the route id stamped on it.
-            input2.MailboxId = mailboxId;
-            var userDetails = _o365ResourceMailboxTransaction.UpdateExchResourceMailboxGeneralProperties(input2);
+            // driven by userEntity, the entity mapped from the body, with the route id stamped on it.
+            userEntity.MailboxId = mailboxId;
+            var updated = _o365ResourceMailboxTransaction.UpdateExchResourceMailboxGeneralProperties(userEntity);
 
             // Global settings are written only after the property update reports success, so a
             // failed update leaves the stored settings untouched. The response body is the boolean
             // from the property update, not the result of the settings write.
-            if (userDetails)
+            if (updated)
             {
                 // The route id is stamped onto the settings before they are saved, so whatever
                 // mailbox id the body carried is replaced by the one in the URL.
                 glbSettings.ExchangeMailboxId = mailboxId;
                 _o365ResourceMailboxTransaction.UpdateOffice365ResourceMailboxGlobalSettings(glbSettings);
             }
-            return Request.CreateResponse(HttpStatusCode.OK, userDetails);
+            return Request.CreateResponse(HttpStatusCode.OK, updated);
 
         }
 
@@ -304,10 +304,10 @@ namespace BRARENEX.Workflow.Apis.Controllers
 
             // The organizational unit path is looked up from the id in the body, not from the
             // route mailbox, and it is passed to the mailbox update as it is.
-            var ouPath2 = _o365ResourceMailboxTransaction.GetOrganizationalUnitPathById(input.OrganizationalUnitId);
+            var ouPath = _o365ResourceMailboxTransaction.GetOrganizationalUnitPathById(input.OrganizationalUnitId);
             // The general mailbox transaction does the update, with false as the second argument.
             // It hands back an archive database name through the out parameter.
-            _officeMailboxTransaction.UpdateUserMailboxAdvancedProperties(advProperties, false, ouPath2, out string archiveDatabase);
+            _officeMailboxTransaction.UpdateUserMailboxAdvancedProperties(advProperties, false, ouPath, out string archiveDatabase);
 
             // update archive DB.
             if (!string.IsNullOrWhiteSpace(archiveDatabase))
@@ -490,10 +490,10 @@ namespace BRARENEX.Workflow.Apis.Controllers
         {
             // The transaction result is returned with 200 whatever its value, so callers must
             // inspect the body to detect failure.
-            var o365ResourceMailboxTransaction = _o365ResourceMailboxTransaction
+            var added = _o365ResourceMailboxTransaction
                 .AddResourceMailboxAcceptedSenders(mailboxId, mbxDet.Members);
 
-            return Request.CreateResponse(HttpStatusCode.OK, o365ResourceMailboxTransaction);
+            return Request.CreateResponse(HttpStatusCode.OK, added);
         }
 
 
@@ -541,10 +541,10 @@ namespace BRARENEX.Workflow.Apis.Controllers
         public HttpResponseMessage AddResourceMailboxRejectedSenders(int mailboxId, ExchangeRecipientListDto mbxDet)
         {
             // Like accepted senders, the result is returned with 200 whatever its value.
-            var o365ResourceMailboxTransaction = _o365ResourceMailboxTransaction
+            var added = _o365ResourceMailboxTransaction
                 .AddResourceMailboxRejectedSenders(mailboxId, mbxDet.Members);
 
-            return Request.CreateResponse(HttpStatusCode.OK, o365ResourceMailboxTransaction);
+            return Request.CreateResponse(HttpStatusCode.OK, added);
         }
 
 
@@ -577,8 +577,8 @@ namespace BRARENEX.Workflow.Apis.Controllers
         public HttpResponseMessage GetUserFullAccessPermission(int mailboxId)
         {
 
-            var o365ResourceMailboxTransaction = _o365ResourceMailboxTransaction.GetUserFullAccessPermissions(mailboxId);
-            var collection = o365ResourceMailboxTransaction.Select(Mapper.Map<ExchangeRecipientDto>);
+            var permissions = _o365ResourceMailboxTransaction.GetUserFullAccessPermissions(mailboxId);
+            var collection = permissions.Select(Mapper.Map<ExchangeRecipientDto>);
             return Request.CreateResponse(HttpStatusCode.OK, collection);
         }
 
@@ -653,10 +653,10 @@ namespace BRARENEX.Workflow.Apis.Controllers
             [FromBody]ExchangeRecipientListDto mbxDet)
         {
             // Unlike the full access removal, the result goes back with 200 whatever its value.
-            var o365ResourceMailboxTransaction = _o365ResourceMailboxTransaction
+            var removed = _o365ResourceMailboxTransaction
                 .RemoveResourceMailboxSendAsPermission(mailboxId
                     , Mapper.Map<IEnumerable<ExchangeRecipientEntity>>(mbxDet.Members));
-            return Request.CreateResponse(HttpStatusCode.OK, o365ResourceMailboxTransaction);
+            return Request.CreateResponse(HttpStatusCode.OK, removed);
         }
 
 
@@ -669,9 +669,9 @@ namespace BRARENEX.Workflow.Apis.Controllers
         public HttpResponseMessage GetUserSendAsPermission(int mailboxId)
         {
 
-            var o365ResourceMailboxTransaction = _o365ResourceMailboxTransaction.GetUserSendAsPermissions(mailboxId);
+            var permissions = _o365ResourceMailboxTransaction.GetUserSendAsPermissions(mailboxId);
             return Request.CreateResponse(HttpStatusCode.OK
-                , o365ResourceMailboxTransaction.Select(Mapper.Map<ExchangeRecipientDto>));
+                , permissions.Select(Mapper.Map<ExchangeRecipientDto>));
         }
 
         /// <summary>
@@ -684,10 +684,10 @@ namespace BRARENEX.Workflow.Apis.Controllers
         {
 
             // A null result means the mailbox was not found and becomes a 404.
-            var o365ResourceMailboxTransaction = _o365ResourceMailboxTransaction.GetUserForwardingAddress(mailboxId);
-            return o365ResourceMailboxTransaction == null
+            var forwarding = _o365ResourceMailboxTransaction.GetUserForwardingAddress(mailboxId);
+            return forwarding == null
                 ? Request.CreateErrorResponse(HttpStatusCode.NotFound, "Exchange Mailbox not found.")
-                : Request.CreateResponse(HttpStatusCode.OK, Mapper.Map<ExchangeMailboxForwardingDto>(o365ResourceMailboxTransaction));
+                : Request.CreateResponse(HttpStatusCode.OK, Mapper.Map<ExchangeMailboxForwardingDto>(forwarding));
         }
 
         /// <summary>
@@ -702,12 +702,12 @@ namespace BRARENEX.Workflow.Apis.Controllers
         {
             // The body is mapped to a user entity, and the route id is passed separately as the
             // target mailbox.
-            var o365ResourceMailboxTransaction =
+            var updated =
                 _o365ResourceMailboxTransaction.UpdateUserForwardingAddress(Mapper.Map<ExchangeUserEntity>(mbxDet),
                     mailboxId);
             return
                 Request.CreateResponse(HttpStatusCode.OK
-                    , o365ResourceMailboxTransaction);
+                    , updated);
         }
 
         #endregion
@@ -944,9 +944,9 @@ namespace BRARENEX.Workflow.Apis.Controllers
             // The settings entity is built from the body and the route id. Its result is returned with 200.
             var policy = Mapper.Map<ResourceMailboxGlobalPolicySettingsEntity>(input);
             policy.MailboxId = mailboxId;
-            var o365ResourceMailboxTransaction =
+            var updated =
                 _o365ResourceMailboxTransaction.UpdateOffice365ResourceMaiboxPolicySettings(policy);
-            return Request.CreateResponse(HttpStatusCode.OK, o365ResourceMailboxTransaction);
+            return Request.CreateResponse(HttpStatusCode.OK, updated);
         }
 
 
@@ -996,10 +996,10 @@ namespace BRARENEX.Workflow.Apis.Controllers
         {
             // The result is returned with 200 whatever its value. The audit entry for this action
             // is recorded under Office365Mailbox, not Office365ResourceMailbox.
-            var o365ResourceMailboxTransaction =
+            var added =
                 _o365ResourceMailboxTransaction.AddResourceMailboxToList(mailboxId, input.Members);
 
-            return Request.CreateResponse(HttpStatusCode.OK, o365ResourceMailboxTransaction);
+            return Request.CreateResponse(HttpStatusCode.OK, added);
         }
 
         /// <summary>
@@ -1014,10 +1014,10 @@ namespace BRARENEX.Workflow.Apis.Controllers
         {
             // The result is returned with 200 whatever its value, and the audit entry is also
             // recorded under Office365Mailbox.
-            var resMailboxTransaction =
+            var removed =
                 _o365ResourceMailboxTransaction.RemoveResourceMailboxFromList(mailboxId, input.Members);
 
-            return Request.CreateResponse(HttpStatusCode.OK, resMailboxTransaction);
+            return Request.CreateResponse(HttpStatusCode.OK, removed);
         }
 
         #endregion
