@@ -38,8 +38,8 @@ namespace BRARENEX.Workflow.Apis.Controllers
         [Route("{serverId:int:min(1)}")]
         public HttpResponseMessage GetRbxSettings(int serverId)
         {
-            var @object = _rbxTransaction.GetRbxSettings(serverId);
-            return Request.CreateResponse(HttpStatusCode.OK, @object);
+            var rbxSettings = _rbxTransaction.GetRbxSettings(serverId);
+            return Request.CreateResponse(HttpStatusCode.OK, rbxSettings);
         }
 
         [HttpPost]
@@ -254,8 +254,8 @@ namespace BRARENEX.Workflow.Apis.Controllers
         {
             // The search's ServerId is bound from the route's serverId, so only that server's log
             // entries come back.
-            var @object = _rbxTransaction.GetRbxLoggingDetails(input);
-            return Request.CreateResponse(HttpStatusCode.OK, @object);
+            var loggingDetails = _rbxTransaction.GetRbxLoggingDetails(input);
+            return Request.CreateResponse(HttpStatusCode.OK, loggingDetails);
         }
     }
 }
