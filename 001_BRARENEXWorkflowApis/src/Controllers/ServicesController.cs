@@ -19,7 +19,7 @@ namespace BRARENEX.Workflow.Apis.Controllers
         #region Variables
 
         private readonly IServersTransaction _serverTransaction;
-        private readonly IUserServicesTransaction _userTransaction;
+        private readonly IUserServicesTransaction _userServicesTransaction;
         private readonly IVirtualizationServicesTransaction _virtualizationServicesTransaction;
         private readonly IEmailServicesTransaction _emailServicesTransaction;
         private readonly IBillingServicesTransaction _billingServicesTransaction;
@@ -38,7 +38,7 @@ namespace BRARENEX.Workflow.Apis.Controllers
         private readonly IWebsitesTransaction _websiteTransaction;
         private readonly IRbxBackupTransaction _rbxBackupTransaction;
         private readonly IAzureVirtualMachinesTransaction _azureVmTransaction;
-        private readonly IUserTransaction _userComponent;
+        private readonly IUserTransaction _userTransaction;
         private readonly IHcConfigurationsTransaction _hcConfigurationsTransection;
         private readonly IThirdPartyAppTransaction _thirdPartyAppTransaction;
         private readonly INotificationTransaction _notificationTransaction;
@@ -76,7 +76,7 @@ namespace BRARENEX.Workflow.Apis.Controllers
             // Each injected transaction is stored once and the fields are readonly, so a
             // controller instance keeps the same set of dependencies for its whole lifetime.
             _serverTransaction = serversTransaction;
-            _userTransaction = userservicesTransaction;
+            _userServicesTransaction = userservicesTransaction;
             _virtualizationServicesTransaction = virtualizationservicesTransaction;
             _emailServicesTransaction = emailservicesTransaction;
             _billingServicesTransaction = billingservicesTransaction;
@@ -97,10 +97,7 @@ namespace BRARENEX.Workflow.Apis.Controllers
             _websiteTransaction = websiteTransaction;
             _rbxBackupTransaction = rbxBackupTransaction;
             _azureVmTransaction = azureVmTransaction;
-            // userTransaction (IUserTransaction) goes into _userComponent. _userTransaction holds
-            // the IUserServicesTransaction that DisableUsers uses, so the two names must not be
-            // swapped.
-            _userComponent = userTransaction;
+            _userTransaction = userTransaction;
             _hcConfigurationsTransection = hcConfigurationsTransection;
             _thirdPartyAppTransaction=thirdPartyAppTransaction;
             _notificationTransaction=notificationTransaction;
@@ -152,7 +149,7 @@ namespace BRARENEX.Workflow.Apis.Controllers
                 // The caller's identity from ApiUserInformation is passed through, so the
                 // transaction acts on behalf of the account that called this endpoint.
                 var result =
-                    _userTransaction.AutomatedDisableUsers(ApiUserInformation);
+                    _userServicesTransaction.AutomatedDisableUsers(ApiUserInformation);
 
                 // The HTTP status mirrors result.Status, so the scheduler can tell a failed run
                 // from a successful one by status code alone; the result object is returned in the
