@@ -52,9 +52,9 @@ namespace BRARENEX.Workflow.Apis.Controllers
 
             if (input.UserName.Contains("@"))
             {
-                var imagecount = this.tokenTransaction.EmailCount(input.UserName);
+                var emailCount = this.tokenTransaction.EmailCount(input.UserName);
 
-                this.tokenTransaction.ChangeUserName(imagecount, input.UserName);
+                this.tokenTransaction.ChangeUserName(emailCount, input.UserName);
             }
             var isValidOtpFlow = true;
             var settinglevel = 2;
