@@ -167,8 +167,8 @@ namespace BRARENEX.Workflow.Apis.Controllers
         {
             return GenerateResponse(() =>
                         {
-                            IEnumerable<SkypeUserDto> organizationsList = _skypeUserTransaction.ListSkypeUsers(searchDetails);
-                            return ResponseDtoGenerator.CreateResponse(organizationsList);
+                            IEnumerable<SkypeUserDto> skypeUsers = _skypeUserTransaction.ListSkypeUsers(searchDetails);
+                            return ResponseDtoGenerator.CreateResponse(skypeUsers);
                         });
         }
 
@@ -352,8 +352,8 @@ namespace BRARENEX.Workflow.Apis.Controllers
             return GenerateResponse(() =>
             {
 
-                var genericProfile = _skypeUserTransaction.GetSkypeUserAdvancedProperties(userId);
-                return ResponseDtoGenerator.CreateResponse(genericProfile);
+                var advancedProperties = _skypeUserTransaction.GetSkypeUserAdvancedProperties(userId);
+                return ResponseDtoGenerator.CreateResponse(advancedProperties);
 
             });
         }
