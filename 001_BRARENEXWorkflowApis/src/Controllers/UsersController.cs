@@ -824,7 +824,7 @@ namespace BRARENEX.Workflow.Apis.Controllers
             }
             return Request.CreateResponse(HttpStatusCode.OK, new UserDetailsDto
             {
-                UserId = (int)user.UserDetail.UserId,
+                UserId = user.UserDetail.UserId,
                 OrganizationId = user.UserDetail.OrganizationId,
                 FirstName = user.UserDetail.FirstName,
                 LastName = user.UserDetail.LastName,
@@ -1072,7 +1072,7 @@ namespace BRARENEX.Workflow.Apis.Controllers
             // lockout window, with a nonzero attempt count, blocks the request as spam.
             if (savedUser.CreatedDate != DateTime.MinValue)
             {
-                if ((((TimeSpan)(DateTime.UtcNow - savedUser.CreatedDate)).TotalMinutes < Constants.EmailLockoutAttepmtsTimeLimitMinutes) && savedUser.AttemptsCount != 0)
+                if (((DateTime.UtcNow - savedUser.CreatedDate).TotalMinutes < Constants.EmailLockoutAttepmtsTimeLimitMinutes) && savedUser.AttemptsCount != 0)
                 {
                     var requestMessage = new HttpResponseMessage(HttpStatusCode.BadRequest)
                     {
@@ -1152,9 +1152,9 @@ namespace BRARENEX.Workflow.Apis.Controllers
 
             // The age is measured in UTC minutes against the active duration. Anything older than
             // that limit has expired.
-            if (((TimeSpan)(DateTime.UtcNow - savedUser.CreatedDate)).TotalMinutes > Constants.SavedRecordsPasswordActiveDurationMinutes)
+            if ((DateTime.UtcNow - savedUser.CreatedDate).TotalMinutes > Constants.SavedRecordsPasswordActiveDurationMinutes)
             {
-                var timeDiff = ((TimeSpan)(DateTime.UtcNow - savedUser.CreatedDate)).TotalMinutes;
+                var timeDiff = (DateTime.UtcNow - savedUser.CreatedDate).TotalMinutes;
                 _emailHelperTransaction.DeleteConfirmationHash(confirmationHash);
 
                 var httpResponseResult = new HttpResponseMessage(HttpStatusCode.NotFound)
@@ -1262,7 +1262,7 @@ namespace BRARENEX.Workflow.Apis.Controllers
 
             if(savedUser.CreatedDate != DateTime.MinValue)
             {
-                if ((((TimeSpan)(DateTime.UtcNow - savedUser.CreatedDate)).TotalMinutes < Constants.EmailLockoutAttepmtsTimeLimitMinutes) && savedUser.AttemptsCount != 0)
+                if (((DateTime.UtcNow - savedUser.CreatedDate).TotalMinutes < Constants.EmailLockoutAttepmtsTimeLimitMinutes) && savedUser.AttemptsCount != 0)
                 {
                     return true;
                 }
