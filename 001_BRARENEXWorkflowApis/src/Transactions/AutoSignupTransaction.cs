@@ -11,7 +11,7 @@ namespace BRARENEX.Workflow.Apis.Transactions
 
     /// <summary>
     /// The marketplace sign-ups of the callers (auto_signups) and the jobs the provisioning agent runs for them
-    /// (auto_install_jobs). No line calls the members that the interface first declared, so each refuses
+    /// (auto_install_jobs). No line calls the explicitly implemented members, so each refuses
     /// with NotImplementedException.
     /// </summary>
     public class AutoSignupTransaction : ReportsBaseTransaction, IAutoSignupTransaction

@@ -9,7 +9,7 @@ namespace BRARENEX.Workflow.Apis.Transactions
 
     /// <summary>
     /// The bandwidth usage reports over the bandwidth_usages samples: a user's bandwidth in a period is the sum of its
-    /// samples. No line calls the members that the interface first declared, so each refuses with
+    /// samples. No line calls the explicitly implemented members, so each refuses with
     /// NotImplementedException.
     /// </summary>
     public class BandWidthUsageTransaction : UsageReportTransaction, IBandWidthUsageTransaction
